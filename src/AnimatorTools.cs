@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class AnimatorTools : MonoBehaviour
+{
+    public static Animator OverrideAnimationClip(Animator animator, string originalAnimationClipName, AnimationClip animationClip)
+    {
+        // Wraps the animator's current controller in a new override controller, which is not
+        // assigned back to the animator.
+        return OverrideAnimationClip (new AnimatorOverrideController(animator.runtimeAnimatorController), originalAnimationClipName, animationClip);
+    }
+    
+    public static Animator OverrideAnimationClip(AnimatorOverrideController overrideController, string originalAnimationClipName, AnimationClip animationClip)
+    {
+        // Indexer looks the clip up by its name.
+        overrideController[originalAnimationClipName] = animationClip;
+
+        // Returns null in every case.
+        return null;
+    }
+}

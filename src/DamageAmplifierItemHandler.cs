@@ -1,0 +1,25 @@
+using FPS;
+using FPS.FPSControllers;
+using UnityEngine;
+
+public class DamageAmplifierItemHandler : ItemHandler
+{
+    [SerializeField]
+    private DamageAmplifierItemData m_Data = null;
+   
+    protected override void OnActivate()
+    {
+        base.OnActivate();
+
+        // Static multiplier, shared by all weapons while active.
+        WeaponController.DamageMultiplier = m_Data.DamageMultiplier;
+    }
+
+    protected override void OnDeactivate()
+    {
+        base.OnDeactivate();
+
+        // Restored to 1, not to any earlier value.
+        WeaponController.DamageMultiplier = 1;
+    }
+}

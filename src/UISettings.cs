@@ -1,0 +1,64 @@
+using FPS;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UISettings : MonoBehaviour
+{
+    public Slider m_SliderFOV;
+    public Toggle m_ToggleHeadBobbing;
+    public Toggle m_ToggleHeadTilt;
+    public Toggle m_ToggleWeaponSway;
+    public Toggle m_ToggleWeaponLook;
+    public Slider m_SliderMusicVolume;
+    public Slider m_SliderSFXVolume;
+
+    public void _SetFieldOfView(float value)
+    {
+        FPSCameraController.Instance.FieldOfView = value;
+    }
+
+    /// <summary>
+    /// These handlers do nothing yet; their toggles and sliders change no setting.
+    /// </summary>
+    public void _SetHeadBobbingEnabled(bool value)
+    {
+
+    }
+
+    public void _SetHeadTiltEnabled(bool value)
+    {
+
+    }
+
+    public void _SetWeaponSwayEnabled(bool value)
+    {
+
+    }
+
+    public void _SetWeaponLookEnabled(bool value)
+    {
+
+    }
+
+    public void _SetMusicVolume(float value)
+    {
+
+    }
+
+    public void _SetSFXVolume(float value)
+    {
+
+    }
+
+    private void OnEnable()
+    {
+        // Range is set on each enable before syncing, so the current FOV is clamped to 60–120.
+        m_SliderFOV.minValue = 60;
+        m_SliderFOV.maxValue = 120;
+
+        m_SliderFOV.value = FPSCameraController.Instance.FieldOfView;
+    }
+
+
+
+}

@@ -1,5 +1,4 @@
 using FPS;
-using FPS.FPSControllers;
 using UnityEngine;
 
 public class DamageAmplifierItemHandler : ItemHandler
@@ -11,8 +10,8 @@ public class DamageAmplifierItemHandler : ItemHandler
     {
         base.OnActivate();
 
-        // Static multiplier, shared by all weapons while active.
-        WeaponController.DamageMultiplier = m_Data.DamageMultiplier;
+        // The WeaponController's multiplier, shared by all weapons while active.
+        WeaponController.Instance.DamageMultiplier = m_Data.DamageMultiplier;
     }
 
     protected override void OnDeactivate()
@@ -20,6 +19,6 @@ public class DamageAmplifierItemHandler : ItemHandler
         base.OnDeactivate();
 
         // Restored to 1, not to any earlier value.
-        WeaponController.DamageMultiplier = 1;
+        WeaponController.Instance.DamageMultiplier = 1;
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using FPS;
 using FPS.Audio;
 using Sirenix.OdinInspector;
 using QUARILOR.InputSystem;

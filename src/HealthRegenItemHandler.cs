@@ -1,5 +1,5 @@
 using FPS;
-using FPS.FPSControllers;
+using static FPS.FPSControllers;
 using UnityEngine;
 
 public class HealthRegenItemHandler : ItemHandler

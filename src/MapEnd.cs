@@ -1,4 +1,3 @@
-using QUARILOR.Collisions;
 using QUARILOR.TriggerSystem;
 using FPS.Events;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using FPSControllers;
+using static FPS.FPSControllers;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -429,7 +429,7 @@ namespace FPS
                     // The dead enemy is kept around for 10 seconds so the death animation and
                     // audio can finish. With a PoolObject it goes back to the pool, otherwise the
                     // GameObject is destroyed.
-                    int healthMissing = m_FightLogic.Health;
+                    float healthMissing = m_FightLogic.Health;
                     float despawnTime = 10f;
 
                     QUARILOR.Pooling.PoolObject poolObject = GetComponent<QUARILOR.Pooling.PoolObject>();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FPSControllers;
 using Sirenix.OdinInspector;
 using FPS.Events;
 

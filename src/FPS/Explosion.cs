@@ -1,4 +1,3 @@
-using QUARILOR.Events;
 using QUARILOR.Pooling;
 using Sirenix.OdinInspector;
 using System.Collections;

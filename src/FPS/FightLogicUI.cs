@@ -3,7 +3,6 @@ namespace FPS
 	using UnityEngine;
 	using UnityEngine.UI;
 	
-	using QUARILOR.HealthSystem;
 	
 	public class FightLogicUI : MonoBehaviour
 	{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using QUARILOR.InputSystem;
 using FPS.Events;
-using QUARILOR.Events;
 using Sirenix.OdinInspector;
 
 namespace FPS

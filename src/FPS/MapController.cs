@@ -1,4 +1,3 @@
-using QUARILOR.Events;
 using FPS.Events;
 using Sirenix.OdinInspector;
 using System.Collections.Generic;

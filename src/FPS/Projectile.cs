@@ -181,7 +181,6 @@ namespace FPS
                     switch (m_Data.HomingType)
                     {
                         default:
-                        case ProjectileHomingType.Default:
                             break;
 
                         case ProjectileHomingType.Linear:

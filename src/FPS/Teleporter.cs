@@ -1,4 +1,3 @@
-using QUARILOR.Events;
 using QUARILOR.TriggerSystem;
 using FPS.Audio;
 using FPS.Events;

@@ -1,6 +1,4 @@
-using QUARILOR.Utility;
 using FPS.Events;
-using FPS.Gameflow;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,11 +1,7 @@
-using Cysharp.Threading.Tasks;
 using QUARILOR.InputSystem;
-using QUARILOR.MMD.Events;
 using QUARILOR.MMD.Extensions;
-using QUARILOR.MMD.ExternalAsset;
 using QUARILOR.Pooling;
 using FPS.Events;
-using FPS.UI.Windows;
 using Sirenix.OdinInspector;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using FPS.GamemodeTitle;
 using Sirenix.OdinInspector;
 
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using QUARILOR.Utils;
 using QUARILOR.TextManager;
 using FPS.Events;
 

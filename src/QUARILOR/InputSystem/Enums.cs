@@ -69,12 +69,6 @@ namespace QUARILOR.InputSystem
         CycleWeapon = 10,
         NightVision = 11,
     }
-
-    public enum InputDeviceType
-    {
-        Mouse = 0,
-        Joystick = 1,
-    }
 }
 
 namespace QUARILOR.TriggerSystem
@@ -126,6 +120,7 @@ namespace FPS
         Normal = 2,
         Hard = 3,
         Nightmare = 4,
+        I_CAN_PLAY_THE_MUSIC = 5,
     }
 
     public enum GameState
@@ -166,7 +161,7 @@ namespace FPS
 
     public enum WeaponSpreadProjectionType
     {
-        Direction = 0,
+        View = 0,
         Target = 1,
     }
 
@@ -205,7 +200,7 @@ namespace FPS._FightLogic.Handler
 
     public enum FightLogicHandlerDataSource
     {
-        FightLogic = 0,
+        This = 0,
         Hitbox = 1,
     }
 }

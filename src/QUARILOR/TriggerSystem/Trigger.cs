@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using FPS;
 using QUARILOR.InputSystem;
-using FPS.FPSControllers;
 
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.AI;
 using Sirenix.OdinInspector;
 using QUARILOR.TextManager;
@@ -203,7 +201,7 @@ namespace QUARILOR.TriggerSystem {
 				// Shows the locked message but still runs the action; CallTriggerAction decides
 				// what a locked zone may change.
 				if (m_IsLocked == true && action.ActionType.TypeStr != TriggerActionType.TYPE_STR_UNLOCK) {
-					UIController.ScreenMessage("Locked", 5f);
+					UIController.Instance.ScreenMessage("Locked", 5f);
 				}
 				CallTriggerAction(action);
 			}
@@ -292,7 +290,7 @@ namespace QUARILOR.TriggerSystem {
 				if (HasRequiredItem()) {
 					SetLocked(false);
 				} else {
-					UIController.ScreenMessage(TextManagerGS.Get( m_Item.name) + " required", 5);
+					UIController.Instance.ScreenMessage(TextManagerGS.Get( m_Item.name) + " required", 5);
 					return;
 				}
 			}
@@ -368,7 +366,7 @@ namespace QUARILOR.TriggerSystem {
 		#region Private
 
 		private bool HasRequiredItem() {
-			if (m_RequiresItem && !PlayerController.ItemInventory.HasItem(m_Item)) {
+			if (m_RequiresItem && !FPSControllers.PlayerController.ItemInventory.HasItem(m_Item)) {
 				return false;
 			}
 			return true;

@@ -1,4 +1,3 @@
-using QUARILOR.Debugging;
 using System.Collections.Generic;
 
 using UnityEngine;

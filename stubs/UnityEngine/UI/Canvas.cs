@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine (UnityEngine.Canvas, CanvasGroup): nothing is drawn; they hold their values.
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool m_BlocksRaycasts = true;
+
+        public float alpha
+        {
+            get { return m_Alpha; }
+            set { m_Alpha = Mathf.Clamp(value, 0f, 1f); }
+        }
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public bool blocksRaycasts
+        {
+            get { return m_BlocksRaycasts; }
+            set { m_BlocksRaycasts = value; }
+        }
+    }
+}

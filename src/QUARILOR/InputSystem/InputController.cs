@@ -106,6 +106,11 @@ namespace QUARILOR.InputSystem
                 }
             }
 
+            if(m_InvertVerticalLookAxis)
+            {
+                m_LookVectorRaw.y *= -1.0f;
+            }
+
             switch (m_InputDeviceType)
             {
                 case InputDeviceType.Mouse:
@@ -131,11 +136,6 @@ namespace QUARILOR.InputSystem
                     break;
             }
 
-            
-            if(m_InvertVerticalLookAxis)
-            {
-                m_LookVectorRaw.y *= -1.0f;
-            }
 
             foreach (InputInfo inputInfo in m_InputActionDict.Values)
             {

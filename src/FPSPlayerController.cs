@@ -170,6 +170,10 @@ public class FPSPlayerController : Singleton<FPSPlayerController>
             {
                 float damage = downForce;
                 float terminalVelocity = m_CharacterController.CharacterPhysics.m_TerminalVelocity * 0.95f;
+                if (damage > terminalVelocity)
+                {
+                    FightLogicHelper.Attack(m_FightLogic, new DamageData(damage * m_FallDamageMultiplier));
+                }
             }
         }
     }

@@ -193,12 +193,16 @@ public class FPSConsole : Singleton<FPSConsole>
                         Log("what do you want?");
                         return;
                     case "all":
+                        FPS.WeaponController.Instance.RefillAllAmmo();
+                        FPS.WeaponController.Instance.UnlockAllWeapons();
                         Log("puny human");
                         return;
                     case "ammo":
+                        FPS.WeaponController.Instance.RefillAllAmmo();
                         Log("here's your ammo");
                         return;
                     case "weapons":
+                        FPS.WeaponController.Instance.UnlockAllWeapons();
                         Log("here are your tools");
                         return;
                     default:

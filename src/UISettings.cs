@@ -17,37 +17,34 @@ public class UISettings : MonoBehaviour
         FPSCameraController.Instance.FieldOfView = value;
     }
 
-    /// <summary>
-    /// These handlers do nothing yet; their toggles and sliders change no setting.
-    /// </summary>
     public void _SetHeadBobbingEnabled(bool value)
     {
-
+        FPSCharacterController.Instance.CharacterAnimations.m_CameraBobbingEnabled = value;
     }
 
     public void _SetHeadTiltEnabled(bool value)
     {
-
+        FPSCharacterController.Instance.CharacterAnimations.m_CameraTiltingEnabled = value;
     }
 
     public void _SetWeaponSwayEnabled(bool value)
     {
-
+        FPSCharacterController.Instance.CharacterAnimations.m_WeaponBobbingEnabled = value;
     }
 
     public void _SetWeaponLookEnabled(bool value)
     {
-
+        FPSCharacterController.Instance.CharacterAnimations.m_WeaponLookEnabled = value;
     }
 
     public void _SetMusicVolume(float value)
     {
-
+        FPS.Audio.AudioController.Instance.Data.MusicVolume = value;
     }
 
     public void _SetSFXVolume(float value)
     {
-
+        FPS.Audio.AudioController.Instance.Data.SFXVolume = value;
     }
 
     private void OnEnable()

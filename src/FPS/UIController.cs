@@ -107,12 +107,12 @@ namespace FPS
         /// </summary>
         public void ShowUI(string id = "")
         {
-
+            ShowUIEvent?.Invoke(id);
         }
 
         public void HideUI(string id = "")
         {
-
+            HideUIEvent?.Invoke(id);
         }
 
         public void ShowOptionsUI()

@@ -11,6 +11,7 @@ namespace FPS.Audio
     public class AudioController : Singleton<AudioController>
     {
         [SerializeField] private AudioControllerData m_Data = null;
+        public AudioControllerData Data => m_Data;
 
         public AudioMixer m_AudioMixer;
         public AudioSource m_AudioSource;

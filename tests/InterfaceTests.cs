@@ -106,5 +106,71 @@ namespace Tests
             Assert.True(EngineHost.QuitRequested);
             AssertNoExceptions();
         }
+    
+        static float TextAlpha(UnityEngine.UI.Text text) => text.color.a;
+
+        [Fact]
+        public void ScreenMessageFadesInAndHidesThreeSecondsLaterAndTheTutorialFollowsItsCalls()
+        {
+            var root = Rig.Root();
+            Rig.Input(root);
+            Rig.Player(root);
+            Rig.Game(root);
+            var ui = Rig.UI(root);
+            root.SetActive(true);
+            EngineHost.Step();
+
+            ui.ScreenMessage("Secret area discovered");
+            EngineHost.Run(0.5f);
+            Assert.Equal("Secret area discovered", ui.m_TextMessage.text);
+            Assert.Equal(1f, TextAlpha(ui.m_TextMessage));
+            EngineHost.Run(2.4f);
+            Assert.Equal(1f, TextAlpha(ui.m_TextMessage));
+            EngineHost.Run(0.5f);
+            Assert.Equal(0f, TextAlpha(ui.m_TextMessage));
+
+            ui.ShowTutorial("Press Jump twice", 5f);
+            EngineHost.Run(0.5f);
+            Assert.Equal("Press Jump twice", ui.m_TutorialText.text);
+            Assert.Equal(1f, Alpha(ui.m_TutorialFader));
+            EngineHost.Run(6f);
+            Assert.Equal(1f, Alpha(ui.m_TutorialFader));
+            ui.HideTutorial();
+            EngineHost.Run(0.5f);
+            Assert.Equal(0f, Alpha(ui.m_TutorialFader));
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void GameLogLinesReachGameLogUIWhileTheLogIsShownAndOnlyTheLastStay()
+        {
+            var root = Rig.Root();
+            Rig.Input(root);
+            Rig.Player(root);
+            Rig.Game(root);
+            var ui = Rig.UI(root);
+            var gameLog = Add<GameLog>(Child(root, "GameLog"));
+            Child(root, "GameLogEvents").AddComponent<FPS.Log.GameLogEventHandler>();
+            var gameLogUI = (GameLogUI)Get(ui, "m_GameLogUI");
+            Set(gameLogUI, "m_MaxLines", 3);
+            var lines = (UnityEngine.UI.Text)Get(gameLogUI, "m_Text");
+            root.SetActive(true);
+            EngineHost.Step();
+
+            var medkit = Asset<HealthPickupData>("Medkit", ("m_HealthPickupType", Asset<HealthPickupType>("Small")), ("m_Value", 25));
+            EventManager.PickupEvents._HealhPickupEvent(medkit);
+            Assert.Equal("<color=#fff>Small medkit / +25 Health</color>", lines.text);
+
+            UIController.GameLogAdd("two");
+            UIController.GameLogAdd("debug", true);
+            GameLog.Log("three");
+            GameLog.Log(4);
+            Assert.Equal("two\n<color=#fff>three</color>\n<color=#fff>4</color>", lines.text);
+
+            gameLog.m_ShowLog = false;
+            GameLog.Log("hidden");
+            Assert.DoesNotContain("hidden", lines.text);
+            AssertNoExceptions();
+        }
     }
 }

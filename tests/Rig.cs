@@ -117,5 +117,23 @@ namespace Tests
                 ("m_GameLogUI", gameLog),
                 ("m_PauseUI", panels[0]), ("m_DeadUI", panels[1]), ("m_EndUI", panels[2]));
         }
+    
+        /// <summary>
+        /// FPSControllers with every controller it names (besides those built above) and the frame
+        /// rate settings; the weapon controller holds the given slots and pools.
+        /// </summary>
+        public static WeaponController Controllers(GameObject root, WeaponType startingWeapon, List<WeaponSlot> slots, List<AmmoPool> pools)
+        {
+            var weaponController = Add<WeaponController>(Child(root, "WeaponController"), ("m_StartingWeapon", startingWeapon),
+                ("m_WeaponSlotList", slots), ("m_AmmoPoolList", pools));
+            var audio = Child(root, "AudioController");
+            Add<FPS.Audio.AudioController>(audio, ("m_AudioSource", audio.AddComponent<AudioSource>()),
+                ("m_MusicDatabase", Asset<QUARILOR.AssetsManager.AssetDatabase>("Music", ("m_CollectionList", new List<QUARILOR.AssetsManager.AssetCollection>()))));
+            Child(root, "MapController").AddComponent<MapController>();
+            Child(root, "VFXController").AddComponent<VFXController>();
+            Child(root, "EnemyController").AddComponent<EnemyController>();
+            Add<FPSControllers>(Child(root, "Controllers"), ("m_FPSSettings", Asset<FPSSettings>("FPSSettings")));
+            return weaponController;
+        }
     }
 }

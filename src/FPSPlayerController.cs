@@ -91,6 +91,7 @@ public class FPSPlayerController : Singleton<FPSPlayerController>
     public bool PickupItem(ItemPickupData data)
     {
         print("i got item fuck yeas");
+        m_ItemInventory.AddItem(data.ItemType);
         return true;
     }
 

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
-using FPS.Events;
 using UnityEngine;
 
 namespace FPS
 {
     /// <summary>
-    /// Items the player holds, counted per ItemType. An item is added when its pickup is taken
-    /// (ItemPickupEvent with error 0), and its handler, if the type has one, is started on the
-    /// player.
+    /// Items the player holds, counted per ItemType. FPSPlayerController.PickupItem adds an item
+    /// when its pickup is taken, and its handler, if the type has one, is started on the player.
     /// </summary>
     public class ItemInventory : MonoBehaviour
     {
@@ -23,24 +21,7 @@ namespace FPS
             return m_ItemDict.ContainsKey(itemType);
         }
 
-        private void OnEnable()
-        {
-            EventManager.PickupEvents.ItemPickupEvent += PickupEvents_ItemPickupEvent;
-        }
-
-        private void OnDisable()
-        {
-            EventManager.PickupEvents.ItemPickupEvent -= PickupEvents_ItemPickupEvent;
-        }
-
-        private void PickupEvents_ItemPickupEvent(ItemPickupData data, int error = 0)
-        {
-            if (error != 0) return;
-
-            AddItem(data.ItemType);
-        }
-
-        private void AddItem(ItemType itemType)
+        public void AddItem(ItemType itemType)
         {
             int count;
             m_ItemDict.TryGetValue(itemType, out count);

@@ -66,7 +66,17 @@ namespace FPS.Triggers
         {
         }
 
-        void M_Trigger_TriggerEvent()
+        void OnEnable()
+        {
+            m_Trigger.TriggerActionEvent += M_Trigger_TriggerEvent;
+        }
+
+        void OnDisable()
+        {
+            m_Trigger.TriggerActionEvent -= M_Trigger_TriggerEvent;
+        }
+
+        void M_Trigger_TriggerEvent(QUARILOR.TriggerSystem.TriggerActionEventInfo eventInfo)
         {
             // A delay of exactly zero runs now. Otherwise any pending delayed run is cancelled and
             // the wait starts again.

@@ -107,6 +107,7 @@ namespace FPS.Triggers
             base.OnTriggerEvent();
             foreach (var action in m_Actions)
             {
+                action.Execute();
             }
         }
     }

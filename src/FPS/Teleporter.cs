@@ -11,7 +11,7 @@ namespace FPS
     public class Teleporter : MonoBehaviour
     {
         public Trigger m_Trigger;
-        public TriggerHandler m_TriggerHandler;
+        public Triggers.TriggerHandlerEvenOlder m_TriggerHandler;
         public Transform m_Target; // Target transform to teleport to
         public Vector3 m_TargetPositionOffset = Vector3.zero;
         private float m_WarmupTime = 1f;
@@ -30,9 +30,20 @@ namespace FPS
             // wakes.
             m_PlayerFL = Singleton<FPSPlayerController>.Instance.FightLogic;
         }
+
+        private void OnEnable()
+        {
+            m_TriggerHandler.TriggerEvent += M_TriggerHandler_TriggerEvent;
+        }
+
+        private void OnDisable()
+        {
+            m_TriggerHandler.TriggerEvent -= M_TriggerHandler_TriggerEvent;
+        }
         
         private void M_TriggerHandler_TriggerEvent()
         {
+            Teleport();
         }
 
         private void Update()

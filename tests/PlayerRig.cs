@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Example;
 using FPS;
 using FPS.Audio;
+using FPS.Log;
 using QUARILOR.InputSystem;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,10 +11,11 @@ using UnityEngine.UI;
 namespace Tests
 {
     /// <summary>
-    /// The least of a scene that the trigger, teleporter, pickup and item scripts reach into: a floor,
-    /// the input, character, camera, player (FightLogic, ItemInventory), HUD, screen message, game
-    /// log, game, map, enemy and weapon controllers, and FPSControllers (no audio or VFX controller). Built under an inactive root that the test
-    /// activates.
+    /// The least of a scene that the trigger, teleporter, pickup and item scripts reach into: a
+    /// floor, the input, character, camera, player (FightLogic, ItemInventory), HUD, screen message,
+    /// game log with its pickup lines, the game, map, enemy and weapon (one ammo pool, no weapons)
+    /// controllers and FPSControllers; no audio or VFX controller. Built under an inactive root
+    /// that the test activates.
     /// </summary>
     public class PlayerRig
     {
@@ -19,6 +23,9 @@ namespace Tests
         public FPSCharacterController Character;
         public UIController UI;
         public MapController Map;
+        public WeaponController Weapons;
+        public AmmoType Bullets;
+        public AmmoPool Ammo;
         public Text Message;
         public Text ItemsText;
         public Text GameLogText;
@@ -97,12 +104,62 @@ namespace Tests
             PauseUI.SetActive(false);
             EndUI.SetActive(false);
 
-            Level.Add<WeaponController>(Level.Make("Weapons", root), ("m_StartingWeapon", Level.Asset<WeaponType>("None")));
+            Bullets = Level.Asset<AmmoType>("Bullets");
+            Ammo = Level.Asset<AmmoPool>("Bullets", ("m_AmmoType", Bullets), ("m_AmountMax", 50), ("m_AmountStart", 20));
+            Weapons = Level.Add<WeaponController>(Level.Make("Weapons", root), ("m_StartingWeapon", Level.Asset<WeaponType>("None")),
+                ("m_AmmoPoolList", new List<AmmoPool> { Ammo }));
             var controllers = Level.Make("Controllers", root);
             Level.Add<GameController>(controllers, ("m_GameSettings", Level.Asset<GameSettingsSO>("GameSettings")));
             Map = Level.Add<MapController>(controllers);
             Level.Add<EnemyController>(controllers);
+            Level.Add<GameLog>(controllers);
+            Level.Add<GameLogEventHandler>(controllers);
             Level.Add<FPSControllers>(controllers, ("m_FPSSettings", Level.Asset<FPSSettings>("FPSSettings")));
+        }
+    }
+
+    /// <summary>Base of the tests that run on the rig: the level root, the rig and the pickup helpers.</summary>
+    public abstract class PlayerRigTest : EngineTest
+    {
+        protected static readonly Vector3 Start = new Vector3(10f, 0f, 0f);
+
+        protected readonly GameObject m_Root;
+        protected readonly PlayerRig m_Rig;
+
+        protected PlayerRigTest()
+        {
+            m_Root = new GameObject("Level");
+            m_Root.SetActive(false);
+            m_Rig = new PlayerRig(m_Root.transform, Start, PlayerRig.Data(100, 100));
+        }
+
+        public static T Data<T>(string pickupType, params (string field, object value)[] fields) where T : PickupData
+        {
+            var data = Level.Asset<T>(pickupType + "Pickup", fields);
+            return Level.Set(data, "m_PickupType", Level.Asset<PickupType>(pickupType));
+        }
+
+        protected Pickup Place(PickupData data, Vector3 position)
+        {
+            var go = Level.Make(data.name, m_Root.transform, position + Vector3.up);
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            return Level.Add<Pickup>(go, ("m_Data", data));
+        }
+
+        /// <summary>Activates the level and runs its first frame.</summary>
+        protected void Activate()
+        {
+            m_Root.SetActive(true);
+            EngineHost.Step();
+        }
+
+        /// <summary>Activates the level, lets the given values be set, and walks the player onto the pickup.</summary>
+        protected void Touch(Vector3 position, Action set = null)
+        {
+            Activate();
+            set?.Invoke();
+            m_Rig.MoveTo(position);
+            EngineHost.Step();
         }
     }
 }

@@ -1,5 +1,6 @@
 using Example;
 using FPS;
+using FPS.Events;
 using FPS.Triggers;
 using UnityEngine;
 using Xunit;
@@ -77,6 +78,59 @@ namespace Tests
 
             Assert.True(m_Rig.Character.transform.position == Start + Vector3.up);
             AssertNoExceptions();
+        }
+
+        [Fact]
+        public void SecretUnlocksOnceAndMapEndPausesAndShowsTheEndPanelOnce()
+        {
+            var secret = TriggerTests.Zone(m_Root.transform, Vector3.up, ("m_OnEnterActions", TriggerTests.Actions("Trigger")),
+                ("m_OnExitActions", TriggerTests.Actions("Reset")));
+            Level.Add<SecretArea>(secret.gameObject, ("m_Trigger", secret));
+            var hidden = TriggerTests.Zone(m_Root.transform, new Vector3(-20f, 1f, 0f));
+            Level.Add<SecretArea>(hidden.gameObject, ("m_Trigger", hidden));
+            var end = TriggerTests.Zone(m_Root.transform, new Vector3(0f, 1f, 10f), ("m_OnEnterActions", TriggerTests.Actions("Toggle")));
+            Level.Add<MapEnd>(end.gameObject, ("m_Trigger", end));
+            int ends = 0;
+            void Count() => ends++;
+            EventManager.GameEvents.EndMapEvent += Count;
+            try
+            {
+                Activate();
+                Assert.Equal(0, m_Rig.Map.SecretsEnd);
+
+                m_Rig.MoveTo(Vector3.zero);
+                Assert.Equal("Secret area discovered", m_Rig.Message.text);
+                m_Rig.MoveTo(Start);
+                m_Rig.MoveTo(Vector3.zero);
+                Assert.Equal(50, m_Rig.Map.SecretsEnd);
+                m_Rig.MoveTo(new Vector3(0f, 0f, 10f));
+                Assert.True(GameController.Instance.m_GamePaused);
+                Assert.Equal((false, true), (m_Rig.PauseUI.activeSelf, m_Rig.EndUI.activeSelf));
+                m_Rig.MoveTo(Start);
+                m_Rig.MoveTo(new Vector3(0f, 0f, 10f));
+
+                Assert.Equal(1, ends);
+                Assert.Equal((false, true), (m_Rig.PauseUI.activeSelf, m_Rig.EndUI.activeSelf));
+                AssertNoExceptions();
+            }
+            finally
+            {
+                EventManager.GameEvents.EndMapEvent -= Count;
+            }
+        }
+
+        /// <summary>Found of total (secrets, kills, items): the floored percentage, 100 with nothing to count.</summary>
+        [Theory]
+        [InlineData(0, 0, 100)]
+        [InlineData(3, 7, 42)]
+        [InlineData(5, 8, 62)]
+        public void MapPercentagesAreFloored(int found, int total, int percent)
+        {
+            var map = m_Rig.Map;
+            (map.m_SecretsUnlocked, map.m_SecretsTotal, map.m_Kills, map.m_EnemiesTotal, map.m_ItemsCollected, map.m_ItemsTotal) =
+                (found, total, found, total, found, total);
+
+            Assert.Equal((percent, percent, percent), (map.SecretsEnd, map.KillsEnd, map.ItemsEnd));
         }
     }
 }

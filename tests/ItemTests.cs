@@ -61,6 +61,5 @@ namespace Tests
             Assert.Equal(health, m_Rig.FightLogic.Health);
             AssertNoExceptions();
         }
-
     }
 }

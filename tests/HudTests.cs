@@ -122,7 +122,9 @@ namespace Tests
             var keyCard = Asset<ItemType>("KeyCard");
             foreach (var item in new[] { keyCard, Asset<ItemType>("HealthRegen"), keyCard })
             {
-                FPS.Events.EventManager.PickupEvents._ItemPickupEvent(Asset<ItemPickupData>("Pickup", ("m_ItemType", item)));
+                var data = Asset<ItemPickupData>("Pickup", ("m_ItemType", item));
+                player.PickupItem(data);
+                FPS.Events.EventManager.PickupEvents._ItemPickupEvent(data);
             }
 
             player.FightLogic.Health = health;

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using FPS;
+using FPS.Data;
+using QUARILOR.TriggerSystem;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace Example
+{
+    /// <summary>
+    /// The world: a floor with a wall at its far end, an enemy spawner with its enemy prefab, one
+    /// pickup of each kind in a row to the player's left, a secret area to the right and the map end
+    /// behind. The player stands at the origin facing +Z, the enemy spawns ahead.
+    /// </summary>
+    public static partial class Level
+    {
+        public static readonly Vector3 EnemySpawnPosition = new Vector3(0f, 0f, 10f);
+        public static readonly Vector3 HealthPickupPosition = new Vector3(-3f, 0.5f, 0f);
+        public static readonly Vector3 ArmorPickupPosition = new Vector3(-5f, 0.5f, 0f);
+        public static readonly Vector3 WeaponPickupPosition = new Vector3(-7f, 0.5f, 0f);
+        public static readonly Vector3 AmmoPickupPosition = new Vector3(-9f, 0.5f, 0f);
+        public static readonly Vector3 ItemPickupPosition = new Vector3(-11f, 0.5f, 0f);
+        public static readonly Vector3 SecretAreaPosition = new Vector3(6f, 1f, 0f);
+        public static readonly Vector3 MapEndPosition = new Vector3(0f, 1f, -8f);
+
+        public static EnemyTypeSO EnemyType { get; private set; }
+        public static ItemType Key { get; private set; }
+
+        static GameObject s_EnemyPrefab;
+        static List<(string name, Vector3 position, PickupData data)> s_Pickups;
+        static TriggerActionType s_TriggerAction;
+
+        #region Assets
+
+        static void MakeWorldAssets()
+        {
+            EnemyType = Asset<EnemyTypeSO>("Soldier");
+            s_EnemyPrefab = EnemyPrefab();
+
+            var health = Asset<PickupType>("Health");
+            var armor = Asset<PickupType>("Armor");
+            var weapon = Asset<PickupType>("Weapon");
+            var ammo = Asset<PickupType>("Ammo");
+            var item = Asset<PickupType>("Item");
+            Key = Asset<ItemType>("Key");
+            s_Pickups = new List<(string, Vector3, PickupData)>
+            {
+                ("HealthPickup", HealthPickupPosition, Asset<HealthPickupData>("MegaHealth", ("m_PickupType", health),
+                    ("m_HealthPickupType", Asset<HealthPickupType>("Mega")), ("m_Value", 100), ("m_Overcharge", true))),
+                ("ArmorPickup", ArmorPickupPosition, Asset<ArmorPickupData>("SmallArmor", ("m_PickupType", armor),
+                    ("m_ArmorPickupType", Asset<ArmorPickupType>("Small")), ("m_Value", 25))),
+                ("WeaponPickup", WeaponPickupPosition, Asset<WeaponPickupData>("LauncherPickup", ("m_PickupType", weapon),
+                    ("m_WeaponType", Launcher), ("m_AmmoValue", 5))),
+                ("AmmoPickup", AmmoPickupPosition, Asset<AmmoPickupData>("SmallBullets", ("m_PickupType", ammo),
+                    ("m_AmmoPickupType", Asset<AmmoPickupType>("Small")), ("m_AmmoType", Bullets), ("m_AmmoValue", 12))),
+                ("ItemPickup", ItemPickupPosition, Asset<ItemPickupData>("KeyPickup", ("m_PickupType", item), ("m_ItemType", Key))),
+            };
+
+            s_TriggerAction = Asset<TriggerActionType>(TriggerActionType.TYPE_STR_TRIGGER);
+        }
+
+        /// <summary>
+        /// The enemy: body collider, awareness trigger (on a child, heard through the kinematic
+        /// body), hitboxes for body and head, one hitscan attack, and its agent.
+        /// </summary>
+        static GameObject EnemyPrefab()
+        {
+            int enemyLayer = Layer("Enemy"), hitboxLayer = Layer("Hitbox");
+            var enemy = Prefab("Soldier", enemyLayer);
+            enemy.tag = TagManager.ENEMY_TAG;
+
+            var fightData = Data(new FightLogicData(), ("m_HealthMax", 150), ("m_HealthStart", 150), ("m_HealthMaxOvercharge", 150),
+                ("m_ArmorMax", 50), ("m_ArmorStart", 0), ("m_ArmorMaxOvercharge", 50));
+            var data = Asset<EnemyData>("SoldierData", ("m_FightLogicData", fightData),
+                ("m_AwarenessRadius", 20f), ("m_EngagementRadius", 30f), ("m_FieldOfView", 90f),
+                ("m_EvaluatingDuration", 1f), ("m_StartSearchingDelay", 2f), ("m_SearchingDuration", 4f),
+                ("m_MoveSpeed", 2f), ("m_AngularSpeed", 180f), ("m_AttackCooldownMin", 1.5f), ("m_AttackCooldownMax", 3f),
+                ("m_AudioClipIdle", Clip("soldier_idle", 2f)), ("m_AudioClipWakeup", Clip("soldier_wakeup")),
+                ("m_AudioClipEngage", Clip("soldier_engage")), ("m_AudioClipSearch", Clip("soldier_search")),
+                ("m_AudioClipPrepareAttack", Clip("soldier_prepare")), ("m_AudioClipAttack", Clip("soldier_attack")),
+                ("m_AudioClipPain", Clip("soldier_pain")), ("m_AudioClipDeath", Clip("soldier_death", 1f)));
+            var attackData = Asset<EnemyAttackData>("SoldierRifle", ("m_ScanType", WeaponScanType.Hitscan),
+                ("m_Range", new MinMaxFloat(0f, 25f)), ("m_DamageData", new DamageData(5f)),
+                ("m_BurstCount", 3), ("m_BurstRate", 4f), ("m_Spread", Spread(0.5f)),
+                ("m_SpreadProjection", WeaponSpreadProjectionType.Target), ("m_PrepareAttackTime", 0.5f),
+                ("m_AttackCooldownTime", 1f), ("m_HitscanRange", 50f),
+                ("m_AudioClipPrepareAttack", Clip("rifle_prepare")), ("m_AudioClipAttack", Clip("rifle_shot", 0.2f)));
+
+            var body = Add<CapsuleCollider>(enemy, ("center", new Vector3(0f, 1f, 0f)), ("radius", 0.4f), ("height", 2f));
+            Add<Rigidbody>(enemy, ("isKinematic", true), ("useGravity", false));
+            var agent = Add<NavMeshAgent>(enemy, ("stoppingDistance", 5f));
+            var fightLogic = Add<FightLogic>(enemy, ("m_Data", fightData));
+            var controller = new RuntimeAnimatorController { name = "SoldierAnimator" };
+            controller.animationClips = new[] { AnimationClip.Create("Enemy@PrepareAttack", 0.5f), AnimationClip.Create("Enemy@Attack", 0.75f) };
+            var animator = Add<Animator>(enemy, ("m_Controller", controller));
+
+            var awareness = Add<SphereCollider>(Child(enemy, "Awareness", layer: Layer("Ignore Hitscan")), ("m_IsTrigger", true));
+            var model = Child(enemy, "Model", layer: enemyLayer);
+
+            var bodyHitbox = Child(enemy, "Body", layer: hitboxLayer);
+            Add<BoxCollider>(bodyHitbox, ("m_IsTrigger", true), ("center", new Vector3(0f, 0.95f, 0f)), ("size", new Vector3(0.8f, 1.3f, 0.5f)));
+            Add<Hitbox>(bodyHitbox, ("m_FightLogic", fightLogic));
+            Add<SurfaceInfo>(bodyHitbox, ("m_SurfaceTypeData", s_FleshSurface));
+            var head = Child(enemy, "Head", new Vector3(0f, 1.8f, 0f), hitboxLayer);
+            Add<SphereCollider>(head, ("m_IsTrigger", true), ("radius", 0.25f));
+            Add<Hitbox>(head, ("m_FightLogic", fightLogic), ("m_DamageMultiplier", 2f));
+            Add<SurfaceInfo>(head, ("m_SurfaceTypeData", s_FleshSurface));
+
+            var attackRoot = Child(enemy, "AttackRoot", new Vector3(0f, 1.5f, 0.3f), enemyLayer);
+            var attack = Add<EnemyAttack>(Child(enemy, "Rifle", new Vector3(0f, 1.5f, 0f), enemyLayer), ("m_Data", attackData));
+            var projectileRoot = Child(enemy, "ProjectileRoot", new Vector3(0f, 1.5f, 0.5f), enemyLayer);
+
+            Add<Enemy>(enemy, ("m_EnemyType", EnemyType), ("m_Data", data), ("m_Collider", body), ("m_AwarenessTrigger", awareness),
+                ("m_FightLogic", fightLogic), ("m_ModelRoot", model.transform), ("m_Animator", animator),
+                ("m_AudioSource", Source(enemy)), ("m_AudioSourceAttack", Source(enemy)), ("m_NavMeshAgent", agent),
+                ("m_ProjectileRoot", projectileRoot.transform), ("m_AttackRoot", attackRoot.transform),
+                ("m_AttackList", new List<EnemyAttack> { attack }));
+            return enemy;
+        }
+
+        #endregion
+
+        #region Scene
+
+        static void BuildWorld()
+        {
+            var floor = Make("Floor", position: new Vector3(0f, -0.5f, 0f));
+            Add<BoxCollider>(floor, ("size", new Vector3(40f, 1f, 40f)));
+            var wall = Make("Wall", position: new Vector3(0f, 2f, 20f));
+            Add<BoxCollider>(wall, ("size", new Vector3(40f, 4f, 1f)));
+
+            var spawner = Make("EnemySpawner", position: EnemySpawnPosition);
+            spawner.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            Add<EnemySpawner>(spawner, ("m_EnemyType", EnemyType), ("m_AutoRespawnRate", 1f));
+
+            var pickups = Make("Pickups");
+            foreach (var (name, position, data) in s_Pickups)
+            {
+                var pickup = Make(name, pickups.transform, position, Layer("Ignore Hitscan"));
+                Add<BoxCollider>(pickup, ("m_IsTrigger", true));
+                Add<Pickup>(pickup, ("m_Data", data));
+            }
+
+            var secret = TriggerZone("SecretArea", SecretAreaPosition);
+            Add<SecretArea>(secret.gameObject, ("m_Trigger", secret));
+            var mapEnd = TriggerZone("MapEnd", MapEndPosition);
+            Add<MapEnd>(mapEnd.gameObject, ("m_Trigger", mapEnd));
+        }
+
+        /// <summary>A 2 m trigger zone that is triggered when the player enters it.</summary>
+        static Trigger TriggerZone(string name, Vector3 position)
+        {
+            var zone = Make(name, position: position, layer: Layer("Ignore Hitscan"));
+            Add<BoxCollider>(zone, ("m_IsTrigger", true), ("size", new Vector3(2f, 2f, 2f)));
+            return Add<Trigger>(zone, ("m_OnEnterActions", new List<TriggerAction> { Data(new TriggerAction(), ("m_ActionType", s_TriggerAction)) }));
+        }
+
+        #endregion
+    }
+}

@@ -26,10 +26,6 @@ namespace FPS
 
         private void Awake() {
             transform = base.transform;
-        }
-
-        private void Start()
-        {
             // The inspector intensity is saved before OnEnable zeroes it, and reused at each
             // blast.
             m_LightIntensityDefault = m_Light.intensity;

@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using FPS;
+using FPS._FightLogic.Handler;
+using QUARILOR.Pooling;
+using UnityEngine;
+using Xunit;
+using static Tests.Fighters;
+
+namespace Tests
+{
+    /// <summary>C7: FightLogicHandler and its actions, picked by the action asset's name.</summary>
+    public class FightLogicHandlerTests : EngineTest
+    {
+        /// <summary>One entry of the handler's list: the action asset (named as the inspector names it) and its data.</summary>
+        static FightLogicHandlerActionManager Action<TAction>(string name, string dataField = null, object data = null) where TAction : FightLogicHandlerAction
+        {
+            var manager = new FightLogicHandlerActionManager();
+            Set(manager, "m_Action", Level.Asset<TAction>(name));
+            if (dataField != null) Set(manager, dataField, data);
+            return manager;
+        }
+
+        static FightLogicHandlerActionManager SetActive(bool value, params GameObject[] targets)
+        {
+            var data = new SetActiveActionData();
+            Set(data, "m_TargetList", targets.ToList());
+            Set(data, "m_Value", value);
+            return Action<SetActiveAction>("SetActive", "m_SetActiveActionData", data);
+        }
+
+        static PrefabType PrefabType(GameObject prefab, string poolKey = "", float lifetime = 0f)
+        {
+            var type = new PrefabType();
+            Set(type, "m_GameObject", prefab);
+            Set(type, "m_PrefabPoolKey", poolKey);
+            Set(type, "m_Lifetime", lifetime);
+            return type;
+        }
+
+        static FightLogicHandlerActionManager Instantiate(Transform at, Vector3 offset, params PrefabType[] prefabs)
+        {
+            var data = new InstantiateActionData();
+            Set(data, "m_Transform", at);
+            Set(data, "m_PositionOffset", offset);
+            Set(data, "m_Prefabs", prefabs.ToList());
+            return Action<InstantiateAction>("Instantiate", "m_InstantiateAction", data);
+        }
+
+        static FightLogicHandler Handler(GameObject go, FightLogicEventType eventType, FightLogicHandlerDataSource source, FightLogic fightLogic,
+            params FightLogicHandlerActionManager[] actions)
+        {
+            return Add<FightLogicHandler>(go,
+                ("m_EventType", eventType),
+                ("m_EventSource", source),
+                ("m_DataSource", source),
+                ("m_FightLogic", fightLogic),
+                ("m_Hitbox", HitboxOf(fightLogic)),
+                ("m_ActionList", actions.ToList()));
+        }
+
+        [Fact]
+        public void OnDeathHandlerHidesPlaysSpawnsAndDropsPieces()
+        {
+            var root = Root();
+            var body = Body(root, "Barrel", new Vector3(0f, 0f, 5f), FightData(10, 0, 0f));
+            var model = Level.Child(body.gameObject, "Model");
+            var piece = Level.Child(body.gameObject, "Piece", new Vector3(0f, 1f, 0f));
+            Add<MeshCollider>(piece);
+            var source = Add<AudioSource>(body.gameObject);
+            var smoke = Level.Prefab("Smoke");
+            var debris = Level.Prefab("Debris");
+            PoolManager.CreatePool(new PoolData("debris", debris, 2));
+
+            var audio = new PlayAudioActionData();
+            Set(audio, "m_AudioSource", source);
+            Set(audio, "m_AudioClip", AudioClip.Create("burst", 1f));
+            var rigidbody = new AddRigidbodyActionData();
+            Set(rigidbody, "m_TargetList", new List<GameObject> { piece });
+            Handler(body.gameObject, FightLogicEventType.OnDeath, FightLogicHandlerDataSource.This, body,
+                SetActive(false, model),
+                Action<PlayAudioAction>("PlayAudio", "m_PlayAudioActionData", audio),
+                Instantiate(body.gameObject.transform, new Vector3(0f, 2f, 0f), PrefabType(smoke, lifetime: 1f), PrefabType(smoke, "debris")),
+                Action<AddRigidbodyAction>("AddRigidbody", "m_RigidbodyAction", rigidbody));
+            root.SetActive(true);
+            EngineHost.Step();
+
+            FightLogicHelper.Attack(body, Damage(5));
+            Assert.True(model.activeSelf);
+            FightLogicHelper.Attack(body, Damage(5));
+
+            Assert.False(model.activeSelf);
+            Assert.Equal("burst", source.clip.name);
+            Assert.True(source.isPlaying);
+            var smokeCopy = GameObject.Find("Smoke(Clone)");
+            Assert.Equal(new Vector3(0f, 2f, 5f), smokeCopy.transform.position);
+            var debrisCopy = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Single(go => go.name.StartsWith("Debris"));
+            Assert.Equal(new Vector3(0f, 2f, 5f), debrisCopy.transform.position);
+            Assert.True(piece.GetComponent<MeshCollider>().convex);
+            Assert.Null(piece.transform.parent);
+            var body2 = piece.GetComponent<Rigidbody>();
+            Assert.True(body2.useGravity);
+            Assert.Equal(1f, body2.velocity.y, 3);
+
+            EngineHost.Run(1.1f);
+            Assert.Null(GameObject.Find("Smoke(Clone)"));
+            Assert.True(debrisCopy.activeInHierarchy);
+            Assert.True(piece.transform.position.y < 1f);
+            AssertNoExceptions();
+        }
+
+        [Theory]
+        [InlineData(FightLogicHandlerDataSource.This, false, 0, 2)]
+        [InlineData(FightLogicHandlerDataSource.This, true, 80, 1)]
+        [InlineData(FightLogicHandlerDataSource.Hitbox, false, 0, 2)]
+        [InlineData(FightLogicHandlerDataSource.Hitbox, true, 35, 1)]
+        public void OnDamageHandlerRunsOnEveryHitOrAtOrBelowAHealthThreshold(FightLogicHandlerDataSource source, bool useThreshold, int threshold, int runs)
+        {
+            var root = Root();
+            // The body has 100 health and its hitbox half of it.
+            var body = Body(root, "Body", Vector3.zero, FightData(100, 0, 0f), ("m_HealthRatio", 0.5f));
+            var mark = Level.Prefab("Mark");
+            var handler = Handler(body.gameObject, FightLogicEventType.OnDamageTaken, source, body,
+                Instantiate(body.gameObject.transform, Vector3.zero, PrefabType(mark)));
+            Set(handler, "m_UseHealthTreshold", useThreshold);
+            Set(handler, "m_HealthTreshold", threshold);
+            root.SetActive(true);
+            EngineHost.Step();
+
+            // Two hits of 10: the body goes to 90 then 80, its hitbox to 40 then 30.
+            FightLogicHelper.Attack(HitboxOf(body), Damage(10));
+            FightLogicHelper.Attack(HitboxOf(body), Damage(10));
+
+            Assert.Equal(runs, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Mark(Clone)"));
+            AssertNoExceptions();
+        }
+
+        [Theory]
+        [InlineData(FightLogicHandlerDataSource.This, 0)]
+        [InlineData(FightLogicHandlerDataSource.Hitbox, 1)]
+        public void OnDeathHandlerRunsOnTheDeathOfItsSource(FightLogicHandlerDataSource source, int runsOnHitboxDeath)
+        {
+            var root = Root();
+            var body = Body(root, "Body", Vector3.zero, FightData(100, 0, 0f), ("m_HealthRatio", 0.5f));
+            var mark = Level.Prefab("Mark");
+            Handler(body.gameObject, FightLogicEventType.OnDeath, source, body,
+                Instantiate(body.gameObject.transform, Vector3.zero, PrefabType(mark)));
+            root.SetActive(true);
+            EngineHost.Step();
+
+            FightLogicHelper.Attack(HitboxOf(body), Damage(60));
+            Assert.Equal(runsOnHitboxDeath, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Mark(Clone)"));
+            FightLogicHelper.Attack(HitboxOf(body), Damage(60));
+            Assert.Equal(1, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Mark(Clone)"));
+            AssertNoExceptions();
+        }
+
+        [Theory]
+        [InlineData(true, false, false)]
+        [InlineData(false, true, true)]
+        public void ActionsRunInListOrderAndDataOnlyActionsAcceptTheirData(bool first, bool second, bool result)
+        {
+            var root = Root();
+            var body = Body(root, "Body", Vector3.zero, FightData(100, 0, 0f));
+            var target = Level.Child(body.gameObject, "Target");
+            Handler(body.gameObject, FightLogicEventType.OnDamageTaken, FightLogicHandlerDataSource.This, body,
+                SetActive(first, target),
+                Action<AnimationAction>("Animation"),
+                Action<MaterialAction>("Material"),
+                Action<TriggerAction>("Trigger"),
+                Action<SetActiveAction>("Unknown"),
+                new FightLogicHandlerActionManager(),
+                SetActive(second, target));
+            root.SetActive(true);
+
+            FightLogicHelper.Attack(body, Damage(10));
+
+            Assert.Equal(result, target.activeSelf);
+            AssertNoExceptions();
+        }
+    }
+}

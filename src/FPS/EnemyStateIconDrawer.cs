@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using FPS.Events;
 
 namespace FPS {
 
@@ -16,17 +17,23 @@ namespace FPS {
 
 		#region Methods: Unity
 		private void OnEnable() {
+			EventManager.EnemyStateEvent += M_Enemy_SetEnemyStateEvent;
 		}
 
 		private void OnDisable() {
+			EventManager.EnemyStateEvent -= M_Enemy_SetEnemyStateEvent;
 		}
 		#endregion
 
 		/// <summary>
 		/// Shows the sprite whose name's second underscore-separated part matches the state name,
-		/// or none if no sprite matches. A sprite name without an underscore throws here.
+		/// or none if no sprite matches. A sprite name without an underscore throws here. States of
+		/// other enemies are ignored.
 		/// </summary>
-		private void M_Enemy_SetEnemyStateEvent(EnemyState enemyState) {
+		private void M_Enemy_SetEnemyStateEvent(Enemy enemy, EnemyState enemyState) {
+			if (enemy != m_Enemy) {
+				return;
+			}
 			m_SpriteRenderer.sprite = null;
 			foreach (Sprite sprite in m_Sprites) {
 				if (string.Compare(enemyState.ToString(), sprite.name.Split('_')[1]) == 0){

@@ -57,6 +57,28 @@ namespace Tests
         }
 
         /// <summary>
+        /// A projectile prefab as the enemy's ProjectileData names it: a small kinematic trigger
+        /// with model, audio, light, FightLogic and hitbox. It is on the Enemy layer, the layer
+        /// whose colliders (the enemy's own body and awareness sphere) it must fly through.
+        /// </summary>
+        public static ProjectileData Projectile(string name, float speed)
+        {
+            var prefab = Level.Prefab(name, Level.Layer("Enemy"));
+            var collider = Level.Add<SphereCollider>(prefab, ("radius", 0.1f), ("m_IsTrigger", true));
+            Level.Add<Rigidbody>(prefab, ("isKinematic", true), ("useGravity", false));
+            var hitboxObject = Level.Child(prefab, "Hitbox", layer: Level.Layer("Hitbox"));
+            Level.Add<SphereCollider>(hitboxObject, ("radius", 0.1f));
+            var projectile = Level.Add<Projectile>(prefab,
+                ("m_ModelRoot", Level.Child(prefab, "Model").transform),
+                ("m_AudioSource", Level.Add<AudioSource>(prefab)),
+                ("m_Light", Level.Add<Light>(prefab)),
+                ("m_Collider", collider),
+                ("m_FightLogic", Level.Add<FightLogic>(prefab, ("m_Data", FightData(1, 0, 0f)))),
+                ("m_Hitbox", Level.Add<Hitbox>(hitboxObject)));
+            return Level.Asset<ProjectileData>(name + "Data", ("m_Speed", speed), ("m_Lifetime", 3f), ("m_ProjectilePrefab", projectile));
+        }
+
+        /// <summary>
         /// The game controller that holds the settings asset the attacks read the difficulty from.
         /// Its behaviour stays disabled: enabling it hooks the player's death, and no player is built.
         /// </summary>

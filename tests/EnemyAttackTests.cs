@@ -17,7 +17,7 @@ namespace Tests
     public class EnemyAttackTests : EngineTest
     {
         /// <summary>An enemy at the origin looking along z and a target 10 ahead that has just hit it.</summary>
-        static (Enemy enemy, FightLogic target, GameObject root) Fight(EnemyAttackData attack, GameDifficultyType difficulty = GameDifficultyType.Normal,
+        static (Enemy enemy, FightLogic target) Fight(EnemyAttackData attack, GameDifficultyType difficulty = GameDifficultyType.Normal,
             System.Action<GameObject> more = null)
         {
             var root = Root();
@@ -28,7 +28,7 @@ namespace Tests
             root.SetActive(true);
             EngineHost.Step();
             FightLogicHelper.Attack(target, enemy.FightLogic, Damage(1));
-            return (enemy, target, root);
+            return (enemy, target);
         }
 
         static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
@@ -41,7 +41,7 @@ namespace Tests
             var enemyStates = new List<EnemyState>();
             var attackStates = new List<EnemyAttackState>();
             EventManager.EnemyStateEvent += (e, s) => enemyStates.Add(s);
-            var (enemy, target, _) = Fight(data);
+            var (enemy, target) = Fight(data);
             var attack = enemy.GetComponentInChildren<EnemyAttack>();
             attack.AttackStateEvent += s => attackStates.Add(s);
 
@@ -79,7 +79,7 @@ namespace Tests
         public void AttackIsAvailableOnlyWithTheTargetInItsRangeAndAMaximumOfZeroIsAThousand(float min, float max, float distance, bool starts)
         {
             var data = Attack("Rifle", 10, ("m_Range", new MinMaxFloat(min, max)));
-            var (enemy, target, _) = Fight(data, more: root => root.transform.Find("Target").position = new Vector3(0f, 1f, distance));
+            var (enemy, target) = Fight(data, more: root => root.transform.Find("Target").position = new Vector3(0f, 1f, distance));
 
             EngineHost.Step();
 
@@ -92,7 +92,7 @@ namespace Tests
         public void BurstRateOfZeroFiresTheWholeBurstAtOnce()
         {
             var data = Attack("Shotgun", 10, ("m_BurstCount", 3), ("m_BurstRate", 0f), ("m_AttackCooldownTime", 1f));
-            var (enemy, target, _) = Fight(data);
+            var (enemy, target) = Fight(data);
             EngineHost.Run(0.48f);
             Assert.Equal(100, target.Health);
 
@@ -109,7 +109,7 @@ namespace Tests
         public void ShotsAimAtTheTrackedTargetOrWhereItStood(bool track, float health)
         {
             var data = Attack("Rifle", 10, ("m_TrackTarget", track));
-            var (enemy, target, _) = Fight(data);
+            var (enemy, target) = Fight(data);
             EngineHost.Run(0.2f);
 
             target.transform.position = new Vector3(3f, 1f, 10f);
@@ -128,7 +128,7 @@ namespace Tests
             Set(spread, "m_Horizontal", new MinMaxFloat(3f, 3f));
             var data = Attack("Rifle", 10, ("m_Spread", spread), ("m_SpreadProjection", projection));
             FightLogic beside = null;
-            var (enemy, target, _) = Fight(data, more: root => beside = Body(root, "Beside", new Vector3(besideX, 1f, 10f), FightData(100, 0, 0f)));
+            var (enemy, target) = Fight(data, more: root => beside = Body(root, "Beside", new Vector3(besideX, 1f, 10f), FightData(100, 0, 0f)));
 
             EngineHost.Run(0.6f);
 
@@ -151,7 +151,7 @@ namespace Tests
         {
             var data = Attack("Gun", 20);
             if (projectile) Set(data, "m_ProjectileData", Projectile("Plasma", 20f));
-            var (enemy, target, _) = Fight(data, difficulty);
+            var (enemy, target) = Fight(data, difficulty);
 
             // The shot leaves after half a second; a projectile then flies the 9 units at 20 a second.
             EngineHost.Run(0.6f);

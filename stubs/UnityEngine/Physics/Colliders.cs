@@ -64,6 +64,14 @@ namespace UnityEngine
 
         internal static float MaxAbs(float a, float b) => Mathf.Max(Mathf.Abs(a), Mathf.Abs(b));
 
+        /// <summary>A box of the given local center and size.</summary>
+        internal Shape Box(Vector3 center, Vector3 size)
+        {
+            Vector3 s = transform.lossyScale;
+            var half = new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f;
+            return Shape.Box(transform.TransformPoint(center), transform.rotation, half);
+        }
+
         /// <summary>A capsule along one local axis (0 x, 1 y, 2 z), as capsules and the character controller are.</summary>
         internal Shape Capsule(Vector3 center, float radius, float height, int direction)
         {
@@ -83,12 +91,7 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override Shape GetShape()
-        {
-            Vector3 s = transform.lossyScale;
-            var half = new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f;
-            return Shape.Box(transform.TransformPoint(center), transform.rotation, half);
-        }
+        internal override Shape GetShape() => Box(center, size);
     }
 
     /// <summary>A mesh collider stands in as the box of its mesh, which the host sets as center and size.</summary>
@@ -98,12 +101,7 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override Shape GetShape()
-        {
-            Vector3 s = transform.lossyScale;
-            var half = new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f;
-            return Shape.Box(transform.TransformPoint(center), transform.rotation, half);
-        }
+        internal override Shape GetShape() => Box(center, size);
     }
 
     public class SphereCollider : Collider

@@ -70,13 +70,20 @@ namespace Example
                     break;
                 case "wait":
                     if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Wait(seconds);
-                    else Console.Error.WriteLine("wait: seconds expected: " + line);
+                    else Complain("wait: seconds expected: " + line);
                     break;
                 default:
-                    Console.Error.WriteLine("unknown command: " + line);
+                    Complain("unknown command: " + line);
                     break;
             }
             return true;
+        }
+
+        /// <summary>A line the host could not take, after what was printed before it.</summary>
+        static void Complain(string text)
+        {
+            Console.Out.Flush();
+            Console.Error.WriteLine(text);
         }
 
         #region Input
@@ -84,9 +91,10 @@ namespace Example
         /// <summary>Holds or releases an input button (by its name) or a key (by its KeyCode name).</summary>
         static bool Press(string name, bool down)
         {
-            if (Level.Axes.Contains(name))
+            string button = InputName(name);
+            if (button != null)
             {
-                EngineHost.SetButton(name, down);
+                EngineHost.SetButton(button, down);
                 return true;
             }
             if (!char.IsDigit(name.FirstOrDefault()) && Enum.TryParse(name, true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key))
@@ -94,7 +102,7 @@ namespace Example
                 EngineHost.SetKey(key, down);
                 return true;
             }
-            Console.Error.WriteLine("no such key or button: " + name);
+            Complain("no such key or button: " + name);
             return false;
         }
 
@@ -102,17 +110,19 @@ namespace Example
         static void Axis(string argument)
         {
             int split = argument.LastIndexOf(' ');
-            string name = split > 0 ? argument.Substring(0, split).Trim() : "";
-            if (split > 0 && Level.Axes.Contains(name)
-                && float.TryParse(argument.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+            string name = split > 0 ? InputName(argument.Substring(0, split).Trim()) : null;
+            if (name != null && float.TryParse(argument.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             {
                 EngineHost.SetAxis(name, value);
             }
             else
             {
-                Console.Error.WriteLine("axis: name and value expected: " + argument);
+                Complain("axis: name and value expected: " + argument);
             }
         }
+
+        /// <summary>The input button or axis of that name (in any case), or null.</summary>
+        static string InputName(string name) => Level.Axes.FirstOrDefault(a => string.Equals(a, name, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>Text typed into the focused input field (else into the game's typed input).</summary>
         static void Type(string text)

@@ -165,6 +165,8 @@ namespace UnityEngine
             }
             var colliders = LiveColliders();
             var shapes = colliders.Select(c => c.GetShape()).ToList();
+            // Colliders of one body (its object and children) never touch each other, as in the engine.
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -172,6 +174,7 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i], b = colliders[j];
                     if (!a.m_IsTrigger && !b.m_IsTrigger || a.gameObject == b.gameObject) continue;
+                    if (bodies[i] != null && bodies[i] == bodies[j]) continue;
                     if (!shapes[i].Bounds.Intersects(shapes[j].Bounds) || !Shape.Overlap(shapes[i], shapes[j])) continue;
                     now.Add(a.m_Id < b.m_Id ? (a, b) : (b, a));
                 }

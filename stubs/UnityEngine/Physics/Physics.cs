@@ -176,8 +176,6 @@ namespace UnityEngine
                     if (!a.m_IsTrigger && !b.m_IsTrigger || a.gameObject == b.gameObject) continue;
                     if (bodies[i] != null && bodies[i] == bodies[j]) continue;
                     if (!shapes[i].Bounds.Intersects(shapes[j].Bounds) || !Shape.Overlap(shapes[i], shapes[j])) continue;
-                    // The colliders of one rigidbody are one body: they never touch each other, as in the engine.
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
                     now.Add(a.m_Id < b.m_Id ? (a, b) : (b, a));
                 }
             }

@@ -12,25 +12,12 @@ namespace Tests
     public class AssetTests : EngineTest
     {
         static AssetCollectionGameObject Item(string key, GameObject prefab, bool createPool = false, int poolSize = 0, bool addPoolObject = true, float lifetime = 0f)
-        {
-            var item = new AssetCollectionGameObject();
-            Set(item, "m_Key", key);
-            Set(item, "m_GameObject", prefab);
-            Set(item, "m_CreatePool", createPool);
-            Set(item, "m_PoolSize", poolSize);
-            Set(item, "m_AddPoolObjectScript", addPoolObject);
-            Set(item, "m_PoolObjectLifetime", lifetime);
-            return item;
-        }
+            => Data(new AssetCollectionGameObject(), ("m_Key", key), ("m_GameObject", prefab), ("m_CreatePool", createPool),
+                ("m_PoolSize", poolSize), ("m_AddPoolObjectScript", addPoolObject), ("m_PoolObjectLifetime", lifetime));
 
         static AssetCollection Collection(string key, params AssetCollectionGameObject[] items)
-        {
-            var collection = new AssetCollection();
-            Set(collection, "m_Key", key);
-            Set(collection, "m_AssetType", Asset<AssetCollectionAssetType>(AssetCollectionAssetType.TYPESTR_GAME_OBJECT));
-            Set(collection, "m_GameObjectList", items.ToList());
-            return collection;
-        }
+            => Data(new AssetCollection(), ("m_Key", key),
+                ("m_AssetType", Asset<AssetCollectionAssetType>(AssetCollectionAssetType.TYPESTR_GAME_OBJECT)), ("m_GameObjectList", items.ToList()));
 
         static AssetDatabase Database(params AssetCollection[] collections)
             => Asset<AssetDatabase>("Database", ("m_CollectionList", collections.ToList()));
@@ -44,7 +31,7 @@ namespace Tests
             imp.AddComponent<BoxCollider>();
             var otherImp = Prefab("OtherImp");
             var boss = Prefab("Boss");
-            var root = Rig.Root();
+            var root = Root();
             var manager = Add<AssetsManager>(root, ("m_DatabaseList", new List<AssetDatabase>
             {
                 Database(Collection("Enemies", Item("Imp", imp))),
@@ -69,7 +56,7 @@ namespace Tests
         [Fact]
         public void InitMakesPoolsForCollectionsOrItemsThatAskTheCollectionsSettingsFirst()
         {
-            var root = Rig.Root();
+            var root = Root();
             var enemies = Collection("Enemies", Item("Imp", Prefab("Imp"), poolSize: 5, addPoolObject: false));
             Set(enemies, "m_CreatePools", true);
             Set(enemies, "m_PoolSize", 2);

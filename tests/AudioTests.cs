@@ -14,22 +14,15 @@ namespace Tests
     public class AudioTests : EngineTest
     {
         static AudioClipCollectionItem Item(string key, AudioClip clip = null, List<AudioClip> clips = null, bool loop = false, AudioSource source = null)
-        {
-            var item = new AudioClipCollectionItem(key, clips ?? new List<AudioClip>(), source);
-            Set(item, "m_AudioClip", clip);
-            Set(item, "m_Loop", loop);
-            return item;
-        }
+            => Data(new AudioClipCollectionItem(key, clips ?? new List<AudioClip>(), source), ("m_AudioClip", clip), ("m_Loop", loop));
 
         /// <summary>An asset database with one audio collection of (key, clip) items.</summary>
         public static AssetDatabase AudioDatabase(string collectionKey, params (string key, AudioClip clip)[] items)
-        {
-            var collection = new AssetCollection();
-            Set(collection, "m_Key", collectionKey);
-            Set(collection, "m_AssetType", Asset<AssetCollectionAssetType>(AssetCollectionAssetType.TYPESTR_AUDIO_CLIP));
-            Set(collection, "m_AudioClipList", items.Select(i => Set(Set(new AssetCollectionAudioClip(), "m_Key", i.key), "m_AudioClip", i.clip)).ToList());
-            return Asset<AssetDatabase>("Database", ("m_CollectionList", new List<AssetCollection> { collection }));
-        }
+            => Asset<AssetDatabase>("Database", ("m_CollectionList", new List<AssetCollection>
+            {
+                Data(new AssetCollection(), ("m_Key", collectionKey), ("m_AssetType", Asset<AssetCollectionAssetType>(AssetCollectionAssetType.TYPESTR_AUDIO_CLIP)),
+                    ("m_AudioClipList", items.Select(i => Data(new AssetCollectionAudioClip(), ("m_Key", i.key), ("m_AudioClip", i.clip))).ToList())),
+            }));
 
         [Fact]
         public void ManagerPlaysStopsAndPlayNewsItemsByCollectionAndItemKey()
@@ -37,7 +30,7 @@ namespace Tests
             var jump = AudioClip.Create("jump", 1f);
             var pains = new List<AudioClip> { AudioClip.Create("pain1", 1f), AudioClip.Create("pain2", 1f), AudioClip.Create("pain3", 1f) };
             var theme = AudioClip.Create("theme", 60f);
-            var root = Rig.Root();
+            var root = Root();
             var managerSource = root.AddComponent<AudioSource>();
             var player = Child(root, "Player");
             var source = player.AddComponent<AudioSource>();
@@ -77,7 +70,7 @@ namespace Tests
         {
             var group = new AudioMixerGroup();
             var ownGroup = new AudioMixerGroup();
-            var root = Rig.Root();
+            var root = Root();
             var source = root.AddComponent<AudioSource>();
             var ownSource = Child(root, "Own").AddComponent<AudioSource>();
             ownSource.outputAudioMixerGroup = ownGroup;
@@ -103,7 +96,7 @@ namespace Tests
         public void AudioControllerPlaysItsStartTrackFromTheMusicCollection()
         {
             var theme = AudioClip.Create("Theme", 60f);
-            var root = Rig.Root();
+            var root = Root();
             var source = root.AddComponent<AudioSource>();
             source.playOnAwake = false;
             Add<AudioController>(root, ("m_AudioSource", source), ("m_StartTrack", "theme"),

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using FPS;
 using UnityEngine;
@@ -15,42 +14,14 @@ namespace Tests
         FPSConsole m_Console;
         RectTransform m_Panel;
         InputField m_Field;
-        EventSystem m_EventSystem;
-        AmmoPool m_AmmoPool;
-        WeaponSlot m_WeaponSlot;
 
-        /// <summary>
-        /// The console on its canvas, and a WeaponController with one ammo pool. The weapon slot
-        /// (locked) is handed to the controller once it is awake: a slot's Init instantiates its
-        /// weapon onto the player's weapon root, which only the level's rig has.
-        /// </summary>
+        /// <summary>The level's console.</summary>
         void Build()
         {
-            var root = Rig.Root();
-            m_EventSystem = Child(root, "EventSystem").AddComponent<EventSystem>();
-            var canvas = Child(root, "Console").AddComponent<Canvas>();
-            m_Panel = Child(canvas.gameObject, "Panel").AddComponent<RectTransform>();
-            m_Panel.sizeDelta = new Vector2(800f, 200f);
-            m_Field = Child(m_Panel.gameObject, "Field").AddComponent<InputField>();
-            m_Console = Add<FPSConsole>(canvas.gameObject, ("m_PanelTransform", m_Panel), ("m_Canvas", canvas),
-                ("m_GameInfoText", Rig.Text(m_Panel.gameObject, "Info")), ("m_ConsoleText", Rig.Text(m_Panel.gameObject, "Lines")),
-                ("m_ConsoleInputField", m_Field));
-
-            m_AmmoPool = Asset<AmmoPool>("Bullets", ("m_AmmoType", Asset<AmmoType>("Bullets")), ("m_AmountStart", 5), ("m_AmountMax", 50));
-            var weaponController = Add<WeaponController>(Child(root, "WeaponController"),
-                ("m_StartingWeapon", Asset<WeaponType>("Pistol")), ("m_AmmoPoolList", new List<AmmoPool> { m_AmmoPool }));
-            root.SetActive(true);
-            m_WeaponSlot = Asset<WeaponSlot>("Launcher");
-            Set(weaponController, "m_WeaponSlotList", new List<WeaponSlot> { m_WeaponSlot });
-            EngineHost.Step();
-        }
-
-        void Press(KeyCode key)
-        {
-            EngineHost.SetKey(key, true);
-            EngineHost.Step();
-            EngineHost.SetKey(key, false);
-            EngineHost.Step();
+            LoadLevel();
+            m_Console = FPSConsole.Instance;
+            m_Panel = (RectTransform)Get(m_Console, "m_PanelTransform");
+            m_Field = (InputField)Get(m_Console, "m_ConsoleInputField");
         }
 
         /// <summary>The host writes what is typed into the focused field; Return runs it.</summary>
@@ -68,7 +39,7 @@ namespace Tests
         {
             Build();
             EngineHost.Run(0.2f);
-            Assert.Equal(new Vector2(0f, 200f), m_Panel.anchoredPosition);
+            Assert.Equal(new Vector2(0f, 300f), m_Panel.anchoredPosition);
             Assert.False(m_Field.isFocused);
 
             Press(KeyCode.Slash);
@@ -86,8 +57,8 @@ namespace Tests
 
             Press(KeyCode.Slash);
             EngineHost.Run(0.2f);
-            Assert.Equal(new Vector2(0f, 200f), m_Panel.anchoredPosition);
-            Assert.Null(m_EventSystem.currentSelectedGameObject);
+            Assert.Equal(new Vector2(0f, 300f), m_Panel.anchoredPosition);
+            Assert.Null(EventSystem.current.currentSelectedGameObject);
             AssertNoExceptions();
         }
 
@@ -100,13 +71,15 @@ namespace Tests
         public void GiveAnswersAndRefillsAmmoOrUnlocksWeapons(string line, string answer, bool ammoRefilled, bool weaponsUnlocked)
         {
             Build();
+            var bullets = WeaponController.Instance.AmmoPoolDict[Bullets];
+            int ammo = bullets.CurrentAmount;
             Press(KeyCode.Slash);
 
             Enter(line);
 
             Assert.Equal(line + "\n" + answer, Lines);
-            Assert.Equal(ammoRefilled ? 50 : 5, m_AmmoPool.CurrentAmount);
-            Assert.Equal(weaponsUnlocked, m_WeaponSlot.IsUnlocked);
+            Assert.Equal(ammoRefilled ? bullets.AmountMax : ammo, bullets.CurrentAmount);
+            Assert.Equal(weaponsUnlocked, WeaponController.Instance.WeaponSlotDict[Launcher].IsUnlocked);
             AssertNoExceptions();
         }
     }

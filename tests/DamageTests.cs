@@ -13,17 +13,12 @@ namespace Tests
         [Fact]
         public void AttackOnHitboxTakesHealthAndArmorAsDamageInfoSplitsThem()
         {
-            var body = new GameObject("Body");
-            body.SetActive(false);
-            var fightLogic = Add<FightLogic>(body, ("m_Data", FightData(100, 50, 0.5f)));
-            var hitboxObject = new GameObject("Hitbox");
-            hitboxObject.transform.SetParent(body.transform);
-            hitboxObject.AddComponent<BoxCollider>();
-            var hitbox = Add<Hitbox>(hitboxObject, ("m_FightLogic", fightLogic));
-            body.SetActive(true);
+            var root = Root();
+            var fightLogic = Body(root, "Body", Vector3.zero, FightData(100, 50, 0.5f));
+            root.SetActive(true);
             EngineHost.Step();
 
-            DamageInfo info = FightLogicHelper.Attack(hitbox, Damage(30));
+            DamageInfo info = FightLogicHelper.Attack(HitboxOf(fightLogic), Damage(30));
 
             Assert.Equal(15, info.AbsorbedDamage);
             Assert.Equal(15, info.ActualDamage);

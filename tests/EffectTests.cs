@@ -67,11 +67,8 @@ namespace Tests
         [InlineData(0, "<color='#fff'>30</color> <color='#f00'>30</color>")]
         public void DamageInfoPopupShowsTheDamageAndDriftsUpFacingAwayFromTheCamera(int armor, string text)
         {
-            var data = Rig.FightData(100, armor);
-            Set(data, "m_DamageAbsorbtionRatio", 0.5f);
-            var victim = new GameObject("Victim");
-            victim.SetActive(false);
-            var fightLogic = Add<FightLogic>(victim, ("m_Data", data));
+            var victim = Root("Victim");
+            var fightLogic = Add<FightLogic>(victim, ("m_Data", Fighters.FightData(100, armor, 0.5f)));
             var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
             cameraObject.AddComponent<Camera>();
             var prefab = Prefab("Popup");
@@ -80,7 +77,7 @@ namespace Tests
             victim.SetActive(true);
 
             Assert.True(PoolManager.GetObject("damage_info_popup", new Vector3(0f, 0f, 5f), Quaternion.identity, out DamageInfoPopup popup));
-            popup.Init(FightLogicHelper.Attack(fightLogic, Set(new DamageData(), "m_BaseDamage", 30f)));
+            popup.Init(FightLogicHelper.Attack(fightLogic, new DamageData(30f)));
             Assert.Equal(text, popup.m_TextMesh.text);
             EngineHost.Run(0.5f);
 
@@ -98,8 +95,7 @@ namespace Tests
         /// </summary>
         static (TiledTextureAnimator, Renderer) Animator(bool reverse, int loops)
         {
-            var go = new GameObject("Sheet");
-            go.SetActive(false);
+            var go = Root("Sheet");
             var renderer = go.AddComponent<MeshRenderer>();
             renderer.sharedMaterial = new Material();
             var animator = Add<TiledTextureAnimator>(go, ("m_Columns", 2), ("m_Rows", 2), ("m_FrameWidth", 0.5f), ("m_FrameHeight", 0.5f),
@@ -160,8 +156,7 @@ namespace Tests
             var clipOverride = new AnimationClipOverride();
             Set(clipOverride, "m_OriginalClip", AnimationClip.Create("Attack", 1f));
             Set(clipOverride, "m_OverrideClip", AnimationClip.Create("Slash", 1f));
-            var go = new GameObject("Enemy");
-            go.SetActive(false);
+            var go = Root("Enemy");
             var animator = go.AddComponent<Animator>();
             Add<AnimationOverride>(go, ("m_Animator", animator), ("m_DefaultAnimatorController", controller),
                 ("m_AnimClipOverrides", new List<AnimationClipOverride> { clipOverride }));
@@ -178,8 +173,7 @@ namespace Tests
         [Fact]
         public void PlayerHandsGripSwapAnimatorsAndPutTheLeftPalmOnItsTarget()
         {
-            var hands = new GameObject("Hands");
-            hands.SetActive(false);
+            var hands = Root("Hands");
             var animator = hands.AddComponent<Animator>();
             var palm = new GameObject("LPalm").transform;
             palm.SetParent(hands.transform);
@@ -207,7 +201,7 @@ namespace Tests
         [Fact]
         public void DestroyOnPlayEndsItsObjectAfterItsLifetimeAndUICameraRidesTheMainCamera()
         {
-            var root = Rig.Root();
+            var root = Root();
             var cameraObject = Child(root, "Main Camera", new Vector3(0f, 2f, 0f));
             cameraObject.tag = "MainCamera";
             cameraObject.AddComponent<Camera>();
@@ -229,7 +223,7 @@ namespace Tests
         [Fact]
         public void LightHandlerPowerGeneratorAndUI3DElementFollowTimeAndLevel()
         {
-            var root = Rig.Root();
+            var root = Root();
             var lamp = Child(root, "Lamp");
             var light = lamp.AddComponent<Light>();
             Add<LightHandler>(lamp, ("ren", lamp.AddComponent<MeshRenderer>()));

@@ -16,37 +16,20 @@ namespace Tests
         /// <summary>One entry of the handler's list: the action asset (named as the inspector names it) and its data.</summary>
         static FightLogicHandlerActionManager Action<TAction>(string name, string dataField = null, object data = null) where TAction : FightLogicHandlerAction
         {
-            var manager = new FightLogicHandlerActionManager();
-            Set(manager, "m_Action", Level.Asset<TAction>(name));
-            if (dataField != null) Set(manager, dataField, data);
-            return manager;
+            var manager = Level.Data(new FightLogicHandlerActionManager(), ("m_Action", Level.Asset<TAction>(name)));
+            return dataField == null ? manager : Set(manager, dataField, data);
         }
 
         static FightLogicHandlerActionManager SetActive(bool value, params GameObject[] targets)
-        {
-            var data = new SetActiveActionData();
-            Set(data, "m_TargetList", targets.ToList());
-            Set(data, "m_Value", value);
-            return Action<SetActiveAction>("SetActive", "m_SetActiveActionData", data);
-        }
+            => Action<SetActiveAction>("SetActive", "m_SetActiveActionData",
+                Level.Data(new SetActiveActionData(), ("m_TargetList", targets.ToList()), ("m_Value", value)));
 
         static PrefabType PrefabType(GameObject prefab, string poolKey = "", float lifetime = 0f)
-        {
-            var type = new PrefabType();
-            Set(type, "m_GameObject", prefab);
-            Set(type, "m_PrefabPoolKey", poolKey);
-            Set(type, "m_Lifetime", lifetime);
-            return type;
-        }
+            => Level.Data(new PrefabType(), ("m_GameObject", prefab), ("m_PrefabPoolKey", poolKey), ("m_Lifetime", lifetime));
 
         static FightLogicHandlerActionManager Instantiate(Transform at, Vector3 offset, params PrefabType[] prefabs)
-        {
-            var data = new InstantiateActionData();
-            Set(data, "m_Transform", at);
-            Set(data, "m_PositionOffset", offset);
-            Set(data, "m_Prefabs", prefabs.ToList());
-            return Action<InstantiateAction>("Instantiate", "m_InstantiateAction", data);
-        }
+            => Action<InstantiateAction>("Instantiate", "m_InstantiateAction",
+                Level.Data(new InstantiateActionData(), ("m_Transform", at), ("m_PositionOffset", offset), ("m_Prefabs", prefabs.ToList())));
 
         static FightLogicHandler Handler(GameObject go, FightLogicEventType eventType, FightLogicHandlerDataSource source, FightLogic fightLogic,
             params FightLogicHandlerActionManager[] actions)

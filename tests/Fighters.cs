@@ -11,32 +11,10 @@ namespace Tests
     static class Fighters
     {
         public static FightLogicData FightData(int health, int armor, float absorption, int healthOvercharge = 0, int armorOvercharge = 0)
-        {
-            var data = new FightLogicData();
-            Level.Set(data, "m_HealthMax", health);
-            Level.Set(data, "m_HealthStart", health);
-            Level.Set(data, "m_HealthMaxOvercharge", healthOvercharge);
-            Level.Set(data, "m_ArmorMax", armor);
-            Level.Set(data, "m_ArmorStart", armor);
-            Level.Set(data, "m_ArmorMaxOvercharge", armorOvercharge);
-            Level.Set(data, "m_DamageAbsorbtionRatio", absorption);
-            return data;
-        }
+            => Level.Data(new FightLogicData(), ("m_HealthMax", health), ("m_HealthStart", health), ("m_HealthMaxOvercharge", healthOvercharge),
+                ("m_ArmorMax", armor), ("m_ArmorStart", armor), ("m_ArmorMaxOvercharge", armorOvercharge), ("m_DamageAbsorbtionRatio", absorption));
 
-        public static DamageData Damage(float amount)
-        {
-            var data = new DamageData();
-            Level.Set(data, "m_BaseDamage", amount);
-            return data;
-        }
-
-        /// <summary>An inactive root to build under.</summary>
-        public static GameObject Root()
-        {
-            var root = new GameObject("Root");
-            root.SetActive(false);
-            return root;
-        }
+        public static DamageData Damage(float amount) => new DamageData(amount);
 
         /// <summary>
         /// A FightLogic at the position with one hitbox child: a 1 x 2 x 1 box centred on the body.

@@ -10,8 +10,7 @@ namespace Tests
     {
         static InputController MakeInput(bool invert = false)
         {
-            var go = new GameObject("Input");
-            go.SetActive(false);
+            var go = Root("Input");
             var actions = new List<InputAction>
             {
                 Level.Asset<InputAction>("Fire", ("m_InputActionType", InputActionType.Fire)),

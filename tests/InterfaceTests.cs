@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FPS;
 using FPS.Events;
-using QUARILOR.InputSystem;
 using UnityEngine;
 using Xunit;
 using static Example.Level;
@@ -13,19 +12,26 @@ namespace Tests
     {
         static float Alpha(UICanvasFader fader) => fader.GetComponent<CanvasGroup>().alpha;
 
-        static DamageData Damage(float amount) => Set(new DamageData(), "m_BaseDamage", amount);
+        /// <summary>A panel: a canvas group faded by UICanvasFader, shown and hidden by id through UIEventHandler.</summary>
+        static UICanvasFader Panel(GameObject parent, string id)
+        {
+            var panel = Child(parent, id);
+            panel.AddComponent<CanvasGroup>();
+            var fader = panel.AddComponent<UICanvasFader>();
+            Add<FPS.FPSUI.UIEventHandler>(panel, ("m_ID", id));
+            return fader;
+        }
 
         [Fact]
         public void ShowUIAndHideUIFadeThePanelOfTheirIdOrEveryPanel()
         {
-            var root = Rig.Root();
-            Rig.Input(root);
-            Rig.Player(root);
-            Rig.Game(root);
-            var ui = Rig.UI(root);
-            var options = Rig.Panel(ui.m_Canvas, "options");
-            var map = Rig.Panel(ui.m_Canvas, "map");
-            root.SetActive(true);
+            LoadLevel();
+            var ui = UIController.Instance;
+            var panels = Root("Panels");
+            panels.transform.SetParent(ui.m_Canvas.transform, false);
+            var options = Panel(panels, "options");
+            var map = Panel(panels, "map");
+            panels.SetActive(true);
 
             ui.ShowUI("options");
             EngineHost.Run(0.5f);
@@ -50,17 +56,11 @@ namespace Tests
         [InlineData("end")]
         public void PauseFollowsTheMenuButtonUntilDeathOrTheMapEndShowTheirPanel(string ending)
         {
-            var root = Rig.Root();
-            Rig.Input(root, InputActionType.Menu);
-            var player = Rig.Player(root);
-            var game = Rig.Game(root);
-            var ui = Rig.UI(root);
-            root.SetActive(true);
+            LoadLevel();
+            var ui = UIController.Instance;
+            var game = GameController.Instance;
             var pauseUI = (GameObject)Get(ui, "m_PauseUI");
             var endingUI = (GameObject)Get(ui, ending == "death" ? "m_DeadUI" : "m_EndUI");
-            // _Resume reads the cached instance, which FPSControllers.Awake fills in the level.
-            Assert.Same(game, GameController.Instance);
-            EngineHost.Step();
 
             EngineHost.SetButton("Menu", true);
             EngineHost.Step();
@@ -69,7 +69,7 @@ namespace Tests
             ui._Resume();
             Assert.False(pauseUI.activeSelf || game.m_GamePaused);
 
-            if (ending == "death") FightLogicHelper.Attack(player.FightLogic, Damage(1000));
+            if (ending == "death") FightLogicHelper.Attack(PlayerFightLogic, new DamageData(1000f));
             else EventManager.GameEvents._EndMapEvent();
 
             Assert.True(endingUI.activeSelf && game.m_GamePaused);
@@ -81,28 +81,17 @@ namespace Tests
         public void RestartExitAndQuitButtonsGoThroughGameController()
         {
             var builds = new List<string>();
-            UIController ui = null;
-            void Build(string scene)
-            {
-                builds.Add(scene);
-                var root = Rig.Root();
-                Rig.Input(root);
-                Rig.Player(root);
-                Rig.Game(root);
-                ui = Rig.UI(root);
-                root.SetActive(true);
-            }
-            EngineHost.RegisterScene("Level", () => Build("Level"));
-            EngineHost.RegisterScene(FPSSceneManager.MAIN_SCENE_NAME, () => Build("Main"));
-            EngineHost.LoadScene("Level");
+            LoadLevel();
+            EngineHost.RegisterScene(SCENE_NAME, () => { builds.Add("Level"); Build(); });
+            EngineHost.RegisterScene(FPSSceneManager.MAIN_SCENE_NAME, () => { builds.Add("Main"); Build(); });
 
-            ui._Restart();
+            UIController.Instance._Restart();
             EngineHost.Step();
-            ui._Exit();
+            UIController.Instance._Exit();
             EngineHost.Step();
-            ui._Quit();
+            UIController.Instance._Quit();
 
-            Assert.Equal(new[] { "Level", "Level", "Main" }, builds);
+            Assert.Equal(new[] { "Level", "Main" }, builds);
             Assert.True(EngineHost.QuitRequested);
             AssertNoExceptions();
         }
@@ -112,13 +101,8 @@ namespace Tests
         [Fact]
         public void ScreenMessageFadesInAndHidesThreeSecondsLaterAndTheTutorialFollowsItsCalls()
         {
-            var root = Rig.Root();
-            Rig.Input(root);
-            Rig.Player(root);
-            Rig.Game(root);
-            var ui = Rig.UI(root);
-            root.SetActive(true);
-            EngineHost.Step();
+            LoadLevel();
+            var ui = UIController.Instance;
 
             ui.ScreenMessage("Secret area discovered");
             EngineHost.Run(0.5f);
@@ -144,18 +128,11 @@ namespace Tests
         [Fact]
         public void GameLogLinesReachGameLogUIWhileTheLogIsShownAndOnlyTheLastStay()
         {
-            var root = Rig.Root();
-            Rig.Input(root);
-            Rig.Player(root);
-            Rig.Game(root);
-            var ui = Rig.UI(root);
-            var gameLog = Add<GameLog>(Child(root, "GameLog"));
-            Child(root, "GameLogEvents").AddComponent<FPS.Log.GameLogEventHandler>();
-            var gameLogUI = (GameLogUI)Get(ui, "m_GameLogUI");
+            LoadLevel();
+            var gameLog = Object.FindObjectOfType<GameLog>();
+            var gameLogUI = (GameLogUI)Get(UIController.Instance, "m_GameLogUI");
             Set(gameLogUI, "m_MaxLines", 3);
             var lines = (UnityEngine.UI.Text)Get(gameLogUI, "m_Text");
-            root.SetActive(true);
-            EngineHost.Step();
 
             var medkit = Asset<HealthPickupData>("Medkit", ("m_HealthPickupType", Asset<HealthPickupType>("Small")), ("m_Value", 25));
             EventManager.PickupEvents._HealhPickupEvent(medkit);

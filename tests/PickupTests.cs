@@ -1,33 +1,37 @@
 using System;
-using Example;
 using FPS;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using static Example.Level;
 
 namespace Tests
 {
-    public class PickupTests : PlayerRigTest
+    /// <summary>The level's pickups, touched by moving the player onto them.</summary>
+    public class PickupTests : EngineTest
     {
+        static Text GameLogText => (Text)Get(Get(UIController.Instance, "m_GameLogUI"), "m_Text");
+
         [Fact]
         public void PickupGivesWhatItsDataSaysAndDisappears()
         {
-            var medkit = Place(Data<HealthPickupData>("Health", ("m_HealthPickupType", Level.Asset<HealthPickupType>("Small"))), Vector3.zero);
-            var key = Level.Asset<ItemType>("Key");
-            var keyPickup = Place(Data<ItemPickupData>("Item", ("m_ItemType", key)), new Vector3(0f, 0f, 5f));
-            Activate();
-            Assert.Equal(0, m_Rig.Map.ItemsEnd);
+            LoadLevel();
+            GameObject medkit = GameObject.Find("HealthPickup"), key = GameObject.Find("ItemPickup");
+            var map = MapController.Instance;
+            Assert.Equal(0, map.ItemsEnd);
 
-            Touch(Vector3.zero, () => m_Rig.FightLogic.Health = 60f);
-            Assert.Equal(85f, m_Rig.FightLogic.Health);
+            PlayerFightLogic.Health = 60f;
+            MoveTo(HealthPickupPosition);
+            Assert.Equal(160f, PlayerFightLogic.Health);
             Assert.True(medkit == null);
-            Assert.Equal("<color=#fff>Small medkit / +25 Health</color>", m_Rig.GameLogText.text);
-            Assert.True(m_Rig.Character.GetComponentInChildren<FPSCameraController>().m_CFXBlendPickup.Amount > 0.1f);
-            Touch(new Vector3(0f, 0f, 5f));
+            Assert.Equal("<color=#fff>Mega health / +100 Health</color>", GameLogText.text);
+            Assert.True(FPSCameraController.Instance.m_CFXBlendPickup.Amount > 0.1f);
+            MoveTo(ItemPickupPosition);
 
-            Assert.True(keyPickup == null);
-            Assert.True(m_Rig.Player.ItemInventory.HasItem(key));
-            Assert.EndsWith("<color=#fff>You picked up a key</color>", m_Rig.GameLogText.text);
-            Assert.Equal(100, m_Rig.Map.ItemsEnd);
+            Assert.True(key == null);
+            Assert.True(FPSPlayerController.Instance.ItemInventory.HasItem(Key));
+            Assert.EndsWith("<color=#fff>You picked up a key</color>", GameLogText.text);
+            Assert.Equal(100, map.ItemsEnd);
             AssertNoExceptions();
         }
 
@@ -36,26 +40,26 @@ namespace Tests
         [InlineData("Health", true, "Health is already full")]
         [InlineData("Armor", false, "Armor shard / +25 Armor")]
         [InlineData("Armor", true, "Armor is already full")]
-        [InlineData("Ammo", false, "Box of bullets / +10")]
+        [InlineData("Ammo", false, "Box of bullets / +12")]
         [InlineData("Ammo", true, "Ammo is already full")]
         public void PickupIsTakenOrRefusedWhenFull(string kind, bool full, string line)
         {
-            PickupData data = kind == "Health" ? Data<HealthPickupData>(kind, ("m_HealthPickupType", Level.Asset<HealthPickupType>("Small")))
-                : kind == "Armor" ? Data<ArmorPickupData>(kind, ("m_ArmorPickupType", Level.Asset<ArmorPickupType>("Small")))
-                : Data<AmmoPickupData>(kind, ("m_AmmoPickupType", Level.Asset<AmmoPickupType>("Small")), ("m_AmmoType", m_Rig.Bullets));
-            var pickup = Place(data, Vector3.zero);
-            Func<float> value = kind == "Health" ? () => m_Rig.FightLogic.Health : kind == "Armor" ? () => m_Rig.FightLogic.Armor
-                : () => m_Rig.Ammo.CurrentAmount;
+            LoadLevel();
+            var fightLogic = PlayerFightLogic;
+            var ammo = WeaponController.Instance.AmmoPoolDict[Bullets];
+            var pickup = GameObject.Find(kind + "Pickup");
+            Func<float> value = kind == "Health" ? () => fightLogic.Health : kind == "Armor" ? () => fightLogic.Armor : () => ammo.CurrentAmount;
+            // Full health is the overcharge the mega health fills up to.
+            fightLogic.Health = 200f;
+            fightLogic.Armor = full ? 100f : 50f;
+            if (full) ammo.AddAmmoMax();
+            float before = value();
 
-            Touch(Vector3.zero, () =>
-            {
-                m_Rig.FightLogic.Armor = full ? 100f : 50f;
-                if (full) m_Rig.Ammo.AddAmmoMax();
-            });
+            MoveTo(kind == "Health" ? HealthPickupPosition : kind == "Armor" ? ArmorPickupPosition : AmmoPickupPosition);
 
-            Assert.Equal(full ? kind == "Ammo" ? 50f : 100f : kind == "Ammo" ? 30f : 75f, value());
+            Assert.Equal(full ? before : before + (kind == "Ammo" ? 12f : 25f), value());
             Assert.Equal(full, pickup != null);
-            Assert.Equal("<color=#fff>" + line + "</color>", m_Rig.GameLogText.text);
+            Assert.Equal("<color=#fff>" + line + "</color>", GameLogText.text);
             AssertNoExceptions();
         }
     }

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using FPS;
 using FPS.Audio;
-using QUARILOR.AssetsManager;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
@@ -16,19 +14,10 @@ namespace Tests
         [Fact]
         public void SettingsSetTheFieldOfViewTheAnimationSwitchesAndTheVolumesInDecibels()
         {
-            var root = Rig.Root();
-            Rig.Input(root);
-            Rig.Player(root);
-            var mixer = new AudioMixer();
-            var audioObject = Child(root, "AudioController");
-            Add<AudioController>(audioObject, ("m_Data", Asset<AudioControllerData>("AudioData", ("m_AudioMixer", mixer))),
-                ("m_AudioSource", audioObject.AddComponent<AudioSource>()),
-                ("m_MusicDatabase", Asset<AssetDatabase>("Music", ("m_CollectionList", new List<AssetCollection>()))));
-            var panel = Child(root, "Settings");
-            panel.SetActive(false);
-            var settings = Add<UISettings>(panel, ("m_SliderFOV", Child(panel, "FOV").AddComponent<Slider>()));
-            root.SetActive(true);
-            EngineHost.Step();
+            LoadLevel();
+            var mixer = (AudioMixer)Get(AudioController.Instance, "m_AudioMixer");
+            var panel = Root("Settings");
+            var settings = Add<UISettings>(panel, ("m_SliderFOV", Add<Slider>(Child(panel, "FOV"))));
 
             settings._SetFieldOfView(90f);
             EngineHost.Step();

@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void TextManagerAnswersInTheFirstLanguageAndUITextHandlerShowsEveryLanguage()
         {
-            var root = Rig.Root();
+            var root = Root();
             var label = Child(root, "Label").AddComponent<Text>();
             label.text = "before";
             Add<UITextHandler>(label.gameObject, ("m_TextField", label), ("m_Key", "Paused"));
@@ -34,7 +34,7 @@ namespace Tests
         [Fact]
         public void TextManagerGSAnswersFromItsRowsWithoutCaseAndTheKeyWhenUnknown()
         {
-            var root = Rig.Root();
+            var root = Root();
             root.AddComponent<TextTest>();
             root.SetActive(true);
             EngineHost.Step();

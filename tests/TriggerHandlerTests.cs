@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Example;
 using FPS.Triggers;
 using QUARILOR.TriggerSystem;
 using UnityEngine;
 using Xunit;
+using static Example.Level;
 
 namespace Tests
 {
@@ -12,20 +12,14 @@ namespace Tests
     {
         static TriggerHandlerActionManager Manager(string on, string actionType, string actionField, TriggerHandlerAction action,
             params (string field, object value)[] fields)
-        {
-            var manager = new TriggerHandlerActionManager();
-            Level.Set(manager, "m_TriggerAction", Level.Asset<TriggerActionType>(on));
-            Level.Set(manager, "m_ActionType", Level.Asset<TriggerHandlerActionType>(actionType));
-            Level.Set(manager, actionField, action);
-            foreach (var (field, value) in fields) Level.Set(manager, field, value);
-            return manager;
-        }
+            => Data(Data(new TriggerHandlerActionManager(), ("m_TriggerAction", Asset<TriggerActionType>(on)),
+                ("m_ActionType", Asset<TriggerHandlerActionType>(actionType)), (actionField, action)), fields);
 
-        static SetActiveAction SetActive(GameObject target) => Level.Set(new SetActiveAction(), "m_GameObjectList", new List<GameObject> { target });
+        static SetActiveAction SetActive(GameObject target) => Set(new SetActiveAction(), "m_GameObjectList", new List<GameObject> { target });
 
         static MeshRenderer Renderer(Transform root, string name, Material material)
         {
-            var renderer = Level.Add<MeshRenderer>(Level.Make(name, root));
+            var renderer = Add<MeshRenderer>(Make(name, root));
             renderer.sharedMaterials = new[] { material };
             return renderer;
         }
@@ -33,36 +27,32 @@ namespace Tests
         [Fact]
         public void HandlerRunsEveryActionOfTheEventsType()
         {
-            var root = new GameObject("Level");
-            root.SetActive(false);
+            var root = Root();
             var zone = TriggerTests.Zone(root.transform, Vector3.zero, ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
             var remote = TriggerTests.Zone(root.transform, new Vector3(20f, 0f, 0f));
-            var lamp = Level.Make("Lamp", root.transform);
+            var lamp = Make("Lamp", root.transform);
             lamp.SetActive(false);
-            var source = Level.Add<AudioSource>(Level.Make("Speaker", root.transform), ("m_PlayOnAwake", false), ("m_Clip", AudioClip.Create("Hum", 5f)));
-            var animator = Level.Add<Animator>(Level.Make("Door", root.transform));
-            var platform = Level.Make("Platform", root.transform, new Vector3(0f, 0f, 5f));
+            var source = Add<AudioSource>(Make("Speaker", root.transform), ("m_PlayOnAwake", false), ("m_Clip", AudioClip.Create("Hum", 5f)));
+            var animator = Add<Animator>(Make("Door", root.transform));
+            var platform = Make("Platform", root.transform, new Vector3(0f, 0f, 5f));
             var stone = new Material { name = "Stone" };
             MeshRenderer wall = Renderer(root.transform, "Wall", stone), screen = Renderer(root.transform, "Screen", stone);
             var glow = new Material { name = "Glow" };
             var picture = new Texture();
-            Level.Add<TriggerHandler>(zone.gameObject, ("m_ActionList", new List<TriggerHandlerActionManager>
+            Add<TriggerHandler>(zone.gameObject, ("m_ActionList", new List<TriggerHandlerActionManager>
             {
                 Manager("Trigger", "SetActive", "m_SetActiveAction", SetActive(lamp)),
-                Manager("Trigger", "PlayAudio", "m_PlayAudioAction", Level.Set(new TriggerHandlerPlayAudioAction(), "m_AudioSource", source)),
-                Manager("Trigger", "Animation", "m_AnimationAction", Level.Set(Level.Set(Level.Set(new AnimationAction(), "m_Animator", animator),
-                    "m_StateName", "Open"), "m_Speed", 2f)),
-                Manager("Trigger", "Transform", "m_TransformAction", Level.Set(Level.Set(new TransformAction(), "m_Transform", platform.transform),
-                    "m_Translation", new Vector3(0f, 2f, 0f))),
-                Manager("Trigger", "MaterialAction", "m_MaterialAction", Level.Set(Level.Set(Level.Set(new MaterialAction(),
-                    "m_MeshRendererList", new List<MeshRenderer> { wall }), "m_MaterialActionType", Level.Asset<MaterialActionType>("SetMaterial")),
-                    "m_NewMaterial", glow)),
-                Manager("Trigger", "MaterialAction", "m_MaterialAction", Level.Set(Level.Set(Level.Set(new MaterialAction(),
-                    "m_MeshRendererList", new List<MeshRenderer> { screen }), "m_MaterialActionType", Level.Asset<MaterialActionType>("SetTexture")),
-                    "m_NewTexture", picture)),
-                Manager("Trigger", "RemoteTrigger", "m_RemoteTrigger", Level.Set(Level.Set(new RemoteTriggerAction(), "m_Trigger", remote),
-                    "m_TriggerAction", TriggerTests.Action("Trigger"))),
-                Manager("Reset", "SetActive", "m_SetActiveAction", Level.Set(SetActive(lamp), "m_SetActive", false)),
+                Manager("Trigger", "PlayAudio", "m_PlayAudioAction", Data(new TriggerHandlerPlayAudioAction(), ("m_AudioSource", source))),
+                Manager("Trigger", "Animation", "m_AnimationAction", Data(new AnimationAction(), ("m_Animator", animator), ("m_StateName", "Open"), ("m_Speed", 2f))),
+                Manager("Trigger", "Transform", "m_TransformAction", Data(new TransformAction(), ("m_Transform", platform.transform),
+                    ("m_Translation", new Vector3(0f, 2f, 0f)))),
+                Manager("Trigger", "MaterialAction", "m_MaterialAction", Data(new MaterialAction(), ("m_MeshRendererList", new List<MeshRenderer> { wall }),
+                    ("m_MaterialActionType", Asset<MaterialActionType>("SetMaterial")), ("m_NewMaterial", glow))),
+                Manager("Trigger", "MaterialAction", "m_MaterialAction", Data(new MaterialAction(), ("m_MeshRendererList", new List<MeshRenderer> { screen }),
+                    ("m_MaterialActionType", Asset<MaterialActionType>("SetTexture")), ("m_NewTexture", picture))),
+                Manager("Trigger", "RemoteTrigger", "m_RemoteTrigger", Data(new RemoteTriggerAction(), ("m_Trigger", remote),
+                    ("m_TriggerAction", TriggerTests.Action("Trigger")))),
+                Manager("Reset", "SetActive", "m_SetActiveAction", Set(SetActive(lamp), "m_SetActive", false)),
             }));
             root.SetActive(true);
             EngineHost.Step();
@@ -104,13 +94,12 @@ namespace Tests
         [InlineData("Lock", false, true, "c")]
         public void ToggleIsTurnedIntoItsResultAndTheLockCheckChoosesTheManagers(string type, bool triggered, bool locked, string run)
         {
-            var root = new GameObject("Level");
-            root.SetActive(false);
+            var root = Root();
             var zone = TriggerTests.Zone(root.transform, Vector3.zero, ("m_IsTriggered", triggered), ("m_IsLocked", locked));
             var names = new[] { "a", "b", "c", "d", "e", "f" };
-            var targets = names.Select(n => Level.Make(n, root.transform)).ToList();
+            var targets = names.Select(n => Make(n, root.transform)).ToList();
             targets.ForEach(t => t.SetActive(false));
-            Level.Add<TriggerHandler>(zone.gameObject, ("m_ActionList", new List<TriggerHandlerActionManager>
+            Add<TriggerHandler>(zone.gameObject, ("m_ActionList", new List<TriggerHandlerActionManager>
             {
                 Manager("Trigger", "SetActive", "m_SetActiveAction", SetActive(targets[0])),
                 Manager("Reset", "SetActive", "m_SetActiveAction", SetActive(targets[1])),
@@ -131,14 +120,13 @@ namespace Tests
         [Fact]
         public void OlderHandlerRunsAfterItsDelayAndMaterialHandlerSwapsTextures()
         {
-            var root = new GameObject("Level");
-            root.SetActive(false);
-            var rig = new PlayerRig(root.transform, new Vector3(10f, 0f, 0f), PlayerRig.Data(100, 0));
-            var zone = TriggerTests.Zone(root.transform, new Vector3(0f, 1f, 0f), ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
+            LoadLevel();
+            var root = Root();
+            var zone = TriggerTests.Zone(root.transform, new Vector3(10f, 0.9f, 0f), ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
             var stone = new Material { name = "Stone" };
             var screen = Renderer(root.transform, "Screen", stone);
             var picture = new Texture();
-            var handler = Level.Add<TriggerMaterialHandler>(zone.gameObject, ("m_Trigger", zone), ("m_Renderers", new List<Renderer> { screen }),
+            var handler = Add<TriggerMaterialHandler>(zone.gameObject, ("m_Trigger", zone), ("m_Renderers", new List<Renderer> { screen }),
                 ("m_Actions", new List<TriggerMaterialHandlerAction>
                 {
                     new TriggerMaterialHandlerAction { m_Renderers = new List<Renderer>(), m_SwapTexture = true, m_NewTexture = picture },
@@ -148,7 +136,7 @@ namespace Tests
             int fired = 0;
             handler.TriggerEvent += () => fired++;
 
-            rig.MoveTo(Vector3.zero);
+            MoveTo(zone.transform.position);
             EngineHost.Run(0.4f);
             Assert.Equal(0, fired);
             Assert.Null(screen.sharedMaterial.GetTexture("_MainTex"));

@@ -15,18 +15,8 @@ namespace Tests
 
         readonly List<(string type, bool triggered, bool locked)> m_Events = new List<(string, bool, bool)>();
 
-        GameObject NewRoot()
-        {
-            var root = new GameObject("Level");
-            root.SetActive(false);
-            return root;
-        }
-
         public static TriggerAction Action(string type, float delay = 0f)
-        {
-            var action = new TriggerAction { ActionType = Level.Asset<TriggerActionType>(type) };
-            return Level.Set(action, "m_Delay", delay);
-        }
+            => Level.Data(new TriggerAction { ActionType = Level.Asset<TriggerActionType>(type) }, ("m_Delay", delay));
 
         public static List<TriggerAction> Actions(params string[] types) => new List<string>(types).ConvertAll(t => Action(t));
 
@@ -61,7 +51,7 @@ namespace Tests
         [Fact]
         public void ZoneRunsEnterActionsForFirstAgentInAndExitActionsWhenLastLeaves()
         {
-            var root = NewRoot();
+            var root = Root();
             var zone = Recorded(Zone(root.transform, Vector3.zero, ("m_OnEnterActions", Actions("Trigger")), ("m_OnExitActions", Actions("Reset"))));
             root.SetActive(true);
             GameObject player = Agent("Player"), enemy = Agent("Enemy"), crate = Agent("Untagged");
@@ -99,7 +89,7 @@ namespace Tests
         public void ActionChangesStateAsWrittenAndRaisesTheStateAfterIt(string type, bool triggered, bool locked,
             bool triggeredAfter, bool lockedAfter, bool raised)
         {
-            var root = NewRoot();
+            var root = Root();
             var zone = Recorded(Zone(root.transform, Vector3.zero, ("m_IsTriggered", triggered), ("m_IsLocked", locked)));
             root.SetActive(true);
 
@@ -114,7 +104,7 @@ namespace Tests
         [InlineData(false, true)]
         public void DelayedActionRunsLaterUnlessLeavingStopsIt(bool stopOnExit, bool triggeredAfterDelay)
         {
-            var root = NewRoot();
+            var root = Root();
             var zone = Zone(root.transform, Vector3.zero, ("m_StopPendingActionsOnExit", stopOnExit),
                 ("m_OnEnterActions", new List<TriggerAction> { Action("Trigger", 1f) }), ("m_OnExitActions", Actions("Unlock")));
             root.SetActive(true);
@@ -136,7 +126,7 @@ namespace Tests
         [InlineData(false, true, false)]
         public void EnemiesCountOnlyInAnOpenZoneWhoseObstacleStartsOff(bool locked, bool requiresItem, bool open)
         {
-            var root = NewRoot();
+            var root = Root();
             var obstacle = Level.Add<NavMeshObstacle>(Level.Make("Obstacle", root.transform));
             var zone = Zone(root.transform, Vector3.zero, ("m_IsLocked", locked), ("m_RequiresItem", requiresItem),
                 ("m_NavMeshObstacle", obstacle), ("m_OnEnterActions", Actions("Unlock")));
@@ -152,7 +142,7 @@ namespace Tests
         [Fact]
         public void DestroyedAgentDropsOutSoTheLastOneLeavingRunsExitActions()
         {
-            var root = NewRoot();
+            var root = Root();
             var zone = Zone(root.transform, Vector3.zero, ("m_OnExitActions", Actions("Trigger")));
             root.SetActive(true);
             GameObject player = Agent("Player"), enemy = Agent("Enemy");
@@ -173,7 +163,7 @@ namespace Tests
         [InlineData(TriggerCollider.TriggerColliderType.OnExit, false, true)]
         public void TriggerColliderForwardsItsContactsByType(TriggerCollider.TriggerColliderType type, bool triggeredInside, bool triggeredAfter)
         {
-            var root = NewRoot();
+            var root = Root();
             var zone = Level.Add<Trigger>(Level.Make("Zone", root.transform, Outside * 3f),
                 ("m_OnEnterActions", Actions("Trigger")), ("m_OnExitActions", Actions("Toggle")));
             var part = Level.Make("Part", root.transform);
@@ -192,22 +182,22 @@ namespace Tests
         [Fact]
         public void ZoneNeedingAnItemAsksForItUntilThePlayerHoldsItThenUnlocks()
         {
-            var root = NewRoot();
-            var rig = new PlayerRig(root.transform, Vector3.zero, PlayerRig.Data(100, 0));
-            var key = Level.Asset<ItemType>("Key");
-            var door = Zone(root.transform, new Vector3(5f, 1f, 0f), ("m_IsLocked", true), ("m_RequiresItem", true), ("m_Item", key),
+            LoadLevel();
+            var root = Root();
+            Vector3 doorPosition = new Vector3(10f, 0.9f, 5f), gatePosition = new Vector3(-10f, 0.9f, 5f);
+            var door = Zone(root.transform, doorPosition, ("m_IsLocked", true), ("m_RequiresItem", true), ("m_Item", Level.Key),
                 ("m_OnEnterActions", Actions("Trigger")));
-            var gate = Zone(root.transform, new Vector3(-5f, 1f, 0f), ("m_IsLocked", true), ("m_OnEnterActions", Actions("Trigger")));
+            var gate = Zone(root.transform, gatePosition, ("m_IsLocked", true), ("m_OnEnterActions", Actions("Trigger")));
             root.SetActive(true);
+            var message = UIController.Instance.m_TextMessage;
 
-            rig.MoveTo(new Vector3(-5f, 0f, 0f));
-            Assert.Equal("Locked", rig.Message.text);
-            rig.MoveTo(new Vector3(5f, 0f, 0f));
-            Assert.Equal("Key required", rig.Message.text);
+            MoveTo(gatePosition);
+            Assert.Equal("Locked", message.text);
+            MoveTo(doorPosition);
+            Assert.Equal("Key required", message.text);
             Assert.True(door.IsLocked);
-            rig.MoveTo(Vector3.zero);
-            rig.Player.PickupItem(Level.Asset<ItemPickupData>("KeyPickup", ("m_ItemType", key)));
-            rig.MoveTo(new Vector3(5f, 0f, 0f));
+            MoveTo(Level.ItemPickupPosition);
+            MoveTo(doorPosition);
 
             Assert.False(door.IsLocked);
             Assert.True(door.IsTriggered);

@@ -1,5 +1,4 @@
 using FPS;
-using QUARILOR.InputSystem;
 using UnityEngine;
 using Xunit;
 using static Example.Level;
@@ -9,30 +8,14 @@ namespace Tests
     /// <summary>E10: night vision, pixelation and the texture filter toggle.</summary>
     public class VisualTests : EngineTest
     {
-        static void Press(string button)
-        {
-            EngineHost.SetButton(button, true);
-            EngineHost.Step();
-            EngineHost.SetButton(button, false);
-            EngineHost.Step();
-        }
-
-        static void Press(KeyCode key)
-        {
-            EngineHost.SetKey(key, true);
-            EngineHost.Step();
-            EngineHost.SetKey(key, false);
-            EngineHost.Step();
-        }
-
         [Fact]
         public void NightVisionTogglesTheLightFadingInTheImageEffectAndItsSounds()
         {
             var on = AudioClip.Create("on", 1f);
             var off = AudioClip.Create("off", 1f);
-            var root = Rig.Root();
-            Rig.Input(root, InputActionType.NightVision);
-            var cameraObject = Child(root, "Camera");
+            LoadLevel();
+            var cameraObject = Root("NightVision");
+            cameraObject.transform.SetParent(FPSCameraController.Instance.Camera.transform, false);
             cameraObject.AddComponent<Camera>();
             var effect = cameraObject.AddComponent<NightVisionImageEffect>();
             effect.enabled = false;
@@ -41,7 +24,7 @@ namespace Tests
             source.playOnAwake = false;
             Add<NightVision>(cameraObject, ("m_Light", light), ("m_LightIntensity", 2f), ("m_LightRange", 30f),
                 ("m_NightVisionImageEffect", effect), ("m_AudioSource", source), ("m_ActivateClip", on), ("m_DeactivateClip", off));
-            root.SetActive(true);
+            cameraObject.SetActive(true);
             EngineHost.Step();
             Assert.False(light.enabled);
 
@@ -64,22 +47,18 @@ namespace Tests
         [Fact]
         public void PeriodAndCommaStepThePixelationOfBothCamerasWithWrapAround()
         {
-            var root = Rig.Root();
-            Rig.Input(root);
-            Rig.Player(root);
-            Add<VFXController>(Child(root, "VFX"), ("m_Pixelation", 9));
-            root.SetActive(true);
+            LoadLevel();
             var camera = FPSCameraController.Instance.Camera.GetComponent<PixelBoy>();
             var weaponCamera = FPSCameraController.Instance.WeaponCamera.GetComponent<PixelBoy>();
 
-            Press(KeyCode.Period);
+            Press(KeyCode.Comma);
             Assert.Equal((10, 10), (camera.Pixelation, weaponCamera.Pixelation));
             Press(KeyCode.Period);
             Assert.Equal((0, 0), (camera.Pixelation, weaponCamera.Pixelation));
+            Press(KeyCode.Period);
+            Assert.Equal((1, 1), (camera.Pixelation, weaponCamera.Pixelation));
             Press(KeyCode.Comma);
-            Assert.Equal((10, 10), (camera.Pixelation, weaponCamera.Pixelation));
-            Press(KeyCode.Comma);
-            Assert.Equal((9, 9), (camera.Pixelation, weaponCamera.Pixelation));
+            Assert.Equal((0, 0), (camera.Pixelation, weaponCamera.Pixelation));
             AssertNoExceptions();
         }
 
@@ -92,7 +71,7 @@ namespace Tests
             EngineHost.AddResource("Textures", wall);
             EngineHost.AddResource("Textures/Floors", floor);
             EngineHost.AddResource("Skies", sky);
-            var root = Rig.Root();
+            var root = Root();
             root.AddComponent<GameSettings>();
             root.SetActive(true);
 

@@ -1,37 +1,50 @@
-using Example;
 using FPS;
 using FPS.Events;
 using FPS.Triggers;
+using QUARILOR.TriggerSystem;
 using UnityEngine;
 using Xunit;
+using static Example.Level;
 
 namespace Tests
 {
-    public class WorldTests : PlayerRigTest
+    public class WorldTests : EngineTest
     {
+        /// <summary>A free spot to the player's right, past the secret area.</summary>
+        static readonly Vector3 Spot = new Vector3(10f, 0.9f, 0f);
+
+        /// <summary>The level without its enemy, and an inactive root at the spot with a zone triggered on entry.</summary>
+        static Trigger Zone(out GameObject root)
+        {
+            LoadLevel();
+            root = Root("Zone");
+            return TriggerTests.Zone(root.transform, Spot, ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
+        }
+
         [Theory]
         [InlineData(false, 100f)]
         [InlineData(true, 200f)]
         public void RecreationChamberRestoresWhileInsideAndLocksWhenFull(bool overcharge, float full)
         {
-            var zone = TriggerTests.Zone(m_Root.transform, Vector3.up, ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
-            Level.Add<RecreationChamber>(zone.gameObject, ("m_Trigger", zone), ("m_HealthValue", 40f), ("m_OverchargeHealth", overcharge),
+            var zone = Zone(out var root);
+            Add<RecreationChamber>(zone.gameObject, ("m_Trigger", zone), ("m_HealthValue", 40f), ("m_OverchargeHealth", overcharge),
                 ("m_RestoreArmor", true), ("m_ArmorValue", 40f), ("m_OverchargeArmor", overcharge));
-            Activate();
-            m_Rig.FightLogic.Health = 50f;
-            m_Rig.FightLogic.Armor = 60f;
+            root.SetActive(true);
+            var fightLogic = PlayerFightLogic;
+            fightLogic.Health = 50f;
+            fightLogic.Armor = 60f;
             EngineHost.Run(0.5f);
-            Assert.Equal((50f, 60f), (m_Rig.FightLogic.Health, m_Rig.FightLogic.Armor));
+            Assert.Equal((50f, 60f), (fightLogic.Health, fightLogic.Armor));
 
-            m_Rig.MoveTo(Vector3.zero);
+            MoveTo(Spot);
             EngineHost.Run(0.5f);
-            Assert.Equal(70.8f, m_Rig.FightLogic.Health, 1);
-            Assert.Equal(80.8f, m_Rig.FightLogic.Armor, 1);
+            Assert.Equal(70.8f, fightLogic.Health, 1);
+            Assert.Equal(80.8f, fightLogic.Armor, 1);
             Assert.False(zone.IsLocked);
             EngineHost.Run(5f);
-            Assert.Equal((full, full), (m_Rig.FightLogic.Health, m_Rig.FightLogic.Armor));
+            Assert.Equal((full, full), (fightLogic.Health, fightLogic.Armor));
             Assert.True(zone.IsLocked);
-            m_Rig.FightLogic.Health = 90f;
+            fightLogic.Health = 90f;
             EngineHost.Step();
 
             Assert.False(zone.IsLocked);
@@ -41,76 +54,79 @@ namespace Tests
         [Fact]
         public void TeleporterTriggerMovesThePlayerToTheTargetAndTakesHalfItsHealth()
         {
-            var pad = TriggerTests.Zone(m_Root.transform, Vector3.up, ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
-            var target = Level.Make("Target", m_Root.transform, new Vector3(30f, 0f, 30f));
+            var pad = Zone(out var root);
+            var target = Child(root, "Target", new Vector3(15f, 0f, 15f));
             target.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-            Level.Add<Teleporter>(pad.gameObject, ("m_Trigger", pad), ("m_TriggerHandler", Level.Add<TriggerHandlerEvenOlder>(pad.gameObject)),
+            Add<Teleporter>(pad.gameObject, ("m_Trigger", pad), ("m_TriggerHandler", Add<TriggerHandlerEvenOlder>(pad.gameObject)),
                 ("m_Target", target.transform), ("m_TargetPositionOffset", Vector3.up));
-            Activate();
-            m_Rig.FightLogic.Health = 80f;
-            m_Rig.FightLogic.Armor = 0f;
+            root.SetActive(true);
+            var player = FPSCharacterController.Instance.transform;
+            PlayerFightLogic.Health = 80f;
 
-            m_Rig.MoveTo(Vector3.zero);
+            MoveTo(Spot);
 
-            Assert.True(m_Rig.Character.transform.position == new Vector3(30f, 1f, 30f));
-            Assert.Equal(90f, m_Rig.Character.transform.eulerAngles.y, 3);
-            Assert.Equal(40f, m_Rig.FightLogic.Health);
+            Assert.True(player.position == new Vector3(15f, 1f, 15f));
+            Assert.Equal(90f, player.eulerAngles.y, 3);
+            Assert.Equal(40f, PlayerFightLogic.Health);
             EngineHost.Run(0.5f);
-            Assert.Equal(40f, m_Rig.FightLogic.Health);
+            Assert.Equal(40f, PlayerFightLogic.Health);
             AssertNoExceptions();
         }
 
         [Fact]
         public void TeleportHandlerHoldsThePlayerAtItsTargetWhileTriggered()
         {
-            var zone = TriggerTests.Zone(m_Root.transform, Vector3.up, ("m_OnEnterActions", TriggerTests.Actions("Trigger")));
-            var target = Level.Make("Target", m_Root.transform, new Vector3(-20f, 1f, 0f));
-            Level.Add<TriggerTeleportHandler>(zone.gameObject, ("m_Trigger", zone), ("m_Target", target.transform));
-            Activate();
+            var zone = Zone(out var root);
+            var target = Child(root, "Target", new Vector3(-15f, 0.9f, 10f));
+            Add<TriggerTeleportHandler>(zone.gameObject, ("m_Trigger", zone), ("m_Target", target.transform));
+            root.SetActive(true);
+            var player = FPSCharacterController.Instance.transform;
 
-            m_Rig.MoveTo(Vector3.zero);
+            MoveTo(Spot);
             EngineHost.Step();
-            Assert.True(m_Rig.Character.transform.position == target.transform.position);
-            m_Rig.MoveTo(Start);
-            Assert.True(m_Rig.Character.transform.position == target.transform.position);
+            Assert.True(player.position == target.transform.position);
+            MoveTo(PlayerStart);
+            Assert.True(player.position == target.transform.position);
             zone.CallTriggerActionRemote(TriggerTests.Action("Reset"));
-            m_Rig.MoveTo(Start);
+            MoveTo(PlayerStart);
 
-            Assert.True(m_Rig.Character.transform.position == Start + Vector3.up);
+            Assert.True(player.position == PlayerStart);
             AssertNoExceptions();
         }
 
+        /// <summary>
+        /// The level's secret area and map end, made to trigger again on re-entry (the secret reset
+        /// on leaving, the map end toggled on entering): each still counts once.
+        /// </summary>
         [Fact]
         public void SecretUnlocksOnceAndMapEndPausesAndShowsTheEndPanelOnce()
         {
-            var secret = TriggerTests.Zone(m_Root.transform, Vector3.up, ("m_OnEnterActions", TriggerTests.Actions("Trigger")),
-                ("m_OnExitActions", TriggerTests.Actions("Reset")));
-            Level.Add<SecretArea>(secret.gameObject, ("m_Trigger", secret));
-            var hidden = TriggerTests.Zone(m_Root.transform, new Vector3(-20f, 1f, 0f));
-            Level.Add<SecretArea>(hidden.gameObject, ("m_Trigger", hidden));
-            var end = TriggerTests.Zone(m_Root.transform, new Vector3(0f, 1f, 10f), ("m_OnEnterActions", TriggerTests.Actions("Toggle")));
-            Level.Add<MapEnd>(end.gameObject, ("m_Trigger", end));
+            LoadLevel();
+            Set(GameObject.Find("SecretArea").GetComponent<Trigger>(), "m_OnExitActions", TriggerTests.Actions("Reset"));
+            Set(GameObject.Find("MapEnd").GetComponent<Trigger>(), "m_OnEnterActions", TriggerTests.Actions("Toggle"));
+            var map = MapController.Instance;
+            var ui = UIController.Instance;
+            GameObject pauseUI = (GameObject)Get(ui, "m_PauseUI"), endUI = (GameObject)Get(ui, "m_EndUI");
             int ends = 0;
             void Count() => ends++;
             EventManager.GameEvents.EndMapEvent += Count;
             try
             {
-                Activate();
-                Assert.Equal(0, m_Rig.Map.SecretsEnd);
+                Assert.Equal(0, map.SecretsEnd);
 
-                m_Rig.MoveTo(Vector3.zero);
-                Assert.Equal("Secret area discovered", m_Rig.Message.text);
-                m_Rig.MoveTo(Start);
-                m_Rig.MoveTo(Vector3.zero);
-                Assert.Equal(50, m_Rig.Map.SecretsEnd);
-                m_Rig.MoveTo(new Vector3(0f, 0f, 10f));
+                MoveTo(SecretAreaPosition);
+                Assert.Equal("Secret area discovered", ui.m_TextMessage.text);
+                MoveTo(PlayerStart);
+                MoveTo(SecretAreaPosition);
+                Assert.Equal(100, map.SecretsEnd);
+                MoveTo(MapEndPosition);
                 Assert.True(GameController.Instance.m_GamePaused);
-                Assert.Equal((false, true), (m_Rig.PauseUI.activeSelf, m_Rig.EndUI.activeSelf));
-                m_Rig.MoveTo(Start);
-                m_Rig.MoveTo(new Vector3(0f, 0f, 10f));
+                Assert.Equal((false, true), (pauseUI.activeSelf, endUI.activeSelf));
+                MoveTo(PlayerStart);
+                MoveTo(MapEndPosition);
 
                 Assert.Equal(1, ends);
-                Assert.Equal((false, true), (m_Rig.PauseUI.activeSelf, m_Rig.EndUI.activeSelf));
+                Assert.Equal((false, true), (pauseUI.activeSelf, endUI.activeSelf));
                 AssertNoExceptions();
             }
             finally
@@ -126,7 +142,7 @@ namespace Tests
         [InlineData(5, 8, 62)]
         public void MapPercentagesAreFloored(int found, int total, int percent)
         {
-            var map = m_Rig.Map;
+            var map = Root("Map").AddComponent<MapController>();
             (map.m_SecretsUnlocked, map.m_SecretsTotal, map.m_Kills, map.m_EnemiesTotal, map.m_ItemsCollected, map.m_ItemsTotal) =
                 (found, total, found, total, found, total);
 

@@ -74,6 +74,7 @@ namespace Example
             var audioManager = Add<AudioClipCollectionManager>(audio, ("m_AudioSource", Source(audio)));
             var steps = SurfaceSounds(audio, SurfaceType.Default);
             SurfaceSounds(audio, SurfaceType.Water);
+            SurfaceSounds(audio, SurfaceType.Metal);
 
             var animations = Add<FPSCharacterAnimations>(player, ("m_CameraBobStrength", Offset(new Vector3(0f, 0.05f, 0f), Vector3.zero)),
                 ("m_CameraBobSpeed", Offset(new Vector3(0f, 12f, 0f), Vector3.zero)),
@@ -88,8 +89,8 @@ namespace Example
                 ("m_AudioClipCollectionManager", audioManager), ("m_AudioClipCollection", steps));
             Set(animations, "m_CharacterController", controller);
 
-            // Pausing stops the character and its camera; resuming starts them again.
-            Add<FPS.Events.GameStateEventHandler>(player, ("m_Components", new List<Component> { controller, animations, cameraController }));
+            // Pausing stops the character, its physics and its camera; resuming starts them again.
+            Add<FPS.Events.GameStateEventHandler>(player, ("m_Components", new List<Component> { controller, physics, animations, cameraController }));
 
             // The player controller: health and armor, hitbox, items, drowning and pain sounds.
             var playerObject = Child(player, "PlayerController", layer: playerLayer);

@@ -10,7 +10,10 @@ namespace Example
     /// <summary>
     /// The world: a floor with a wall at its far end, an enemy spawner with its enemy prefab, one
     /// pickup of each kind in a row to the player's left, a secret area to the right and the map end
-    /// behind. The player stands at the origin facing +Z, the enemy spawns ahead.
+    /// behind; behind the player a pool (water over the head), a metal plate, an acid puddle (hurts
+    /// every second) and a shock plate (hurts once) in a row, and further back a low ceiling to
+    /// crouch under and a teleporter to the top of a tower to fall from. The player stands at the
+    /// origin facing +Z, the enemy spawns ahead.
     /// </summary>
     public static partial class Level
     {
@@ -23,12 +26,25 @@ namespace Example
         public static readonly Vector3 SecretAreaPosition = new Vector3(6f, 1f, 0f);
         public static readonly Vector3 MapEndPosition = new Vector3(0f, 1f, -8f);
 
+        /// <summary>Floor points: the pool's middle, the surface pads, under the low ceiling, the teleporter and the tower.</summary>
+        public static readonly Vector3 PoolPosition = new Vector3(-8f, 0f, -4f);
+        public static readonly Vector3 MetalPlatePosition = new Vector3(3f, 0f, -4f);
+        public static readonly Vector3 AcidPosition = new Vector3(6f, 0f, -4f);
+        public static readonly Vector3 ShockPlatePosition = new Vector3(9f, 0f, -4f);
+        public static readonly Vector3 LowCeilingPosition = new Vector3(-6f, 0f, -12f);
+        public static readonly Vector3 TeleporterPosition = new Vector3(8f, 0f, -12f);
+        public static readonly Vector3 TowerPosition = new Vector3(14f, 0f, -12f);
+        public const float TOWER_HEIGHT = 20f;
+
         public static EnemyTypeSO EnemyType { get; private set; }
         public static ItemType Key { get; private set; }
 
         static GameObject s_EnemyPrefab;
         static List<(string name, Vector3 position, PickupData data)> s_Pickups;
         static TriggerActionType s_TriggerAction;
+        static SurfaceTypeData s_MetalSurface;
+        static SurfaceTypeData s_AcidSurface;
+        static SurfaceTypeData s_ShockSurface;
 
         #region Assets
 
@@ -57,6 +73,10 @@ namespace Example
             };
 
             s_TriggerAction = Asset<TriggerActionType>(TriggerActionType.TYPE_STR_TRIGGER);
+
+            s_MetalSurface = Asset<SurfaceTypeData>("Metal", ("m_SurfaceType", SurfaceType.Metal), ("m_DamageData", new DamageData()));
+            s_AcidSurface = Asset<SurfaceTypeData>("Acid", ("m_SurfaceType", SurfaceType.Acid), ("m_DamageData", new DamageData(5f)), ("m_DamagePerSec", 1f));
+            s_ShockSurface = Asset<SurfaceTypeData>("Shock", ("m_SurfaceType", SurfaceType.Electricity), ("m_DamageData", new DamageData(10f)));
         }
 
         /// <summary>
@@ -145,6 +165,29 @@ namespace Example
             Add<SecretArea>(secret.gameObject, ("m_Trigger", secret));
             var mapEnd = TriggerZone("MapEnd", MapEndPosition);
             Add<MapEnd>(mapEnd.gameObject, ("m_Trigger", mapEnd));
+
+            var pool = Make("Pool", position: PoolPosition + new Vector3(0f, 1.25f, 0f), layer: Layer("Water"));
+            Add<BoxCollider>(pool, ("m_IsTrigger", true), ("size", new Vector3(4f, 2.5f, 4f)));
+            SurfacePad("MetalPlate", MetalPlatePosition, s_MetalSurface);
+            SurfacePad("Acid", AcidPosition, s_AcidSurface);
+            SurfacePad("ShockPlate", ShockPlatePosition, s_ShockSurface);
+            var ceiling = Make("LowCeiling", position: LowCeilingPosition + new Vector3(0f, 1.5f, 0f));
+            Add<BoxCollider>(ceiling, ("size", new Vector3(3f, 1f, 3f)));
+
+            var tower = Make("Tower", position: TowerPosition + new Vector3(0f, TOWER_HEIGHT * 0.5f, 0f));
+            Add<BoxCollider>(tower, ("size", new Vector3(4f, TOWER_HEIGHT, 4f)));
+            var top = Child(tower, "Top", new Vector3(0f, TOWER_HEIGHT * 0.5f + PlayerStart.y, 0f));
+            var teleporter = TriggerZone("Teleporter", TeleporterPosition + Vector3.up);
+            Add<Teleporter>(teleporter.gameObject, ("m_Trigger", teleporter), ("m_TriggerHandler", Add<FPS.Triggers.TriggerHandlerEvenOlder>(teleporter.gameObject)),
+                ("m_Target", top.transform));
+        }
+
+        /// <summary>A 2 m square pad on the floor (its top a centimetre above it) with its surface.</summary>
+        static void SurfacePad(string name, Vector3 position, SurfaceTypeData surface)
+        {
+            var pad = Make(name, position: position + new Vector3(0f, -0.04f, 0f));
+            Add<BoxCollider>(pad, ("size", new Vector3(2f, 0.1f, 2f)));
+            Add<SurfaceInfo>(pad, ("m_SurfaceTypeData", surface));
         }
 
         /// <summary>A 2 m trigger zone that is triggered when the player enters it.</summary>

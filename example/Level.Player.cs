@@ -9,7 +9,7 @@ namespace Example
     /// <summary>
     /// The player rig: the character (CharacterController, physics, animations, controller) with
     /// its cameras and weapon root, the player controller with its fight logic, hitbox, inventory,
-    /// drowning damage and sounds, tagged and layered "Player".
+    /// drowning damage (after ten seconds under water) and sounds, tagged and layered "Player".
     /// </summary>
     public static partial class Level
     {
@@ -113,7 +113,7 @@ namespace Example
             Add<SurfaceInfo>(hitbox, ("m_SurfaceTypeData", s_FleshSurface));
             var drowning = Add<DamageDealer>(Child(playerObject, "Drowning", layer: playerLayer),
                 ("m_Target", fightLogic), ("m_DamageData", new DamageData(10f)), ("m_DamageInterval", 1f));
-            Add<FPSPlayerController>(playerObject, ("m_FightLogic", fightLogic), ("m_Collider", collider),
+            Add<FPSPlayerController>(playerObject, ("m_OxygenAmountMax", 10f), ("m_FightLogic", fightLogic), ("m_Collider", collider),
                 ("m_AudioClipCollectionManager", audioManager), ("m_AudioClipCollection", sounds),
                 ("m_DamageDealerDrowning", drowning), ("m_ItemInventory", inventory));
         }

@@ -32,9 +32,9 @@ namespace Example
         public static readonly Vector3 AcidPosition = new Vector3(6f, 0f, -4f);
         public static readonly Vector3 ShockPlatePosition = new Vector3(9f, 0f, -4f);
         public static readonly Vector3 LowCeilingPosition = new Vector3(-6f, 0f, -12f);
-        public static readonly Vector3 TeleporterPosition = new Vector3(8f, 0f, -12f);
-        public static readonly Vector3 TowerPosition = new Vector3(14f, 0f, -12f);
-        public const float TOWER_HEIGHT = 20f;
+        public static readonly Vector3 TeleporterPosition = new Vector3(12f, 0f, -12f);
+        public static readonly Vector3 TowerPosition = new Vector3(17f, 0f, -12f);
+        const float TOWER_HEIGHT = 20f;
 
         public static EnemyTypeSO EnemyType { get; private set; }
         public static ItemType Key { get; private set; }

@@ -82,12 +82,14 @@ namespace Tests
             EngineHost.SetAxis("Vertical", 1f);
             EngineHost.SetAxis("Horizontal", 1f);
             EngineHost.Run(1f);
-            Assert.Equal((3f, 2.5f), (Mathf.Round(m_Character.MoveDirection.z * 100f) / 100f, Mathf.Round(m_Character.MoveDirection.x * 100f) / 100f));
+            Assert.Equal(3f, m_Character.MoveDirection.z, 2);
+            Assert.Equal(2.5f, m_Character.MoveDirection.x, 2);
 
             Tap("Walk");
             EngineHost.Run(1f);
             Assert.Equal(FPSCharacterState.Default, m_Character.CharacterState);
-            Assert.Equal((6f, 5f), (Mathf.Round(m_Character.MoveDirection.z * 100f) / 100f, Mathf.Round(m_Character.MoveDirection.x * 100f) / 100f));
+            Assert.Equal(6f, m_Character.MoveDirection.z, 2);
+            Assert.Equal(5f, m_Character.MoveDirection.x, 2);
 
             EngineHost.SetAxis("Vertical", 0f);
             EngineHost.SetAxis("Horizontal", 0f);

@@ -9,7 +9,7 @@ namespace Example
     /// <summary>
     /// The player rig: the character (CharacterController, physics, animations, controller) with
     /// its cameras and weapon root, the player controller with its fight logic, hitbox, inventory,
-    /// drowning damage and sounds, tagged and layered "Player".
+    /// drowning damage (after ten seconds under water) and sounds, tagged and layered "Player".
     /// </summary>
     public static partial class Level
     {
@@ -74,6 +74,7 @@ namespace Example
             var audioManager = Add<AudioClipCollectionManager>(audio, ("m_AudioSource", Source(audio)));
             var steps = SurfaceSounds(audio, SurfaceType.Default);
             SurfaceSounds(audio, SurfaceType.Water);
+            SurfaceSounds(audio, SurfaceType.Metal);
 
             var animations = Add<FPSCharacterAnimations>(player, ("m_CameraBobStrength", Offset(new Vector3(0f, 0.05f, 0f), Vector3.zero)),
                 ("m_CameraBobSpeed", Offset(new Vector3(0f, 12f, 0f), Vector3.zero)),
@@ -88,8 +89,8 @@ namespace Example
                 ("m_AudioClipCollectionManager", audioManager), ("m_AudioClipCollection", steps));
             Set(animations, "m_CharacterController", controller);
 
-            // Pausing stops the character and its camera; resuming starts them again.
-            Add<FPS.Events.GameStateEventHandler>(player, ("m_Components", new List<Component> { controller, animations, cameraController }));
+            // Pausing stops the character, its physics and its camera; resuming starts them again.
+            Add<FPS.Events.GameStateEventHandler>(player, ("m_Components", new List<Component> { controller, physics, animations, cameraController }));
 
             // The player controller: health and armor, hitbox, items, drowning and pain sounds.
             var playerObject = Child(player, "PlayerController", layer: playerLayer);
@@ -112,7 +113,7 @@ namespace Example
             Add<SurfaceInfo>(hitbox, ("m_SurfaceTypeData", s_FleshSurface));
             var drowning = Add<DamageDealer>(Child(playerObject, "Drowning", layer: playerLayer),
                 ("m_Target", fightLogic), ("m_DamageData", new DamageData(10f)), ("m_DamageInterval", 1f));
-            Add<FPSPlayerController>(playerObject, ("m_FightLogic", fightLogic), ("m_Collider", collider),
+            Add<FPSPlayerController>(playerObject, ("m_OxygenAmountMax", 10f), ("m_FightLogic", fightLogic), ("m_Collider", collider),
                 ("m_AudioClipCollectionManager", audioManager), ("m_AudioClipCollection", sounds),
                 ("m_DamageDealerDrowning", drowning), ("m_ItemInventory", inventory));
         }

@@ -125,6 +125,8 @@ namespace FPS
         {
             //Component-References
             transform = base.transform;
+            // Taken before OnEnable, whose Idle walks back to it.
+            m_StartPosition = transform.position;
 
             m_AnimatorOverride = new AnimatorOverrideController(m_Animator.runtimeAnimatorController);
         }
@@ -135,7 +137,6 @@ namespace FPS
             m_NavMeshAgent.angularSpeed = m_Data.AngularSpeed;
             m_AwarenessTrigger.isTrigger = true;
             m_AwarenessTrigger.radius = m_Data.AwarenessRadius;
-            m_StartPosition = transform.position;
         }
 
         /// <summary>

@@ -136,7 +136,12 @@ namespace Tests
             Enemy enemy = Living;
             Assert.Equal(EnemyState.Idle, enemy.State);
 
-            if (act == "crouch") EngineHost.SetButton("Crouch", true);
+            if (act == "crouch")
+            {
+                // The crouched capsule lands before it can walk.
+                EngineHost.SetButton("Crouch", true);
+                EngineHost.Run(1f);
+            }
             if (act == "fire") EventManager.WeaponEvents._PlayerWeaponFiredEvent(WeaponController.Instance.ActiveWeapon);
             else EngineHost.SetAxis("Vertical", 1f);
             EngineHost.Run(0.3f);

@@ -197,10 +197,11 @@ namespace FPS
 
 				VFXController.ShowImpactFX(surfaceType, hit.point, Quaternion.LookRotation(hit.normal));
 
-				// Flesh gets no bullet hole. Instead, a ray goes up to 5 units behind the hit
-				// point to put a splatter on a Default-layer wall.
+				// Flesh gets a wound instead of a bullet hole, and a ray goes up to 5 units behind
+				// the hit point to put a splatter on a Default-layer wall.
 				if (surfaceType == SurfaceType.Flesh)
 				{
+					VFXController.ShowBullethole(surfaceType, hit.point, Quaternion.LookRotation(-hit.normal), hit.transform);
 					RaycastHit wallHit;
 					if (Physics.Raycast(hit.point, -hit.normal, out wallHit, 5f,
 						1 << LayerMask.NameToLayer("Default"), QueryTriggerInteraction.Ignore))

@@ -1,0 +1,267 @@
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using FPS;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>B1-B7: the weapons on the start's level (a hitscan pistol and a rocket launcher).</summary>
+    public class WeaponTests : EngineTest
+    {
+        WeaponController m_Weapons;
+        AmmoPool m_Bullets, m_Rockets;
+        WeaponData m_Pistol;
+        Vector3 m_EnemyAt = Level.EnemySpawnPosition;
+
+        Weapon Active => m_Weapons.ActiveWeapon;
+        Weapon Slot(WeaponType type) => m_Weapons.WeaponSlotDict[type].Weapon;
+        Enemy Enemy => Object.FindObjectOfType<Enemy>();
+
+        void Load(params (string field, object value)[] pistol) => Load(null, pistol);
+
+        /// <summary>
+        /// Loads the level, sets fields of the pistol's data, runs the setup and runs until the
+        /// pistol is drawn.
+        /// </summary>
+        void Load(System.Action setup, params (string field, object value)[] pistol)
+        {
+            Level.Load();
+            m_Weapons = WeaponController.Instance;
+            m_Bullets = m_Weapons.AmmoPoolDict[Level.Bullets];
+            m_Rockets = m_Weapons.AmmoPoolDict[Level.Rockets];
+            m_Pistol = ((List<WeaponData>)Level.Get(Slot(Level.Pistol), "m_WeaponDataList"))[0];
+            foreach (var (field, value) in pistol) Set(m_Pistol, field, value);
+            Object.FindObjectOfType<EnemySpawner>().transform.position = m_EnemyAt;
+            setup?.Invoke();
+            EngineHost.Run(1.1f);
+        }
+
+        static void Tap(string button)
+        {
+            EngineHost.SetButton(button, true);
+            EngineHost.Step();
+            EngineHost.SetButton(button, false);
+            EngineHost.Step();
+        }
+
+        static void TapKey(KeyCode key)
+        {
+            EngineHost.SetKey(key, true);
+            EngineHost.Step();
+            EngineHost.SetKey(key, false);
+            EngineHost.Step();
+        }
+
+        static void Cycle(float value)
+        {
+            EngineHost.SetAxis("CycleWeapon", value);
+            EngineHost.Step();
+            EngineHost.SetAxis("CycleWeapon", 0f);
+            EngineHost.Step();
+        }
+
+        /// <summary>Holds Fire long enough for one shot at the pistol's fire rate.</summary>
+        static void Shoot()
+        {
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.1f);
+            EngineHost.SetButton("Fire", false);
+            EngineHost.Run(0.2f);
+        }
+
+        static Sprite Crosshair => Object.FindObjectOfType<FPSPlayerHUDUI>().GetComponentsInChildren<Image>(true).First(i => i.name == "Crosshair").sprite;
+
+        [Fact]
+        public void SlotsHoldTheWeaponsAndDrawTheStartingOneThenKeysAndCyclingSwitch()
+        {
+            Level.Load();
+            m_Weapons = WeaponController.Instance;
+            Weapon pistol = Slot(Level.Pistol), launcher = Slot(Level.Launcher);
+            var root = FPSCharacterController.Instance.WeaponRootAnimated;
+            Assert.True(pistol.transform.parent == root && launcher.transform.parent == root);
+            EngineHost.Run(0.9f);
+            Assert.Null(Active);
+            Assert.True(m_Weapons.WeaponSlotDict[Level.Pistol].IsUnlocked);
+            Assert.False(pistol.transform.Find("Model").gameObject.activeSelf);
+
+            EngineHost.Run(0.2f);
+            Assert.Equal(pistol, Active);
+            Assert.True(pistol.transform.Find("Model").gameObject.activeSelf);
+            Assert.Equal("crosshair_pistol", Crosshair.name);
+
+            // The launcher is locked: neither its key nor cycling selects it.
+            TapKey(KeyCode.Alpha2);
+            Cycle(1f);
+            Assert.Equal(pistol, Active);
+
+            m_Weapons.WeaponSlotDict[Level.Launcher].Unlock();
+            TapKey(KeyCode.Alpha2);
+            Assert.Equal(launcher, Active);
+            Assert.False(pistol.transform.Find("Model").gameObject.activeSelf);
+            Assert.Equal("crosshair_launcher", Crosshair.name);
+            TapKey(KeyCode.Alpha2);
+            Assert.Equal(launcher, Active);
+            Cycle(1f);
+            Assert.Equal(pistol, Active);
+            Cycle(-1f);
+            Assert.Equal(launcher, Active);
+            TapKey(KeyCode.Alpha1);
+            Assert.Equal(pistol, Active);
+            AssertNoExceptions();
+        }
+
+        /// <summary>Copies of the prefab shown in the scene (pooled effects and decals).</summary>
+        static int Shown(string prefab) => Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith(prefab) && t.gameObject.activeInHierarchy);
+
+        [Fact]
+        public void EachShotHitsWithTheWeaponsDamageTimesTheMultiplierAndShowsItsEffects()
+        {
+            m_EnemyAt = new Vector3(0f, 0f, 16f);
+            Load(("m_DamageData", new DamageData(10f, 1f, 1f, 0.4f, 0.2f)), ("m_BulletsPerShot", 2));
+            var enemy = Enemy;
+            var hits = new List<DamageInfo>();
+            enemy.FightLogic.DamageTakenEvent += hits.Add;
+            m_Weapons.DamageMultiplier = 1.5f;
+            var hud = Object.FindObjectOfType<FPSPlayerHUDUI>().GetComponentsInChildren<RectTransform>(true).First(r => r.name == "Crosshair");
+            float crosshair = hud.sizeDelta.x;
+
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.06f);
+
+            // Two pellets at the head (damage x2 there), each with half the pain and stun chances.
+            Assert.Equal(2, hits.Count);
+            Assert.All(hits, h => Assert.Equal((30f, 0.2f, 0.1f), (h.DamageData.BaseDamage, h.DamageData.PainChance, h.DamageData.StunChance)));
+            Assert.Equal(11, Active.BulletsInMagazine);
+            Assert.Equal((2, 2, 2, 2), (Shown("ImpactFlesh"), Shown("BulletWound"), Shown("BloodSplatter"), Shown("TracerBullet")));
+            Assert.Equal(0, Shown("BulletHole"));
+            Assert.True(enemy.transform.Find("Head").GetComponentsInChildren<FPS.Decal>().Length == 2);
+            var audio = (AudioSource)Level.Get(Active, "m_AudioShoot");
+            Assert.True(audio.isPlaying && audio.clip.name == "pistol_shoot");
+            Assert.True(Active.transform.Find("MuzzleFlash/Flash").gameObject.activeSelf);
+            EngineHost.Step();
+            Assert.True(hud.sizeDelta.x > crosshair);
+            Assert.True(FPSCharacterController.Instance.CameraOffset.EulerAngles.x < 0f);
+            Assert.True(FPSCharacterController.Instance.WeaponRootOffset.Position.z < 0f);
+            AssertNoExceptions();
+        }
+
+        /// <summary>
+        /// Fire held for a second, then pressed again: warmup first, autofire at the fire rate, else
+        /// one shot or one burst per press; cooldown after release. The enemy aside hears the shots.
+        /// </summary>
+        [Theory]
+        [InlineData(true, 0, 0f, 0f, 4, 5)]
+        [InlineData(false, 0, 0f, 0f, 1, 2)]
+        [InlineData(false, 3, 0f, 0f, 3, 6)]
+        [InlineData(true, 0, 0.5f, 0.5f, 2, 2)]
+        public void FireGoesThroughWarmupShotsAtTheFireRateOrBurstsAndCooldown(bool autofire, int burst, float warmup, float cooldown, int shots, int shotsAfterPress)
+        {
+            // The enemy out of the line of fire and of its awareness radius, but in earshot.
+            m_EnemyAt = new Vector3(18f, 0f, 18f);
+            Load(("m_HasAutofire", autofire), ("m_BurstCount", burst), ("m_BurstRate", 20f), ("m_WarmupTime", warmup), ("m_CooldownTime", cooldown));
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(1f);
+            EngineHost.SetButton("Fire", false);
+            EngineHost.Run(0.04f);
+            Assert.Equal(12 - shots, Active.BulletsInMagazine);
+            Assert.Equal(cooldown > 0f ? WeaponState.ShootingCooldown : WeaponState.Ready, Active.m_WeaponState);
+            Assert.NotEqual(EnemyState.Idle, Enemy.State);
+
+            EngineHost.Run(cooldown);
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.2f);
+            Assert.Equal(12 - shotsAfterPress, Active.BulletsInMagazine);
+            AssertNoExceptions();
+        }
+
+        [Theory]
+        [InlineData(false, 0, 1)]
+        [InlineData(true, 1, 2)]
+        public void APenetratingShotGoesOnThroughTheHitboxToTheWall(bool penetrate, int holes, int tracers)
+        {
+            m_EnemyAt = new Vector3(0f, 0f, 16f);
+            Load(("m_CanPenetrateTarget", penetrate));
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.06f);
+            Assert.Equal((1, holes, tracers), (Shown("BulletWound"), Shown("BulletHole"), Shown("TracerBullet")));
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheMagazineFillsFromThePoolReloadsByItselfWhenEmptyAndGoesBackWhenHolstered()
+        {
+            Load(("m_MagazineSize", 3), ("m_AmmoPerReload", 2));
+            Weapon pistol = Active;
+            Assert.Equal((3, 45), (pistol.BulletsInMagazine, m_Bullets.CurrentAmount));
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.6f);
+            EngineHost.SetButton("Fire", false);
+            Assert.Equal((0, WeaponState.Reloading), (pistol.BulletsInMagazine, pistol.m_WeaponState));
+
+            // Each reload cycle (a second) adds at most two rounds; the last ends with cocking.
+            EngineHost.Run(1f);
+            Assert.Equal((2, 43, WeaponState.Reloading), (pistol.BulletsInMagazine, m_Bullets.CurrentAmount, pistol.m_WeaponState));
+            EngineHost.Run(1.05f);
+            Assert.Equal((3, 42, WeaponState.Cocking), (pistol.BulletsInMagazine, m_Bullets.CurrentAmount, pistol.m_WeaponState));
+            EngineHost.Run(0.4f);
+            Assert.Equal(WeaponState.Ready, pistol.m_WeaponState);
+
+            m_Weapons.WeaponSlotDict[Level.Launcher].Unlock();
+            TapKey(KeyCode.Alpha2);
+            Assert.Equal(45, m_Bullets.CurrentAmount);
+            AssertNoExceptions();
+        }
+
+        /// <summary>
+        /// The Reload button reloads; the first reload ends with cocking, which chambers a round, so
+        /// the next ends without; Fire during a reload with a round in the magazine cuts it short.
+        /// </summary>
+        [Fact]
+        public void ReloadButtonReloadsCockingOnlyWithoutARoundChamberedAndFireCutsItShort()
+        {
+            Load(("m_MagazineSize", 3), ("m_AmmoPerReload", 1));
+            Weapon pistol = Active;
+            foreach (var state in new[] { WeaponState.Cocking, WeaponState.Ready })
+            {
+                Shoot();
+                Tap("Reload");
+                Assert.Equal((2, WeaponState.Reloading), (pistol.BulletsInMagazine, pistol.m_WeaponState));
+                EngineHost.Run(1.05f);
+                Assert.Equal((3, state), (pistol.BulletsInMagazine, pistol.m_WeaponState));
+                EngineHost.Run(0.4f);
+            }
+
+            Shoot();
+            Tap("Reload");
+            Shoot();
+            Assert.Equal((1, WeaponState.Ready), (pistol.BulletsInMagazine, pistol.m_WeaponState));
+            AssertNoExceptions();
+        }
+
+        /// <summary>
+        /// With no ammo, Fire plays the empty sound and shows "No ammo"; given ammo, a weapon without
+        /// a magazine fires from the pool, one with a magazine reloads first.
+        /// </summary>
+        [Theory]
+        [InlineData(0)]
+        [InlineData(12)]
+        public void WithNoAmmoFireClicksAndAWeaponWithoutAMagazineFiresFromThePool(int magazine)
+        {
+            Load(() => m_Bullets.GetAmmo(48), ("m_MagazineSize", magazine));
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Step();
+            var empty = (AudioSource)Level.Get(Active, "m_AudioEmpty");
+            Assert.True(empty.isPlaying && empty.clip.name == "pistol_empty");
+            Assert.Equal("No ammo", ((Text)Level.Get(UIController.Instance, "m_TextMessage")).text);
+
+            m_Bullets.AddAmmo(5);
+            EngineHost.Run(0.6f);
+            Assert.Equal(magazine == 0 ? (0, 2, WeaponState.Shooting) : (0, 5, WeaponState.Reloading),
+                (Active.BulletsInMagazine, m_Bullets.CurrentAmount, Active.m_WeaponState));
+            AssertNoExceptions();
+        }
+    }
+}

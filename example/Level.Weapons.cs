@@ -107,6 +107,7 @@ namespace Example
             var rocket = Prefab("Rocket", Layer("Projectile"));
             var model = Child(rocket, "Model", layer: Layer("Projectile"));
             var collider = Add<SphereCollider>(rocket, ("m_IsTrigger", true), ("radius", 0.2f));
+            Add<Rigidbody>(rocket, ("isKinematic", true), ("useGravity", false));
             var light = Add<Light>(rocket);
             var audio = Source(rocket);
             var fightLogic = Add<FightLogic>(rocket, ("m_Data", Data(new FightLogicData(), ("m_HealthMax", 1), ("m_HealthStart", 1))));

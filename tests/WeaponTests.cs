@@ -263,5 +263,161 @@ namespace Tests
                 (Active.BulletsInMagazine, m_Bullets.CurrentAmount, Active.m_WeaponState));
             AssertNoExceptions();
         }
+
+        [Fact]
+        public void HeatFromEachShotOverheatsTheWeaponWhichNeitherFiresNorHolstersUntilCooled()
+        {
+            Load(("m_HeatPerShot", 0.5f), ("m_HeatCooldownDelay", 0.5f), ("m_HeatCooldownTime", 1f));
+            Weapon pistol = Active;
+            m_Weapons.WeaponSlotDict[Level.Launcher].Unlock();
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(1f);
+            Assert.Equal((10, true), (pistol.BulletsInMagazine, pistol.IsOverheated));
+            EngineHost.SetButton("Fire", false);
+            TapKey(KeyCode.Alpha2);
+            Assert.Equal(pistol, Active);
+
+            // It cools after its delay, still locked until the heat is back to 0.
+            EngineHost.Run(0.5f);
+            Assert.True(pistol.HeatValue > 0f && pistol.HeatValue < 0.5f && pistol.IsOverheated);
+            EngineHost.Run(0.4f);
+            Assert.Equal((0f, false), (pistol.HeatValue, pistol.IsOverheated));
+            Shoot();
+            Assert.Equal(9, pistol.BulletsInMagazine);
+            TapKey(KeyCode.Alpha2);
+            Assert.Equal(Level.Launcher, Active.WeaponType);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void SpreadWidensPerShotToItsMaximumAndResetsOnANewState()
+        {
+            Load();
+            var spread = ((WeaponSpreadPattern)Level.Get(Active, "m_SpreadPattern")).m_SpreadCurrent;
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.3f);
+            Assert.Equal((-0.2f, 0.2f), (spread.Horizontal.Min, spread.Vertical.Max));
+            EngineHost.Run(1f);
+            Assert.Equal((-0.5f, 0.5f), (spread.Horizontal.Min, spread.Vertical.Max));
+            EngineHost.SetButton("Fire", false);
+            EngineHost.Run(0.1f);
+            Assert.Equal((0f, 0f), (spread.Horizontal.Min, spread.Vertical.Max));
+            AssertNoExceptions();
+        }
+
+        static float FieldOfView => FPSCameraController.Instance.Camera.fieldOfView;
+        static float SpeedMultiplier => FPSCharacterController.Instance.m_OverallSpeedMultiplier;
+
+        [Fact]
+        public void HoldingAltFireSwitchesToTheZoomedDataAndReleasingSwitchesBack()
+        {
+            Load();
+            Weapon pistol = Active;
+            var sound = (AudioSource)Level.Get(pistol, "m_AudioSwitchWeaponMode");
+            EngineHost.SetButton("AltFire", true);
+            EngineHost.Run(0.06f);
+            Assert.True(sound.isPlaying && sound.clip.name == "pistol_switch");
+            EngineHost.Run(1f);
+            Assert.Equal(("PistolZoom", 0.5f), (pistol.Data.name, SpeedMultiplier));
+            Assert.Equal(50f, FieldOfView, 0);
+
+            EngineHost.SetButton("AltFire", false);
+            EngineHost.Run(1f);
+            Assert.Equal(("Pistol", 1f), (pistol.Data.name, SpeedMultiplier));
+            Assert.Equal(100f, FieldOfView, 0);
+            AssertNoExceptions();
+        }
+
+        /// <summary>
+        /// While shooting, the switch waits in the queue (the speed changes at once, the zoom
+        /// afterwards); data without zoom resets the zoom.
+        /// </summary>
+        [Fact]
+        public void AltFireWhileShootingIsQueuedUntilReadyAndDataWithoutZoomResetsIt()
+        {
+            Load(("m_ZoomMagnification", 0f));
+            Weapon pistol = Active;
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.1f);
+            EngineHost.SetButton("AltFire", true);
+            EngineHost.Run(0.5f);
+            Assert.Equal(("Pistol", 0.5f), (pistol.Data.name, SpeedMultiplier));
+            Assert.Equal(100f, FieldOfView, 0);
+            EngineHost.SetButton("Fire", false);
+            EngineHost.Run(1f);
+            Assert.Equal("PistolZoom", pistol.Data.name);
+            Assert.Equal(50f, FieldOfView, 0);
+
+            EngineHost.SetButton("AltFire", false);
+            EngineHost.Run(1f);
+            Assert.Equal(("Pistol", 1f), (pistol.Data.name, SpeedMultiplier));
+            Assert.Equal(100f, FieldOfView, 0);
+            AssertNoExceptions();
+        }
+
+        /// <summary>Loads the level and draws the launcher, its rocket flying at the given speed.</summary>
+        Transform DrawLauncher(float speed = 20f)
+        {
+            Load(() => Set(((List<WeaponData>)Level.Get(Slot(Level.Launcher), "m_WeaponDataList"))[0].ProjectileData, "m_Speed", speed));
+            m_Weapons.WeaponSlotDict[Level.Launcher].Unlock();
+            TapKey(KeyCode.Alpha2);
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.04f);
+            EngineHost.SetButton("Fire", false);
+            return GameObject.Find("Pool [Launcher_Rocket]").transform;
+        }
+
+        [Fact]
+        public void TheLauncherShootsRocketsFromItsPoolThatFlyAlongTheAimAndExplodeOnContact()
+        {
+            m_EnemyAt = new Vector3(18f, 0f, 18f);
+            var pool = DrawLauncher();
+            var rocket = pool.GetComponentsInChildren<Projectile>().Single();
+            Assert.Equal((5, 3), (pool.childCount, Active.BulletsInMagazine));
+            Vector3 start = rocket.transform.position;
+            Assert.Equal(Active.transform.position + Active.transform.forward, start);
+            EngineHost.Run(0.5f);
+            Assert.True(start + Vector3.forward * 10f == rocket.transform.position);
+
+            // It meets the wall, shows its impact and hole there, explodes and goes back to its pool.
+            EngineHost.Run(0.5f);
+            Assert.False(rocket.gameObject.activeSelf);
+            Assert.Equal(pool, rocket.transform.parent);
+            Assert.True(Object.FindObjectOfType<Explosion>().transform.position.z > 19f);
+            Assert.Equal((1, 1), (Shown("ImpactDefault"), Shown("BulletHole")));
+            AssertNoExceptions();
+        }
+
+        /// <summary>
+        /// A rocket hits the hitbox it touches with the weapon's damage (the enemy close, a little
+        /// aside, so its body hitbox is touched before its body); one that touches nothing goes
+        /// back to its pool at the end of its lifetime, exploding there.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ARocketHitsTheHitboxItTouchesOrExplodesAtTheEndOfItsLifetime(bool enemyAhead)
+        {
+            m_EnemyAt = enemyAhead ? new Vector3(-0.3f, 0f, 5f) : new Vector3(18f, 0f, 18f);
+            var rocket = DrawLauncher(enemyAhead ? 5f : 1f).GetComponentsInChildren<Projectile>().Single();
+            var hits = new List<DamageInfo>();
+            Enemy.FightLogic.DamageTakenEvent += hits.Add;
+            EngineHost.Run(2.9f);
+            Assert.Equal(!enemyAhead, rocket.gameObject.activeSelf);
+            if (enemyAhead)
+            {
+                // The explosion hurts it afterwards.
+                Assert.Equal(("Body", 40f), (hits[0].VictimHitbox.name, hits[0].DamageData.BaseDamage));
+                Assert.True(hits.Count > 1);
+            }
+            else
+            {
+                EngineHost.Run(0.2f);
+                Assert.False(rocket.gameObject.activeSelf);
+                Assert.Equal(4.4f, Object.FindObjectOfType<Explosion>().transform.position.z, 1);
+                Assert.Empty(hits);
+            }
+            AssertNoExceptions();
+        }
     }
 }

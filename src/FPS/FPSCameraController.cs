@@ -265,11 +265,9 @@ namespace FPS
 			}
 		}
 		
-		/// <summary>
-		/// Only the current factor and speed are reset. The target set by Zoom stays as it was.
-		/// </summary>
 		public void ResetZoom()
 		{
+			m_TargetFovZoomFactor = 1f;
 			m_FovZoomFactor = 1f;
 			m_FovZoomSpeed = DEFAULT_FOV_ZOOM_SPEED;
 		}

@@ -172,6 +172,8 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i], b = colliders[j];
                     if (!a.m_IsTrigger && !b.m_IsTrigger || a.gameObject == b.gameObject) continue;
+                    // Colliders of one rigidbody (a compound body) never touch each other.
+                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
                     if (!shapes[i].Bounds.Intersects(shapes[j].Bounds) || !Shape.Overlap(shapes[i], shapes[j])) continue;
                     now.Add(a.m_Id < b.m_Id ? (a, b) : (b, a));
                 }

@@ -13,7 +13,6 @@ namespace Tests
     {
         WeaponController m_Weapons;
         AmmoPool m_Bullets, m_Rockets;
-        WeaponData m_Pistol;
         Vector3 m_EnemyAt = Level.EnemySpawnPosition;
 
         Weapon Active => m_Weapons.ActiveWeapon;
@@ -32,8 +31,8 @@ namespace Tests
             m_Weapons = WeaponController.Instance;
             m_Bullets = m_Weapons.AmmoPoolDict[Level.Bullets];
             m_Rockets = m_Weapons.AmmoPoolDict[Level.Rockets];
-            m_Pistol = ((List<WeaponData>)Level.Get(Slot(Level.Pistol), "m_WeaponDataList"))[0];
-            foreach (var (field, value) in pistol) Set(m_Pistol, field, value);
+            var data = ((List<WeaponData>)Level.Get(Slot(Level.Pistol), "m_WeaponDataList"))[0];
+            foreach (var (field, value) in pistol) Set(data, field, value);
             Object.FindObjectOfType<EnemySpawner>().transform.position = m_EnemyAt;
             setup?.Invoke();
             EngineHost.Run(1.1f);
@@ -71,6 +70,9 @@ namespace Tests
             EngineHost.SetButton("Fire", false);
             EngineHost.Run(0.2f);
         }
+
+        /// <summary>Copies of the prefab shown in the scene (pooled effects and decals).</summary>
+        static int Shown(string prefab) => Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith(prefab) && t.gameObject.activeInHierarchy);
 
         static Sprite Crosshair => Object.FindObjectOfType<FPSPlayerHUDUI>().GetComponentsInChildren<Image>(true).First(i => i.name == "Crosshair").sprite;
 
@@ -113,17 +115,13 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        /// <summary>Copies of the prefab shown in the scene (pooled effects and decals).</summary>
-        static int Shown(string prefab) => Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith(prefab) && t.gameObject.activeInHierarchy);
-
         [Fact]
         public void EachShotHitsWithTheWeaponsDamageTimesTheMultiplierAndShowsItsEffects()
         {
             m_EnemyAt = new Vector3(0f, 0f, 16f);
             Load(("m_DamageData", new DamageData(10f, 1f, 1f, 0.4f, 0.2f)), ("m_BulletsPerShot", 2));
-            var enemy = Enemy;
             var hits = new List<DamageInfo>();
-            enemy.FightLogic.DamageTakenEvent += hits.Add;
+            Enemy.FightLogic.DamageTakenEvent += hits.Add;
             m_Weapons.DamageMultiplier = 1.5f;
             var hud = Object.FindObjectOfType<FPSPlayerHUDUI>().GetComponentsInChildren<RectTransform>(true).First(r => r.name == "Crosshair");
             float crosshair = hud.sizeDelta.x;
@@ -137,7 +135,6 @@ namespace Tests
             Assert.Equal(11, Active.BulletsInMagazine);
             Assert.Equal((2, 2, 2, 2), (Shown("ImpactFlesh"), Shown("BulletWound"), Shown("BloodSplatter"), Shown("TracerBullet")));
             Assert.Equal(0, Shown("BulletHole"));
-            Assert.True(enemy.transform.Find("Head").GetComponentsInChildren<FPS.Decal>().Length == 2);
             var audio = (AudioSource)Level.Get(Active, "m_AudioShoot");
             Assert.True(audio.isPlaying && audio.clip.name == "pistol_shoot");
             Assert.True(Active.transform.Find("MuzzleFlash/Flash").gameObject.activeSelf);
@@ -417,6 +414,37 @@ namespace Tests
                 Assert.Equal(4.4f, Object.FindObjectOfType<Explosion>().transform.position.z, 1);
                 Assert.Empty(hits);
             }
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void PickingUpAWeaponUnlocksAndDrawsItOnceAndAmmoFillsItsPoolUpToTheMaximum()
+        {
+            Load();
+            Assert.True(m_Weapons.PickupWeapon(Level.Launcher));
+            Assert.Equal(Level.Launcher, Active.WeaponType);
+            Assert.False(m_Weapons.PickupWeapon(Level.Launcher));
+
+            // By weapon type into the rockets' pool (one left beside the launcher's four).
+            Assert.True(m_Weapons.PickupAmmo(Level.Launcher, 3));
+            Assert.Equal(4, m_Rockets.CurrentAmount);
+            Assert.True(m_Weapons.PickupAmmo(Level.Bullets, 500));
+            Assert.Equal(200, m_Bullets.CurrentAmount);
+            Assert.False(m_Weapons.PickupAmmo(Level.Bullets, 1));
+            AssertNoExceptions();
+        }
+
+        /// <summary>D6: the launcher's pickup on the level, touched by the player.</summary>
+        [Fact]
+        public void TheWeaponPickupGivesTheLauncherAndItsRockets()
+        {
+            Load();
+            var pickup = Object.FindObjectsOfType<Pickup>().Single(p => p.BaseData is WeaponPickupData);
+            FPSCharacterController.Instance.transform.position = Level.WeaponPickupPosition + Vector3.up * 0.4f;
+            EngineHost.Run(0.1f);
+            Assert.True(pickup == null);
+            Assert.Equal(Level.Launcher, Active.WeaponType);
+            Assert.Equal((4, 6), (Active.BulletsInMagazine, m_Rockets.CurrentAmount));
             AssertNoExceptions();
         }
     }

@@ -152,6 +152,8 @@ namespace Tests
             var data = Attack("Gun", 20);
             if (projectile) Set(data, "m_ProjectileData", Projectile("Plasma", 20f));
             var (enemy, target) = Fight(data, difficulty);
+            FightLogic attacker = null;
+            target.DamageTakenEvent += info => attacker = info.Attacker;
 
             // The shot leaves after half a second; a projectile then flies the 9 units at 20 a second.
             EngineHost.Run(0.6f);
@@ -160,6 +162,7 @@ namespace Tests
             EngineHost.Run(0.9f);
 
             Assert.Equal(health, target.Health);
+            Assert.Same(enemy.FightLogic, attacker);
             Assert.Equal(0, Count("Plasma(Clone)"));
             AssertNoExceptions();
         }

@@ -405,6 +405,7 @@ namespace Tests
             {
                 // The explosion hurts it afterwards.
                 Assert.Equal(("Body", 40f), (hits[0].VictimHitbox.name, hits[0].DamageData.BaseDamage));
+                Assert.Same(FPSPlayerController.Instance.FightLogic, hits[0].Attacker);
                 Assert.True(hits.Count > 1);
             }
             else

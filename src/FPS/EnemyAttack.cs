@@ -306,6 +306,7 @@ namespace FPS
             }
 
             Projectile projectileInstance = Instantiate(m_Data.ProjectileData.ProjectilePrefab);
+            projectileInstance.m_OwnerFL = m_Enemy.FightLogic;
 
             FightLogicHelper.ShootProjectile(
                 origin,

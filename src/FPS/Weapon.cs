@@ -681,6 +681,7 @@ namespace FPS
             Projectile instance = null;
             if (m_Data.GetProjectileInstance(out instance))
             {
+                instance.m_OwnerFL = FPSControllers.PlayerController.FightLogic;
                 FightLogicHelper.ShootProjectile(
                     transform.position + transform.forward,
                     FPSControllers.CameraController.CameraTransform.forward + FPSControllers.CameraController.CameraTransform.TransformDirection(spread),

@@ -1,3 +1,4 @@
+using System.Linq;
 using Example;
 using FPS;
 using QUARILOR.Pooling;
@@ -7,7 +8,7 @@ using static Tests.Fighters;
 
 namespace Tests
 {
-    /// <summary>C5: Explosion and Destructible (Explosive's camera shake needs the player: see the level).</summary>
+    /// <summary>C5: Explosion, Destructible and Explosive.</summary>
     public class ExplosionTests : EngineTest
     {
         /// <summary>Radius 4, 100 damage falling linearly from the centre to the edge.</summary>
@@ -164,5 +165,38 @@ namespace Tests
             Assert.True(GameObject.Find("crash").GetComponent<AudioSource>().isPlaying);
             AssertNoExceptions();
         }
-    }
+    
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ExplosiveSpawnsItsExplosionWithTheOverrideOnDeathAndShakesTheCameraNearThePlayer(bool fromPrefab)
+        {
+            LoadLevel();
+            var prefab = MakeExplosion(Level.Prefab("Blast"), Data());
+            if (!fromPrefab) PoolManager.CreatePool(new PoolData("blast", prefab.gameObject, 2));
+            var barrels = new[] { new Vector3(3f, 0f, 3f), new Vector3(15f, 0f, 3f) }.Select(position =>
+            {
+                var root = Root("Barrel");
+                root.transform.position = position;
+                var body = Body(root, "Barrel", Vector3.zero, FightData(10, 0, 0f));
+                return Add<Explosive>(body.gameObject, ("m_ExplosionPrefab", fromPrefab ? prefab : null), ("m_ExplosionPoolKey", "blast"),
+                    ("m_ExplosionDataOverride", Set(Data(), "m_Radius", 2f)));
+            }).ToList();
+            var animations = FPSCharacterController.Instance.CharacterAnimations;
+            foreach (var barrel in barrels)
+            {
+                barrel.transform.parent.gameObject.SetActive(true);
+                EngineHost.Step();
+                FightLogicHelper.Attack(barrel.GetComponent<FightLogic>(), Damage(20));
+                EngineHost.Step();
+
+                var blast = Object.FindObjectsOfType<Explosion>().Single(e => e.transform.position == barrel.transform.position);
+                Assert.Equal(Vector3.one, blast.transform.localScale);
+                Assert.False(barrel.gameObject.activeSelf);
+                Assert.Equal(barrel == barrels[0], (bool)Level.Get(animations, "m_CamShakeEnabled"));
+                EngineHost.Run(1f);
+            }
+            AssertNoExceptions();
+        }
+}
 }

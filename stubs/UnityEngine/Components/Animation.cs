@@ -196,12 +196,5 @@ namespace UnityEngine
         {
             m_Bools[name] = true;
         }
-
-        /// <summary>The bool or trigger parameter; false when never set.</summary>
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_Bools.TryGetValue(name, out value) && value;
-        }
     }
 }

@@ -33,12 +33,6 @@ namespace UnityEngine
             return m_Colors.TryGetValue(name, out color) ? color : new Color(0f, 0f, 0f, 0f);
         }
 
-        /// <summary>For the host and tests.</summary>
-        public void SetColor(string name, Color value)
-        {
-            m_Colors[name] = value;
-        }
-
         public void SetTexture(string name, Texture value)
         {
             m_Textures[name] = value;
@@ -66,13 +60,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value)
         {
             m_TextureScales[name] = value;
-        }
-
-        /// <summary>For tests: (1, 1) when never set.</summary>
-        public Vector2 GetTextureScale(string name)
-        {
-            Vector2 scale;
-            return m_TextureScales.TryGetValue(name, out scale) ? scale : Vector2.one;
         }
     }
 

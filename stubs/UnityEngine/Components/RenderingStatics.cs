@@ -14,10 +14,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
-
-        public static void DrawIcon(Vector3 center, string name)
-        {
-        }
     }
 
     public static class DynamicGI

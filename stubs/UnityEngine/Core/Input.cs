@@ -79,8 +79,6 @@ namespace UnityEngine
 
         public static bool GetButton(string buttonName) => Axis(buttonName) != 0f || s_Buttons.Contains(buttonName);
 
-        public static bool GetButtonDown(string buttonName) => Axis(buttonName) != 0f && s_ButtonsDown.Contains(buttonName);
-
         public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
 
         public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key);

@@ -52,12 +52,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            obj.DestroyNow();
-        }
-
         internal virtual void DestroyNow()
         {
             m_Destroyed = true;
@@ -102,10 +96,5 @@ namespace UnityEngine
             Engine.SendToAsset(so, "OnEnable");
             return so;
         }
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
     }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static float deltaTime => s_DeltaTime;
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static int frameCount => s_FrameCount;
     }
 
     public static class Application

@@ -78,39 +78,6 @@ namespace UnityEngine
                 && lo.z <= otherHi.z && hi.z >= otherLo.z;
         }
 
-        /// <summary>
-        /// True when the ray's line meets the box at or ahead of the origin. distance is where it enters the box
-        /// along the ray; it is negative (the entry lies behind) when the origin is inside.
-        /// </summary>
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-            float near = float.NegativeInfinity, far = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1e-12f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i];
-                float t2 = (hi[i] - o[i]) / d[i];
-                near = Math.Max(near, Math.Min(t1, t2));
-                far = Math.Min(far, Math.Max(t1, t2));
-            }
-            if (near > far || far < 0f)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = near;
-            return true;
-        }
-
         /// <summary>Grows the box to take in point.</summary>
         public void Encapsulate(Vector3 point)
         {

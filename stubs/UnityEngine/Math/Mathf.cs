@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
         /// <summary>The smallest positive float, as in the engine (not a tolerance).</summary>
         public const float Epsilon = float.Epsilon;
 
@@ -76,12 +74,6 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
-        /// <summary>Where value lies between a and b, clamped to 0..1; 0 when a equals b.</summary>
-        public static float InverseLerp(float a, float b, float value)
-        {
-            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
-        }
 
         /// <summary>Lerp for angles in degrees, going the short way round.</summary>
         public static float LerpAngle(float a, float b, float t)

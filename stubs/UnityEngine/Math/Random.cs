@@ -31,38 +31,5 @@ namespace UnityEngine
             }
             return minInclusive == maxExclusive ? minInclusive : m_Random.Next(minInclusive, maxExclusive);
         }
-
-        /// <summary>A point inside the sphere of radius 1 around the origin.</summary>
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (p.sqrMagnitude <= 1f)
-                    {
-                        return p;
-                    }
-                }
-            }
-        }
-
-        /// <summary>A point on the sphere of radius 1 around the origin.</summary>
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = insideUnitSphere;
-                    float sqr = p.sqrMagnitude;
-                    if (sqr > 1e-4f)
-                    {
-                        return p / Mathf.Sqrt(sqr);
-                    }
-                }
-            }
-        }
     }
 }

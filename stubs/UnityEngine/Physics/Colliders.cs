@@ -133,7 +133,6 @@ namespace UnityEngine
         public float height = 2f;
         public float skinWidth = 0.08f;
         public float stepOffset = 0.3f;
-        public float slopeLimit = 45f;
 
         public bool isGrounded { get; private set; }
 
@@ -176,18 +175,11 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;
         }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move((speed + Physics.gravity) * Time.deltaTime);
-            return isGrounded;
-        }
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
         public bool useGravity = true;

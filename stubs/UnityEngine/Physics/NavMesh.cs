@@ -16,16 +16,12 @@ namespace UnityEngine.AI
 
         public Vector3 velocity { get; private set; }
 
-        public float remainingDistance => hasPath ? Flat(destination - transform.position).magnitude : 0f;
-
         public bool SetDestination(Vector3 target)
         {
             destination = target;
             hasPath = true;
             return true;
         }
-
-        public void ResetPath() => hasPath = false;
 
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);
 
@@ -48,6 +44,5 @@ namespace UnityEngine.AI
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving;
     }
 }

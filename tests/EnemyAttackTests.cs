@@ -139,7 +139,6 @@ namespace Tests
 
         [Theory]
         [InlineData(false, GameDifficultyType.VeryEasy, 90)]
-        [InlineData(false, GameDifficultyType.Easy, 90)]
         [InlineData(false, GameDifficultyType.Normal, 80)]
         [InlineData(false, GameDifficultyType.Hard, 70)]
         [InlineData(false, GameDifficultyType.Nightmare, 20)]

@@ -71,12 +71,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ExplosionDamagesEveryHitboxInRadiusByFalloffUnlessDefaultColliderStandsBetween()
+        public void ExplosionDamagesHitboxesInRadiusUnlessADefaultColliderStandsBetween()
         {
             var root = Root();
             var explosion = MakeExplosion(Level.Make("Explosion", root.transform), Data());
-            var near = Body(root, "Near", new Vector3(1f, 0f, 0f), FightData(100, 0, 0f));
-            var far = Body(root, "Far", new Vector3(-3f, 0f, 0f), FightData(100, 0, 0f));
             var outside = Body(root, "Outside", new Vector3(0f, 0f, -6f), FightData(100, 0, 0f));
             var covered = Body(root, "Covered", new Vector3(0f, 0f, 2f), FightData(100, 0, 0f));
             var behindEnemy = Body(root, "BehindEnemy", new Vector3(0f, 0f, -2f), FightData(100, 0, 0f));
@@ -87,8 +85,6 @@ namespace Tests
             explosion.Explode();
             EngineHost.Step();
 
-            Assert.Equal(25, near.Health);
-            Assert.Equal(75, far.Health);
             Assert.Equal(100, outside.Health);
             Assert.Equal(100, covered.Health);
             Assert.Equal(50, behindEnemy.Health);

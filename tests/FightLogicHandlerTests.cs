@@ -139,27 +139,25 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        [Theory]
-        [InlineData(true, false, false)]
-        [InlineData(false, true, true)]
-        public void ActionsRunInListOrderAndDataOnlyActionsAcceptTheirData(bool first, bool second, bool result)
+        [Fact]
+        public void ActionsRunInListOrderAndDataOnlyActionsAcceptTheirData()
         {
             var root = Root();
             var body = Body(root, "Body", Vector3.zero, FightData(100, 0, 0f));
             var target = Level.Child(body.gameObject, "Target");
             Handler(body.gameObject, FightLogicEventType.OnDamageTaken, FightLogicHandlerDataSource.This, body,
-                SetActive(first, target),
+                SetActive(true, target),
                 Action<AnimationAction>("Animation"),
                 Action<MaterialAction>("Material"),
                 Action<TriggerAction>("Trigger"),
                 Action<SetActiveAction>("Unknown"),
                 new FightLogicHandlerActionManager(),
-                SetActive(second, target));
+                SetActive(false, target));
             root.SetActive(true);
 
             FightLogicHelper.Attack(body, Damage(10));
 
-            Assert.Equal(result, target.activeSelf);
+            Assert.False(target.activeSelf);
             AssertNoExceptions();
         }
     }

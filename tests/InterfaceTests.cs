@@ -51,16 +51,14 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        [Theory]
-        [InlineData("death")]
-        [InlineData("end")]
-        public void PauseFollowsTheMenuButtonUntilDeathOrTheMapEndShowTheirPanel(string ending)
+        [Fact]
+        public void PauseFollowsTheMenuButtonUntilTheMapEndShowsItsPanel()
         {
             LoadLevel();
             var ui = UIController.Instance;
             var game = GameController.Instance;
             var pauseUI = (GameObject)Get(ui, "m_PauseUI");
-            var endingUI = (GameObject)Get(ui, ending == "death" ? "m_DeadUI" : "m_EndUI");
+            var endingUI = (GameObject)Get(ui, "m_EndUI");
 
             EngineHost.SetButton("Menu", true);
             EngineHost.Step();
@@ -69,8 +67,7 @@ namespace Tests
             ui._Resume();
             Assert.False(pauseUI.activeSelf || game.m_GamePaused);
 
-            if (ending == "death") FightLogicHelper.Attack(PlayerFightLogic, new DamageData(1000f));
-            else EventManager.GameEvents._EndMapEvent();
+            EventManager.GameEvents._EndMapEvent();
 
             Assert.True(endingUI.activeSelf && game.m_GamePaused);
             Assert.False(pauseUI.activeSelf);

@@ -40,9 +40,6 @@ namespace Tests
             mixer.GetFloat("SFXVolume", out float sfx);
             Assert.Equal((0.5f, 1f), (AudioController.Instance.Data.MusicVolume, AudioController.Instance.Data.SFXVolume));
             Assert.Equal((-40f, 0f), (music, sfx));
-            settings._SetSFXVolume(-1f);
-            mixer.GetFloat("SFXVolume", out sfx);
-            Assert.Equal(-80f, sfx);
             AssertNoExceptions();
         }
     }

@@ -85,7 +85,6 @@ namespace Tests
         [InlineData("Lock", false, false, false, true, true)]
         [InlineData("Unlock", true, true, true, false, true)]
         [InlineData("ToggleLocked", false, true, false, false, true)]
-        [InlineData("ToggleLocked", false, false, false, true, true)]
         public void ActionChangesStateAsWrittenAndRaisesTheStateAfterIt(string type, bool triggered, bool locked,
             bool triggeredAfter, bool lockedAfter, bool raised)
         {

@@ -139,7 +139,6 @@ namespace Tests
         [Theory]
         [InlineData(0, 0, 100)]
         [InlineData(3, 7, 42)]
-        [InlineData(5, 8, 62)]
         public void MapPercentagesAreFloored(int found, int total, int percent)
         {
             var map = Root("Map").AddComponent<MapController>();

@@ -114,8 +114,8 @@ public class FPSPlayerHUDUI : MonoBehaviour
     private void SetCrosshair(CrosshairData data)
     {
         m_CrosshairImage.sprite = data.Sprite;
-        // The base of 50 is written here directly, not read from m_CrosshairSize.
-        m_CrosshairRect.sizeDelta = new Vector2(50f * data.Size, 50f * data.Size);
+        // Update applies the size every frame, with the scale and the shot scaler.
+        m_CrosshairSize = 50f * data.Size;
     }
 
     #endregion

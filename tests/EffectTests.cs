@@ -167,12 +167,15 @@ namespace Tests
             AnimationOverride.OverrideClip(overrides, "Attack", AnimationClip.Create("Stab", 1f));
             AnimatorTools.OverrideAnimationClip(overrides, "Idle", AnimationClip.Create("Breathe", 1f));
             Assert.Equal(new[] { "Breathe", "Stab" }, System.Array.ConvertAll(overrides.animationClips, c => c.name));
+            Assert.Same(animator, AnimatorTools.OverrideAnimationClip(animator, "Attack", AnimationClip.Create("Swing", 1f)));
+            Assert.Equal("Swing", ((AnimatorOverrideController)animator.runtimeAnimatorController)["Attack"].name);
             AssertNoExceptions();
         }
 
         [Fact]
-        public void PlayerHandsGripSwapAnimatorsAndPutTheLeftPalmOnItsTarget()
+        public void PlayerHandsGripTakeTheDrawnWeaponsAnimatorAndPutTheLeftPalmOnItsTarget()
         {
+            LoadLevel();
             var hands = Root("Hands");
             var animator = hands.AddComponent<Animator>();
             var palm = new GameObject("LPalm").transform;
@@ -183,13 +186,14 @@ namespace Tests
             Assert.Equal("Grip", animator.currentStateName);
 
             var weaponAnimator = new AnimatorOverrideController(new RuntimeAnimatorController());
-            playerHands.SetAnimator(weaponAnimator);
+            WeaponController.Instance.WeaponSlotDict[Pistol].Weapon.m_HandsAnimator = weaponAnimator;
+            EngineHost.Run(1.1f);
             Assert.Same(weaponAnimator, animator.runtimeAnimatorController);
             Assert.Equal("Grip", animator.currentStateName);
 
             var grip = new GameObject("Grip").transform;
             grip.SetPositionAndRotation(new Vector3(1f, 2f, 3f), Quaternion.Euler(0f, 45f, 0f));
-            playerHands.SetTargets(grip, null);
+            playerHands.SetTargets(new PlayerHandTargets { m_Palm = grip });
             Assert.Same(grip, palm.parent);
             Assert.Equal(new Vector3(1f, 2f, 3f), palm.position);
             Assert.Equal(45f, palm.eulerAngles.y, 3);

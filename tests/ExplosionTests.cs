@@ -190,6 +190,8 @@ namespace Tests
                 Assert.Equal(Vector3.one, blast.transform.localScale);
                 Assert.False(barrel.gameObject.activeSelf);
                 Assert.Equal(barrel == barrels[0], (bool)Level.Get(animations, "m_CamShakeEnabled"));
+                EngineHost.Step();
+                Assert.Equal(barrel == barrels[0], FPSCharacterController.Instance.CameraOffset.Position != Vector3.zero);
                 EngineHost.Run(1f);
             }
             AssertNoExceptions();

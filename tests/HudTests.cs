@@ -28,7 +28,8 @@ namespace Tests
             var controller = WeaponController.Instance;
             var pistol = controller.WeaponSlotDict[Pistol].Weapon;
             var pool = controller.AmmoPoolDict[Bullets];
-            var crosshair = weaponCrosshair ? pistol.Data.Crosshair : null;
+            var crosshair = weaponCrosshair ? controller.WeaponSlotDict[Launcher].Weapon.Data.Crosshair : null;
+            float size = weaponCrosshair ? 75f : 50f;
             Data(pistol.Data, ("m_Crosshair", crosshair), ("m_HeatPerShot", 0.5f), ("m_HeatCooldownDelay", 5f));
             EngineHost.Run(1.2f);
             int ammo = pool.CurrentAmount + pistol.BulletsInMagazine;
@@ -43,10 +44,10 @@ namespace Tests
             EngineHost.SetButton("Fire", false);
             EngineHost.Step();
             Assert.Equal((ammo - 1).ToString(), HUD<Text>("m_AmmoText").text);
-            Assert.InRange(HUD<RectTransform>("m_CrosshairRect").sizeDelta.x, 70f, 75f);
+            Assert.InRange(HUD<RectTransform>("m_CrosshairRect").sizeDelta.x, 1.4f * size, 1.5f * size);
             Assert.InRange(m_HUD.m_WeaponHeat.fillAmount, 0.01f, 0.2f);
             EngineHost.Run(1f);
-            Assert.InRange(HUD<RectTransform>("m_CrosshairRect").sizeDelta.x, 50f, 50.5f);
+            Assert.InRange(HUD<RectTransform>("m_CrosshairRect").sizeDelta.x, size, size + 0.5f);
             Assert.InRange(m_HUD.m_WeaponHeat.fillAmount, 0.45f, 0.5f);
             AssertNoExceptions();
         }

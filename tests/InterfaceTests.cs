@@ -96,16 +96,16 @@ namespace Tests
         static float TextAlpha(UnityEngine.UI.Text text) => text.color.a;
 
         [Fact]
-        public void ScreenMessageFadesInAndHidesThreeSecondsLaterAndTheTutorialFollowsItsCalls()
+        public void ScreenMessageFadesInAndHidesAfterItsDurationAndTheTutorialFollowsItsCalls()
         {
             LoadLevel();
             var ui = UIController.Instance;
 
-            ui.ScreenMessage("Secret area discovered");
+            ui.ScreenMessage("Secret area discovered", 4f);
             EngineHost.Run(0.5f);
             Assert.Equal("Secret area discovered", ui.m_TextMessage.text);
             Assert.Equal(1f, TextAlpha(ui.m_TextMessage));
-            EngineHost.Run(2.4f);
+            EngineHost.Run(3.4f);
             Assert.Equal(1f, TextAlpha(ui.m_TextMessage));
             EngineHost.Run(0.5f);
             Assert.Equal(0f, TextAlpha(ui.m_TextMessage));

@@ -74,6 +74,8 @@ namespace Tests
         /// <summary>Copies of the prefab shown in the scene (pooled effects and decals).</summary>
         static int Shown(string prefab) => Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith(prefab) && t.gameObject.activeInHierarchy);
 
+        bool Plays(string source) => ((AudioSource)Level.Get(Active, source)).isPlaying;
+
         static Sprite Crosshair => Object.FindObjectOfType<FPSPlayerHUDUI>().GetComponentsInChildren<Image>(true).First(i => i.name == "Crosshair").sprite;
 
         [Fact]
@@ -84,7 +86,9 @@ namespace Tests
             Weapon pistol = Slot(Level.Pistol), launcher = Slot(Level.Launcher);
             var root = FPSCharacterController.Instance.WeaponRootAnimated;
             Assert.True(pistol.transform.parent == root && launcher.transform.parent == root);
-            EngineHost.Run(0.9f);
+            // Cycling before the first weapon is drawn does nothing.
+            Cycle(1f);
+            EngineHost.Run(0.86f);
             Assert.Null(Active);
             Assert.True(m_Weapons.WeaponSlotDict[Level.Pistol].IsUnlocked);
             Assert.False(pistol.transform.Find("Model").gameObject.activeSelf);
@@ -133,7 +137,7 @@ namespace Tests
             Assert.Equal(2, hits.Count);
             Assert.All(hits, h => Assert.Equal((30f, 0.2f, 0.1f), (h.DamageData.BaseDamage, h.DamageData.PainChance, h.DamageData.StunChance)));
             Assert.Equal(11, Active.BulletsInMagazine);
-            Assert.Equal((2, 2, 2, 2), (Shown("ImpactFlesh"), Shown("BulletWound"), Shown("BloodSplatter"), Shown("TracerBullet")));
+            Assert.Equal((2, 2, 2, 2, 2), (Shown("ImpactFlesh"), Shown("BulletWound"), Shown("BloodSplatter"), Shown("TracerBullet"), Shown("DamageInfoPopup")));
             Assert.Equal(0, Shown("BulletHole"));
             var audio = (AudioSource)Level.Get(Active, "m_AudioShoot");
             Assert.True(audio.isPlaying && audio.clip.name == "pistol_shoot");
@@ -160,9 +164,12 @@ namespace Tests
             m_EnemyAt = new Vector3(18f, 0f, 18f);
             Load(("m_HasAutofire", autofire), ("m_BurstCount", burst), ("m_BurstRate", 20f), ("m_WarmupTime", warmup), ("m_CooldownTime", cooldown));
             EngineHost.SetButton("Fire", true);
-            EngineHost.Run(1f);
+            EngineHost.Step();
+            Assert.Equal(warmup > 0f, Plays("m_AudioWarmup"));
+            EngineHost.Run(0.98f);
             EngineHost.SetButton("Fire", false);
             EngineHost.Run(0.04f);
+            Assert.Equal(cooldown > 0f, Plays("m_AudioCooldown"));
             Assert.Equal(12 - shots, Active.BulletsInMagazine);
             Assert.Equal(cooldown > 0f ? WeaponState.ShootingCooldown : WeaponState.Ready, Active.m_WeaponState);
             Assert.NotEqual(EnemyState.Idle, Enemy.State);
@@ -228,6 +235,7 @@ namespace Tests
                 Assert.Equal((2, WeaponState.Reloading), (pistol.BulletsInMagazine, pistol.m_WeaponState));
                 EngineHost.Run(1.05f);
                 Assert.Equal((3, state), (pistol.BulletsInMagazine, pistol.m_WeaponState));
+                Assert.Equal(state == WeaponState.Cocking, Plays("m_AudioCock"));
                 EngineHost.Run(0.4f);
             }
 

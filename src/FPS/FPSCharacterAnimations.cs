@@ -297,11 +297,13 @@ namespace FPS
 
             #region Camera Shake
 
-            // Shake only counts down here. The coroutine keeps writing random shake positions
-            // until StopCameraShake clears the flag, and it exits on its next check after the
-            // current wait.
+            // The shake position is added and counted down here. The coroutine keeps writing
+            // random shake positions until StopCameraShake clears the flag, and it exits on its
+            // next check after the current wait.
             if (m_CamShakeEnabled)
             {
+                m_CharacterController.CameraOffset.AddPosition(m_CameraShakePosition);
+
                 // The check runs before the decrement, so a shake lasts at least one more frame
                 // after the duration reaches zero. For example, with 0.5 s at 60 fps, it stops on
                 // about the 31st frame.

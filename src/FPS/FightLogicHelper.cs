@@ -164,7 +164,8 @@ namespace FPS
 		public static void ShootHitscan(Vector3 origin, Vector3 direction, float maxDistance,
 		                                LayerMask layerMask,
 		                                FightLogic attacker, DamageData damageData,
-		                                ExplosionData explosionData, bool canPenetrateTarget)
+		                                ExplosionData explosionData, bool canPenetrateTarget,
+		                                Action<RaycastHit, DamageInfo, SurfaceType> onHit = null)
 		{
 			// Triggers are included so that trigger hitboxes register. RaycastAll returns hits in
 			// no set order, so they are sorted nearest first.
@@ -186,9 +187,10 @@ namespace FPS
 					explosion.Explode(explosionData);
 				}
 
+				DamageInfo damageInfo = null;
 				if (hitbox != null)
 				{
-					Attack(attacker, hitbox, damageData);
+					damageInfo = Attack(attacker, hitbox, damageData);
 				}
 
 				SurfaceInfo surfaceInfo = hit.collider.GetComponent<SurfaceInfo>();
@@ -196,6 +198,7 @@ namespace FPS
 				SurfaceType surfaceType = surfaceInfo == null ? SurfaceType.Default : surfaceInfo.SurfaceTypeData.SurfaceType;
 
 				VFXController.ShowImpactFX(surfaceType, hit.point, Quaternion.LookRotation(hit.normal));
+				onHit?.Invoke(hit, damageInfo, surfaceType);
 
 				// Flesh gets a wound instead of a bullet hole, and a ray goes up to 5 units behind
 				// the hit point to put a splatter on a Default-layer wall.

@@ -38,10 +38,15 @@ namespace FPS
 
         private void WeaponEvents_PlayerWeaponSelected(Weapon weapon)
         {
+            if (weapon.m_HandsAnimator != null)
+            {
+                SetAnimator(weapon.m_HandsAnimator);
+            }
         }
 
         public void SetTargets(PlayerHandTargets targetsL)
         {
+            SetTargets(targetsL.m_Palm, null);
         }
 
         /// <summary>

@@ -129,7 +129,7 @@ namespace FPS
 
             // Invoke finds the method by name, so renaming HideScreenMessage stops this call
             // without a compile error.
-            Invoke("HideScreenMessage", 3f);
+            Invoke("HideScreenMessage", duration);
         }
 
         public void HideScreenMessage()

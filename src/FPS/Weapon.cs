@@ -183,6 +183,9 @@ namespace FPS
 
             m_AudioReload.clip = data.Audio.m_ClipReload;
             m_AudioEmpty.clip = data.Audio.m_ClipEmpty;
+            m_AudioCock.clip = data.Audio.m_ClipCock;
+            m_AudioWarmup.clip = data.Audio.m_ClipWarmup;
+            m_AudioCooldown.clip = data.Audio.m_ClipCooldown;
             // Spread state restarts with the new data's limits, so accumulated spread never
             // carries over between modes.
             m_SpreadPattern = new WeaponSpreadPattern(m_Data.SpreadMin, m_Data.SpreadMax, m_Data.SpreadAdd);
@@ -673,7 +676,8 @@ namespace FPS
                 FPSControllers.PlayerController.FightLogic,
                 AdjustDamageData(),
                 m_Data.ExplosionData,
-                m_Data.CanPenetrateTarget);
+                m_Data.CanPenetrateTarget,
+                OnWeaponHit);
         }
 
         void ShootProjectile(Vector2 spread)

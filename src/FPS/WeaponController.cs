@@ -168,7 +168,11 @@ namespace FPS
         //-------------------------------------------------------------------------------------------
         private void CycleWeapons(bool forward = true)
         {
-            // Throws if no slot has been activated yet, as during the first second after Start.
+            if (m_ActiveWeaponSlot == null)
+            {
+                return;
+            }
+
             int currWeaponIndex = m_ActiveWeaponSlot.Index;
             currWeaponIndex = Mathf.Clamp(currWeaponIndex, 0, m_WeaponSlotDict.Count - 1);
 

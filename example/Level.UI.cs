@@ -79,7 +79,7 @@ namespace Example
                 ("m_ArmorText", Label(hud, "Armor")), ("m_ArmorImage", Picture(hud, "ArmorIcon")),
                 ("m_AmmoText", Label(hud, "Ammo")), ("m_AmmoImage", Picture(hud, "AmmoIcon")),
                 ("m_InfoText", Label(hud, "Info")), ("m_O2", Label(hud, "O2")), ("m_O2Value", Label(hud, "O2Value")),
-                ("m_WeaponHeat", Picture(hud, "WeaponHeat")), ("m_MapInfo", Label(hud, "MapInfo")), ("m_ItemsText", Label(hud, "Items")));
+                ("m_WeaponHeat", Picture(hud, "WeaponHeat")), ("m_MapInfo", Label(end, "MapInfo")), ("m_ItemsText", Label(hud, "Items")));
             Add<FPSPlayerControllerUI>(playerUI, ("m_HUDUI", hudUI), ("m_Canvas", hud));
 
             // The console ("/" slides it in; Return runs the typed command).

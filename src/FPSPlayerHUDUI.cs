@@ -140,6 +140,7 @@ public class FPSPlayerHUDUI : MonoBehaviour
         m_FPSPlayerController.FightLogic.DamageTakenEvent += M_FightLogic_DamageTakenEvent;
         EventManager.WeaponEvents.PlayerWeaponSelected += WeaponEvents_PlayerWeaponSelected;
         EventManager.WeaponEvents.PlayerWeaponFiredEvent += WeaponEvents_PlayerWeaponFiredEvent;
+        EventManager.GameEvents.EndMapEvent += GameEvents_EndMapEvent;
     }
 
     private void OnDisable()
@@ -147,6 +148,7 @@ public class FPSPlayerHUDUI : MonoBehaviour
         m_FPSPlayerController.FightLogic.DamageTakenEvent -= M_FightLogic_DamageTakenEvent;
         EventManager.WeaponEvents.PlayerWeaponSelected -= WeaponEvents_PlayerWeaponSelected;
         EventManager.WeaponEvents.PlayerWeaponFiredEvent -= WeaponEvents_PlayerWeaponFiredEvent;
+        EventManager.GameEvents.EndMapEvent -= GameEvents_EndMapEvent;
     }
 
     private void WeaponEvents_PlayerWeaponSelected(Weapon weapon)
@@ -162,6 +164,15 @@ public class FPSPlayerHUDUI : MonoBehaviour
     private void WeaponEvents_PlayerWeaponFiredEvent(Weapon weapon)
     {
         m_CrosshairScaler = 1.5f;
+    }
+
+    /// <summary>
+    /// The map end screen's figures: secrets, kills and items found, in percent.
+    /// </summary>
+    private void GameEvents_EndMapEvent()
+    {
+        MapController map = FPSControllers.MapController;
+        m_MapInfo.text = $"{map.SecretsEnd}%\n{map.KillsEnd}%\n{map.ItemsEnd}%";
     }
 
     private void M_FightLogic_DamageTakenEvent(DamageInfo damageInfo)

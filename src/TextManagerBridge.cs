@@ -9,7 +9,7 @@ public class TextManagerBridge : MonoBehaviour
     // maps type of "T" to static text return method - just GetText (this maps to TextManager.Get)
     public static string GetKey<T>(T type)
     {
-        return "no-key";
+        return type.ToString();
     }
     public static string GetText<T>(T type)
     {

@@ -32,13 +32,14 @@ namespace Tests
             var otherImp = Prefab("OtherImp");
             var boss = Prefab("Boss");
             var root = Root();
+            var clip = AudioClip.Create("Boom", 1f);
+            var sounds = AudioTests.AudioDatabase("Sounds", ("Boom", clip));
             var manager = Add<AssetsManager>(root, ("m_DatabaseList", new List<AssetDatabase>
             {
                 Database(Collection("Enemies", Item("Imp", imp))),
                 Database(Collection("Enemies", Item("Imp", otherImp), Item("Boss", boss))),
+                sounds,
             }));
-            var clip = AudioClip.Create("Boom", 1f);
-            var sounds = AudioTests.AudioDatabase("Sounds", ("Boom", clip));
             root.SetActive(true);
 
             Assert.True(manager.Get("ENEMIES", "imp", out GameObject found) && found == imp);
@@ -46,6 +47,7 @@ namespace Tests
             Assert.True(manager.Get("enemies", "IMP", out BoxCollider collider) && collider == imp.GetComponent<BoxCollider>());
             Assert.False(manager.Get("enemies", "boss", out BoxCollider _));
             Assert.True(sounds.GetAsset("sounds", "BOOM", out AudioClip foundClip) && foundClip == clip);
+            Assert.True(manager.Get("SOUNDS", "boom", out foundClip) && foundClip == clip);
 
             Assert.False(manager.Get("enemies", "ghost", out found));
             Assert.Null(found);

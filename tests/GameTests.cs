@@ -38,6 +38,21 @@ namespace Tests
         }
 
         [Fact]
+        public void InitControllersButtonFillsTheShortcutsAgain()
+        {
+            Level.Load();
+            EngineHost.Step();
+            Object.Destroy(MapController.Instance.gameObject);
+            EngineHost.Step();
+            var map = new GameObject("OtherMap").AddComponent<MapController>();
+
+            Object.FindObjectOfType<FPSControllers>().Invoke("InitControllers", 0f);
+            EngineHost.Step();
+
+            Assert.Same(map, FPSControllers.MapController);
+        }
+
+        [Fact]
         public void MenuPausesTheCharacterAndCameraWithTheCursorShownAndResumesThem()
         {
             Level.Load();

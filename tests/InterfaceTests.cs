@@ -52,6 +52,26 @@ namespace Tests
         }
 
         [Fact]
+        public void UIBaseShowsOnAShowUIForItsIdOrEveryPanel()
+        {
+            LoadLevel();
+            var panels = Root("Panels");
+            UICanvasFader help = Add<UICanvasFader>(Child(panels, "Help")), codex = Add<UICanvasFader>(Child(panels, "Codex"));
+            Add<FPS.FPSUI.UIBase>(help.gameObject, ("m_ID", "help"), ("m_CanvasFader", help));
+            Add<FPS.FPSUI.UIBase>(codex.gameObject, ("m_ID", "codex"), ("m_CanvasFader", codex));
+            panels.SetActive(true);
+
+            UIController.Instance.ShowUI("help");
+            EngineHost.Run(0.5f);
+            Assert.Equal((1f, 0f), (Alpha(help), Alpha(codex)));
+            UIController.Instance.ShowUI();
+            EngineHost.Run(0.5f);
+
+            Assert.Equal(1f, Alpha(codex));
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void PauseFollowsTheMenuButtonUntilTheMapEndShowsItsPanel()
         {
             LoadLevel();
@@ -144,6 +164,23 @@ namespace Tests
             gameLog.m_ShowLog = false;
             GameLog.Log("hidden");
             Assert.DoesNotContain("hidden", lines.text);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void DebugLinesReachDebugLogUIWhileTheDebugLogIsShownAndTheLabelsKeepEveryLine()
+        {
+            LoadLevel();
+            var debugLines = (UnityEngine.UI.Text)Get(Get(UIController.Instance, "m_DebugLogUI"), "m_Text");
+
+            Press("Menu");
+            Assert.Equal("", debugLines.text);
+            Object.FindObjectOfType<GameLog>().m_ShowDebugLog = true;
+            Press("Menu");
+            GameLog.DebugLogWarning("low ammo");
+
+            Assert.Equal("<color=#fff>ResumeGame</color>\n<color=#aa0>low ammo</color>", debugLines.text);
+            Assert.Equal("\n" + debugLines.text, UIController.Instance.m_GameLogDebugLabel.text);
             AssertNoExceptions();
         }
     }

@@ -27,7 +27,7 @@ namespace Tests
             Assert.Equal("Map complete", TextManager.Get("MAP_COMPLETE"));
             Assert.Equal("no_such_key", TextManager.Get("No_Such_Key"));
             Assert.Equal(new[] { "Kills", "Abschüsse" }, TextManager.GetAll("Kills"));
-            Assert.Equal("no-key", TextManagerBridge.GetText(typeof(int)));
+            Assert.Equal("Paused", TextManagerBridge.GetText(FPS.GameState.Paused));
             AssertNoExceptions();
         }
 

@@ -117,6 +117,27 @@ namespace Tests
             AssertNoExceptions();
         }
 
+        /// <summary>A trigger or reset event (on a locked zone for the WhenLocked switches) that the handler ignores.</summary>
+        [Theory]
+        [InlineData("m_IgnoreOnTrigger", "Trigger", false)]
+        [InlineData("m_IgnoreOnReset", "Reset", false)]
+        [InlineData("m_IgnoreOnTriggerWhenLocked", "Trigger", true)]
+        [InlineData("m_IgnoreOnResetWhenLocked", "Reset", true)]
+        public void OlderHandlerRunsNothingForAnIgnoredKindOfEvent(string option, string type, bool locked)
+        {
+            var root = Root();
+            var zone = TriggerTests.Zone(root.transform, Vector3.zero, ("m_IsTriggered", type == "Reset"), ("m_IsLocked", locked));
+            var handler = Add<TriggerHandlerEvenOlder>(zone.gameObject);
+            Set(handler.m_TriggerHandlerOptions, option, true);
+            root.SetActive(true);
+            int fired = 0;
+            handler.TriggerEvent += () => fired++;
+
+            zone.CallTriggerActionRemote(TriggerTests.Action(type));
+
+            Assert.Equal(0, fired);
+        }
+
         [Fact]
         public void OlderHandlerRunsAfterItsDelayAndMaterialHandlerSwapsTextures()
         {

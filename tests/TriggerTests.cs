@@ -203,5 +203,26 @@ namespace Tests
             Assert.False(gate.IsTriggered);
             AssertNoExceptions();
         }
+
+        [Fact]
+        public void InteractWithThePlayerInsideStopsPendingActionsAndRunsThePressActions()
+        {
+            LoadLevel();
+            var root = Root();
+            var position = new Vector3(10f, 0.9f, 5f);
+            var zone = Zone(root.transform, position, ("m_OnEnterActions", new List<TriggerAction> { Action("Lock", 1f) }),
+                ("m_OnPressActions", Actions("Trigger")));
+            root.SetActive(true);
+
+            Press("Interact");
+            Assert.False(zone.IsTriggered);
+            MoveTo(position);
+            Press("Interact");
+            EngineHost.Run(1f);
+
+            Assert.True(zone.IsTriggered);
+            Assert.False(zone.IsLocked);
+            AssertNoExceptions();
+        }
     }
 }

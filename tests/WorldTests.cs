@@ -99,7 +99,7 @@ namespace Tests
         /// on leaving, the map end toggled on entering): each still counts once.
         /// </summary>
         [Fact]
-        public void SecretUnlocksOnceAndMapEndPausesAndShowsTheEndPanelOnce()
+        public void SecretUnlocksOnceAndMapEndPausesAndShowsTheEndPanelWithTheMapFiguresOnce()
         {
             LoadLevel();
             Set(GameObject.Find("SecretArea").GetComponent<Trigger>(), "m_OnExitActions", TriggerTests.Actions("Reset"));
@@ -113,6 +113,8 @@ namespace Tests
             try
             {
                 Assert.Equal(0, map.SecretsEnd);
+                EngineHost.Run(1f);
+                Assert.Equal("\n1 health pickups / value : 100\n1 armor pickups / value : 25", Get(map, "m_MapInfo"));
 
                 MoveTo(SecretAreaPosition);
                 Assert.Equal("Secret area discovered", ui.m_TextMessage.text);
@@ -122,6 +124,7 @@ namespace Tests
                 MoveTo(MapEndPosition);
                 Assert.True(GameController.Instance.m_GamePaused);
                 Assert.Equal((false, true), (pauseUI.activeSelf, endUI.activeSelf));
+                Assert.Equal("100%\n100%\n0%", endUI.transform.Find("MapInfo").GetComponent<UnityEngine.UI.Text>().text);
                 MoveTo(PlayerStart);
                 MoveTo(MapEndPosition);
 

@@ -57,18 +57,11 @@ namespace FPS
         [SerializeField] private FPSSettings m_FPSSettings;
 
         /// <summary>
-        /// Inspector button; the method body does nothing.
+        /// Inspector button, also called from Awake. Every controller singleton named here must
+        /// resolve its Instance by this point, or the matching property stays unset.
         /// </summary>
         [Button("Init Controllers", ButtonSizes.Gigantic), GUIColor(0f, 1f, 0f, 1f)]
         void InitControllers()
-        {
-        }
-
-        /// <summary>
-        /// Every controller singleton named here must resolve its Instance by this point, or the
-        /// matching property stays unset.
-        /// </summary>
-        void Awake()
         {
             GameController = GameController.Instance;
             InputController = InputController.Instance;
@@ -81,6 +74,11 @@ namespace FPS
             MapController = MapController.Instance;
             FXController = VFXController.Instance;
             EnemyController = EnemyController.Instance;
+        }
+
+        void Awake()
+        {
+            InitControllers();
 
             // Settings are initialised after the shortcuts, so Init can read them. The FPSSettings
             // field must be assigned or this throws.

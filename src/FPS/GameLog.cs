@@ -29,11 +29,15 @@ namespace FPS
             UIController.GameLogAdd(str, false);
         }
 
-        /// <summary>
-        /// The body is empty, so every debug, warning, error and heureka call does nothing.
-        /// </summary>
         public static void DebugLog<T>(T message, string color = COLOR_DEBUG_LOG)
         {
+            // Unlike Log, nothing is logged with no instance, as the debug log is off by default.
+            if (Instance == null || !Instance.m_ShowDebugLog)
+            {
+                return;
+            }
+
+            UIController.GameLogAdd($"<color={color}>{message}</color>", true);
         }
 
         public static void DebugLogWarning<T>(T message)

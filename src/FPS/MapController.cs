@@ -26,8 +26,7 @@ namespace FPS
         private string m_MapInfo = string.Empty;
 
         /// <summary>
-        /// Fills the pickup summary. The loop reads each pickup type but adds nothing, so every
-        /// count shows zero.
+        /// Fills the pickup summary: the count and total value of the health and armor pickups.
         /// </summary>
         [Button("Update Map Info", ButtonSizes.Gigantic), GUIColor(0f, 1f, 0f, 1f)]
         private void UpdateMapInfo()
@@ -39,6 +38,17 @@ namespace FPS
             foreach (var p in pickups)
             {
                 var type = p.BaseData.PickupType;
+                int value = (p.BaseData as RestorePickupData)?.Value ?? 0;
+                if (type.name == "Health")
+                {
+                    healthPickupsCount += 1;
+                    healthTotal += value;
+                }
+                else if (type.name == "Armor")
+                {
+                    armorPickupsCount += 1;
+                    armorTotal += value;
+                }
             }
 
             m_MapInfo = "";

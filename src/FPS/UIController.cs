@@ -164,13 +164,8 @@ namespace FPS
             }
 
             label.text = label.text + "\n" + text;
-            label.text = "";
 
-            // Only non-debug lines reach the game log list.
-            if (!debug)
-            {
-                Instance.m_GameLogUI.Add(text);
-            }                
+            (debug ? Instance.m_DebugLogUI : Instance.m_GameLogUI).Add(text);
         }
 
         /// <summary>

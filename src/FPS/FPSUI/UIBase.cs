@@ -27,6 +27,11 @@ namespace FPS.FPSUI
         #region UIController Event Functions
         private void UIController_ShowUIEvent(string id)
         {
+            // A null or empty ID is a broadcast to every panel.
+            if (string.IsNullOrEmpty(id) || string.Compare(this.m_ID, id) == 0)
+            {
+                Show();
+            }
         }
         #endregion UIController Event Functions
 

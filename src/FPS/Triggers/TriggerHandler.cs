@@ -78,6 +78,18 @@ namespace FPS.Triggers
 
         void M_Trigger_TriggerEvent(QUARILOR.TriggerSystem.TriggerActionEventInfo eventInfo)
         {
+            // An event of an ignored kind (trigger or reset, either always or while locked) runs
+            // nothing.
+            string type = eventInfo.TriggerActionType.TypeStr;
+            TriggerHandlerOptions options = this.m_TriggerHandlerOptions;
+            if ((type == QUARILOR.TriggerSystem.TriggerActionType.TYPE_STR_TRIGGER
+                    && (options.m_IgnoreOnTrigger || (eventInfo.IsLocked && options.m_IgnoreOnTriggerWhenLocked)))
+                || (type == QUARILOR.TriggerSystem.TriggerActionType.TYPE_STR_RESET
+                    && (options.m_IgnoreOnReset || (eventInfo.IsLocked && options.m_IgnoreOnResetWhenLocked))))
+            {
+                return;
+            }
+
             // A delay of exactly zero runs now. Otherwise any pending delayed run is cancelled and
             // the wait starts again.
             if (this.m_TriggerHandlerOptions.m_Delay == 0f)

@@ -24,7 +24,7 @@ namespace QUARILOR.AssetsManager
 
             if (collection != null)
             {
-                AssetCollectionItem item = collection.GameObjectList.Find(i => string.Compare(i.Key, itemKey, true) == 0);
+                FindItem(collectionKey, itemKey, out AssetCollectionItem item);
 
                 if (item != null)
                 {

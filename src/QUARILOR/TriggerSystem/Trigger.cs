@@ -126,6 +126,17 @@ namespace QUARILOR.TriggerSystem {
 		}
 
 		private void InputController_ButtonPressedEvent(InputInfo inputInfo) {
+			if (!inputInfo.Equals(InputActionType.Interact) || !m_AgentsInsideList.Exists(agent => agent != null && agent.tag == "Player")) {
+				return;
+			}
+
+			if (m_StopPendingActionsOnPress) {
+				StopAllCoroutines();
+			}
+
+			foreach (TriggerAction action in m_OnPressActions) {
+				CallTriggerAction(action);
+			}
 		}
 
 		private void OnEnable() {

@@ -250,6 +250,20 @@ namespace Tests
             AssertNoExceptions();
         }
 
+        [Fact]
+        public void CheckInSightSeesATargetByTheColliderOnItsRigidbodysChild()
+        {
+            var root = Root();
+            var origin = Level.Make("Origin", root.transform, Vector3.zero);
+            var target = Level.Make("Target", root.transform, new Vector3(0f, 0f, 10f));
+            Add<Rigidbody>(target, ("isKinematic", true));
+            Add<BoxCollider>(Level.Child(target, "Body", new Vector3(0f, 1f, 0f)), ("size", new Vector3(1f, 2f, 1f)));
+            root.SetActive(true);
+
+            Assert.True(FightLogicHelper.CheckInSight(origin.transform, target.transform, 45f));
+            AssertNoExceptions();
+        }
+
         [Theory]
         [InlineData(0, true, 0f, true)]
         [InlineData(9, false, 0f, false)]

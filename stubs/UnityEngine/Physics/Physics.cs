@@ -13,7 +13,8 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
 
-        public Transform transform => collider != null ? collider.transform : null;
+        /// <summary>The transform of the collider's rigidbody when it has one, else the collider's.</summary>
+        public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }

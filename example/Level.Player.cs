@@ -92,7 +92,7 @@ namespace Example
             // Pausing stops the character, its physics and its camera; resuming starts them again.
             Add<FPS.Events.GameStateEventHandler>(player, ("m_Components", new List<Component> { controller, physics, animations, cameraController }));
 
-            // The player controller: health and armor, hitbox, items, drowning and pain sounds.
+            // The player controller: health and armor, hitbox (following them), items, drowning and pain sounds.
             var playerObject = Child(player, "PlayerController", layer: playerLayer);
             var fightLogic = Add<FightLogic>(playerObject, ("m_Data", Data(new FightLogicData(),
                 ("m_HealthMax", 100), ("m_HealthStart", 100), ("m_HealthMaxOvercharge", 200),
@@ -109,7 +109,7 @@ namespace Example
                 }));
             var hitbox = Child(playerObject, "Hitbox", layer: Layer("Hitbox"));
             Add<CapsuleCollider>(hitbox, ("m_IsTrigger", true), ("radius", 0.6f), ("height", 2.2f), ("center", new Vector3(0f, 0.1f, 0f)));
-            Add<Hitbox>(hitbox, ("m_FightLogic", fightLogic));
+            Add<Hitbox>(hitbox, ("m_FightLogic", fightLogic), ("m_UpdateValuesFromFightlogic", true));
             Add<SurfaceInfo>(hitbox, ("m_SurfaceTypeData", s_FleshSurface));
             var drowning = Add<DamageDealer>(Child(playerObject, "Drowning", layer: playerLayer),
                 ("m_Target", fightLogic), ("m_DamageData", new DamageData(10f)), ("m_DamageInterval", 1f));

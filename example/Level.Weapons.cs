@@ -132,7 +132,8 @@ namespace Example
         }
 
         /// <summary>
-        /// A weapon prefab: model with its animator, muzzle flash and one audio source per sound.
+        /// A weapon prefab: model with its animator, muzzle flash, one audio source per sound, and
+        /// the handler that stops it while the game is paused.
         /// </summary>
         static Weapon WeaponPrefab(string name, WeaponType type, params WeaponData[] data)
         {
@@ -144,11 +145,14 @@ namespace Example
             var flash = Child(weapon, "MuzzleFlash", new Vector3(0f, 0.05f, 0.3f));
             var muzzleFlash = Add<MuzzleFlash>(flash, ("m_FlashObjectList", new List<GameObject> { Child(flash, "Flash") }),
                 ("m_Light", Add<Light>(flash)));
-            return Add<Weapon>(weapon, ("m_WeaponType", type), ("m_WeaponDataList", new List<WeaponData>(data)),
+            var component = Add<Weapon>(weapon, ("m_WeaponType", type), ("m_WeaponDataList", new List<WeaponData>(data)),
                 ("m_Model", model), ("m_ModelAnimator", animator), ("m_MuzzleFlash", muzzleFlash),
                 ("m_AudioSource", Source(weapon)), ("m_AudioShoot", Source(weapon)), ("m_AudioReload", Source(weapon)),
                 ("m_AudioCock", Source(weapon)), ("m_AudioEmpty", Source(weapon)), ("m_AudioWarmup", Source(weapon)),
                 ("m_AudioCooldown", Source(weapon)), ("m_AudioSwitchWeaponMode", Source(weapon)));
+            // Pausing stops the weapon; resuming starts it again.
+            Add<FPS.Events.GameStateEventHandler>(weapon, ("m_Components", new List<Component> { component }));
+            return component;
         }
 
         static GameObject ImpactPrefab(string name)

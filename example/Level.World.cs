@@ -81,7 +81,8 @@ namespace Example
 
         /// <summary>
         /// The enemy: body collider, awareness trigger (on a child, heard through the kinematic
-        /// body), hitboxes for body and head, one hitscan attack, and its agent.
+        /// body), hitboxes for body and head that follow its fight logic, one hitscan attack, its
+        /// agent, and the handler that stops them while the game is paused.
         /// </summary>
         static GameObject EnemyPrefab()
         {
@@ -119,22 +120,23 @@ namespace Example
 
             var bodyHitbox = Child(enemy, "Body", layer: hitboxLayer);
             Add<BoxCollider>(bodyHitbox, ("m_IsTrigger", true), ("center", new Vector3(0f, 0.95f, 0f)), ("size", new Vector3(0.8f, 1.3f, 0.5f)));
-            Add<Hitbox>(bodyHitbox, ("m_FightLogic", fightLogic));
+            Add<Hitbox>(bodyHitbox, ("m_FightLogic", fightLogic), ("m_UpdateValuesFromFightlogic", true));
             Add<SurfaceInfo>(bodyHitbox, ("m_SurfaceTypeData", s_FleshSurface));
             var head = Child(enemy, "Head", new Vector3(0f, 1.8f, 0f), hitboxLayer);
             Add<SphereCollider>(head, ("m_IsTrigger", true), ("radius", 0.25f));
-            Add<Hitbox>(head, ("m_FightLogic", fightLogic), ("m_DamageMultiplier", 2f));
+            Add<Hitbox>(head, ("m_FightLogic", fightLogic), ("m_DamageMultiplier", 2f), ("m_UpdateValuesFromFightlogic", true));
             Add<SurfaceInfo>(head, ("m_SurfaceTypeData", s_FleshSurface));
 
             var attackRoot = Child(enemy, "AttackRoot", new Vector3(0f, 1.5f, 0.3f), enemyLayer);
             var attack = Add<EnemyAttack>(Child(enemy, "Rifle", new Vector3(0f, 1.5f, 0f), enemyLayer), ("m_Data", attackData));
             var projectileRoot = Child(enemy, "ProjectileRoot", new Vector3(0f, 1.5f, 0.5f), enemyLayer);
 
-            Add<Enemy>(enemy, ("m_EnemyType", EnemyType), ("m_Data", data), ("m_Collider", body), ("m_AwarenessTrigger", awareness),
+            var component = Add<Enemy>(enemy, ("m_EnemyType", EnemyType), ("m_Data", data), ("m_Collider", body), ("m_AwarenessTrigger", awareness),
                 ("m_FightLogic", fightLogic), ("m_ModelRoot", model.transform), ("m_Animator", animator),
                 ("m_AudioSource", Source(enemy)), ("m_AudioSourceAttack", Source(enemy)), ("m_NavMeshAgent", agent),
                 ("m_ProjectileRoot", projectileRoot.transform), ("m_AttackRoot", attackRoot.transform),
                 ("m_AttackList", new List<EnemyAttack> { attack }));
+            Add<FPS.Events.GameStateEventHandler>(enemy, ("m_Components", new List<Component> { component, attack, agent }));
             return enemy;
         }
 

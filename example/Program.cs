@@ -11,7 +11,7 @@ namespace Example
     /// <summary>
     /// The start: sets up the project, loads the level and runs the engine loop on the player's
     /// input, read as lines from standard input (see README). It prints what the player sees: every
-    /// text on screen when it changes, and the log.
+    /// text and control on screen when it changes, and the log.
     /// </summary>
     public static class Program
     {
@@ -67,6 +67,12 @@ namespace Example
                     break;
                 case "type":
                     Type(argument);
+                    break;
+                case "click":
+                    Click(argument);
+                    break;
+                case "set":
+                    SetControl(argument);
                     break;
                 case "wait":
                     if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Wait(seconds);
@@ -132,6 +138,46 @@ namespace Example
             else EngineHost.Type(text);
         }
 
+        /// <summary>Clicks the button of that name (in any case) that can be clicked.</summary>
+        static void Click(string name)
+        {
+            Button button = Control<Button>(name);
+            if (button != null) button.onClick.Invoke();
+            else Complain("no button to click: " + name);
+        }
+
+        /// <summary>"Name value": sets the slider's value or the toggle (on/off) of that name (the value is the last word).</summary>
+        static void SetControl(string argument)
+        {
+            int split = argument.LastIndexOf(' ');
+            string name = split > 0 ? argument.Substring(0, split).Trim() : argument;
+            string value = split > 0 ? argument.Substring(split + 1).ToLowerInvariant() : "";
+            Slider slider = Control<Slider>(name);
+            Toggle toggle = Control<Toggle>(name);
+            if (slider == null && toggle == null) Complain("no slider or toggle to set: " + name);
+            else if (slider != null && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number)) slider.value = number;
+            else if (toggle != null && (value == "on" || value == "off")) toggle.isOn = value == "on";
+            else Complain("set: " + (slider != null ? "a number" : "on or off") + " expected: " + argument);
+        }
+
+        /// <summary>The active and enabled control of that name that is on screen and whose canvas groups let it be used.</summary>
+        static T Control<T>(string name) where T : Behaviour => UnityEngine.Object.FindObjectsOfType<T>()
+            .FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase) && c.isActiveAndEnabled && OnScreen(c, true));
+
+        /// <summary>
+        /// False under a canvas group whose alpha is 0 (the start shows nothing of it); for a control,
+        /// also under one that is not interactable or blocks no raycasts.
+        /// </summary>
+        static bool OnScreen(Component c, bool control = false)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && (group.alpha <= 0f || control && !(group.interactable && group.blocksRaycasts))) return false;
+            }
+            return true;
+        }
+
         #endregion
 
         #region Loop
@@ -149,13 +195,17 @@ namespace Example
         }
 
         /// <summary>
-        /// Prints each text on screen (on an active object) that changed or just came into view,
-        /// without rich-text tags; empty texts are not printed.
+        /// Prints each text on screen (on an active object, not under a canvas group whose alpha is
+        /// 0) that changed or just came into view, without rich-text tags, and so each slider's value
+        /// and toggle's state (on/off); empty texts are not printed.
         /// </summary>
         static void PrintTexts()
         {
-            var texts = UnityEngine.Object.FindObjectsOfType<Text>().Select(t => (t.GetInstanceID(), t.name, t.text))
-                .Concat(UnityEngine.Object.FindObjectsOfType<TextMesh>().Select(t => (t.GetInstanceID(), t.name, t.text)));
+            var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => OnScreen(t)).Select(t => (t.GetInstanceID(), t.name, t.text))
+                .Concat(UnityEngine.Object.FindObjectsOfType<TextMesh>().Select(t => (t.GetInstanceID(), t.name, t.text)))
+                .Concat(UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => OnScreen(s))
+                    .Select(s => (s.GetInstanceID(), s.name, s.value.ToString("0.##", CultureInfo.InvariantCulture))))
+                .Concat(UnityEngine.Object.FindObjectsOfType<Toggle>().Where(t => OnScreen(t)).Select(t => (t.GetInstanceID(), t.name, t.isOn ? "on" : "off")));
             var shown = new Dictionary<int, string>();
             foreach (var (id, name, text) in texts)
             {

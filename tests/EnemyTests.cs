@@ -223,5 +223,37 @@ namespace Tests
             Assert.Equal(85, player.Health);
             AssertNoExceptions();
         }
+
+        [Fact]
+        public void AfterTheArmorPickupTheSoldiersShotsTakeArmorFirst()
+        {
+            Level.Load();
+            MoveTo(Level.ArmorPickupPosition);
+            FightLogic player = FPSControllers.PlayerController.FightLogic;
+            var hits = new List<DamageInfo>();
+            player.DamageTakenEvent += hits.Add;
+            EngineHost.Run(3.5f);
+
+            Assert.Equal(3, hits.Count);
+            Assert.All(hits, h => Assert.Equal((3f, 2f), (h.ActualDamage, h.AbsorbedDamage)));
+            Assert.Equal((91f, 19f), (player.Health, player.Armor));
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void PausingStopsTheSoldierAndThePlayersWeaponWithFireHeld()
+        {
+            Level.Load();
+            // The soldier engages at 2 s and fires its first burst at 2.5 s.
+            EngineHost.Run(2.2f);
+            FightLogic player = FPSControllers.PlayerController.FightLogic;
+            Weapon pistol = WeaponController.Instance.ActiveWeapon;
+            PlayerTests.Tap("Menu");
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(3f);
+
+            Assert.Equal((100f, 12), (player.Health, pistol.BulletsInMagazine));
+            AssertNoExceptions();
+        }
     }
 }

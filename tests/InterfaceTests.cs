@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FPS;
 using FPS.Events;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Example.Level;
 
@@ -93,6 +94,30 @@ namespace Tests
             AssertNoExceptions();
         }
     
+        [Fact]
+        public void ThePanelsRestartExitAndQuitButtonsReloadTheLevelLoadTheMainSceneAndQuit()
+        {
+            var results = new List<string>();
+            Load();
+            System.Action pause = () => Press("Menu"), die = () => FightLogicHelper.Attack(PlayerFightLogic, new DamageData(500f)),
+                end = EventManager.GameEvents._EndMapEvent;
+            foreach (var (show, button) in new[] { (pause, "RestartButton"), (pause, "ExitButton"), (pause, "QuitButton"), (die, "DeadRestartButton"),
+                (die, "DeadExitButton"), (die, "DeadQuitButton"), (end, "EndRestartButton"), (end, "EndExitButton"), (end, "EndQuitButton") })
+            {
+                EngineHost.LoadScene(SCENE_NAME);
+                var game = GameController.Instance;
+                show();
+                EngineHost.Step();
+                System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == button).onClick.Invoke();
+                EngineHost.Step();
+                results.Add(EngineHost.QuitRequested ? "Quit" : game == null ? SceneManager.GetActiveScene().name : "");
+                EngineHost.QuitRequested = false;
+            }
+
+            Assert.Equal(new[] { "Level", "Main", "Quit", "Level", "Main", "Quit", "Level", "Main", "Quit" }, results);
+            AssertNoExceptions();
+        }
+
         static float TextAlpha(UnityEngine.UI.Text text) => text.color.a;
 
         [Fact]

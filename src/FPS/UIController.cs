@@ -10,6 +10,9 @@ namespace FPS
     /// </summary>
     public class UIController : Singleton<UIController>
     {
+        /// <summary>The id of the options panel's UIEventHandler.</summary>
+        public const string OPTIONS_UI_ID = "options";
+
         public GameObject m_Canvas;
 
         // Message
@@ -117,7 +120,7 @@ namespace FPS
 
         public void ShowOptionsUI()
         {
-
+            ShowUI(OPTIONS_UI_ID);
         }
 
         // Message window

@@ -131,12 +131,12 @@ namespace Example
             var attack = Add<EnemyAttack>(Child(enemy, "Rifle", new Vector3(0f, 1.5f, 0f), enemyLayer), ("m_Data", attackData));
             var projectileRoot = Child(enemy, "ProjectileRoot", new Vector3(0f, 1.5f, 0.5f), enemyLayer);
 
-            var component = Add<Enemy>(enemy, ("m_EnemyType", EnemyType), ("m_Data", data), ("m_Collider", body), ("m_AwarenessTrigger", awareness),
+            Add<Enemy>(enemy, ("m_EnemyType", EnemyType), ("m_Data", data), ("m_Collider", body), ("m_AwarenessTrigger", awareness),
                 ("m_FightLogic", fightLogic), ("m_ModelRoot", model.transform), ("m_Animator", animator),
                 ("m_AudioSource", Source(enemy)), ("m_AudioSourceAttack", Source(enemy)), ("m_NavMeshAgent", agent),
                 ("m_ProjectileRoot", projectileRoot.transform), ("m_AttackRoot", attackRoot.transform),
                 ("m_AttackList", new List<EnemyAttack> { attack }));
-            Add<FPS.Events.GameStateEventHandler>(enemy, ("m_Components", new List<Component> { component, attack, agent }));
+            Add<FPS.Events.GameStateEventHandler>(enemy, ("m_Components", new List<Component> { attack, agent }));
             return enemy;
         }
 

@@ -248,11 +248,18 @@ namespace Tests
             EngineHost.Run(2.2f);
             FightLogic player = FPSControllers.PlayerController.FightLogic;
             Weapon pistol = WeaponController.Instance.ActiveWeapon;
+            FightLogicHelper.Attack(Living.FightLogic, new DamageData(80f));
             PlayerTests.Tap("Menu");
             EngineHost.SetButton("Fire", true);
             EngineHost.Run(3f);
-
             Assert.Equal((100f, 12), (player.Health, pistol.BulletsInMagazine));
+
+            // Resuming keeps the soldier's wounds and its target: its shots start again.
+            EngineHost.SetButton("Fire", false);
+            PlayerTests.Tap("Menu");
+            EngineHost.Run(1f);
+            Assert.Equal(70f, Living.FightLogic.Health);
+            Assert.True(player.Health < 100f);
             AssertNoExceptions();
         }
     }

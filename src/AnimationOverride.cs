@@ -87,8 +87,8 @@ public class AnimationOverride : MonoBehaviour
             {
                 KeyValuePair<AnimationClip, AnimationClip> pair = overridesList[i];
 
-                // check if name matches and override clip available
-                if (pair.Key.name == animOverride.OriginalClip.name && animOverride.OverrideClip != null)
+                // check if original clip set, name matches and override clip available
+                if (animOverride.OriginalClip != null && pair.Key.name == animOverride.OriginalClip.name && animOverride.OverrideClip != null)
                 {
                     // swap clip to the new animation clip
                    

@@ -32,6 +32,11 @@ public class Laser : MonoBehaviour
     private bool m_TrackTarget = false;
 
     /// <summary>
+    /// Where the target stood at activation; the beam holds on it unless it tracks the target.
+    /// </summary>
+    private Vector3 m_InitialTargetPosition;
+
+    /// <summary>
     /// Damage per second; per-frame damage is scaled from it.
     /// </summary>
     private float m_BaseDamage = 0;
@@ -87,6 +92,7 @@ public class Laser : MonoBehaviour
     {
         m_IsActive = true;
         m_Target = target;
+        m_InitialTargetPosition = target != null ? target.position : Vector3.zero;
         t_Duration = duration;
 
         m_LineRenderer.enabled = true;
@@ -117,8 +123,9 @@ public class Laser : MonoBehaviour
     {
         if (m_IsActive)
         {
-            ///fallback target
-            Vector3 target = transform.position + transform.forward * 100;
+            // Toward the target (where it stands now when tracked), else along forward, 100 units.
+            Vector3 direction = m_Target == null ? transform.forward : ((m_TrackTarget ? m_Target.position : m_InitialTargetPosition) - transform.position).normalized;
+            Vector3 target = transform.position + direction * 100;
 
             m_LineRenderer.SetPosition(0, transform.position);
             m_LineRenderer.SetPosition(1, target);

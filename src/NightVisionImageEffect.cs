@@ -13,8 +13,8 @@ public class NightVisionImageEffect : MonoBehaviour
     void OnEnable()
     {
         camera = GetComponent<Camera>();
-        // Asks the camera for a depth texture the material can sample.
-        camera.depthTextureMode = DepthTextureMode.Depth;
+        // Adds a depth texture the material can sample to what the camera already asks for.
+        camera.depthTextureMode |= DepthTextureMode.Depth;
     }
 
     /// <summary>

@@ -95,14 +95,7 @@ public class TiledTextureAnimator : MonoBehaviour
         m_FrameLast = m_Columns * m_Rows - 1;
         m_CurrentFrame = Mathf.Clamp(m_CurrentFrame, 0, m_FrameLast);
 
-        if (m_Reverse)
-        {
-            SetTextureOffset(m_FrameLast - m_CurrentFrame);
-        }
-        else
-        {
-            SetTextureOffset(m_CurrentFrame);
-        }
+        SetTextureOffset();
     }
 
     private void Awake()

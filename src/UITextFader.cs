@@ -9,7 +9,10 @@ public class UITextFader : UIFader
     {
         base.Awake();
 
-        m_TextField = GetComponent<Text>();
+        if (m_TextField == null)
+        {
+            m_TextField = GetComponent<Text>();
+        }
     }
 
     protected override void Update()

@@ -128,6 +128,18 @@ namespace Tests
             float health = victim.Health;
             EngineHost.Run(1f);
             Assert.Equal(health, victim.Health);
+
+            // Aimed at a target: held where it stood, or following it when tracked.
+            victim.transform.position = new Vector3(5f, 1f, 10f);
+            laser.Activate(laser.transform, victim.transform, -1f, false);
+            EngineHost.Run(0.1f);
+            Assert.True(victim.Health < health);
+            victim.transform.position = new Vector3(-5f, 1f, 10f);
+            EngineHost.Step();
+            Assert.True(line.GetPosition(1).x > 5f);
+            Set(laser, "m_TrackTarget", true);
+            EngineHost.Step();
+            Assert.InRange(line.GetPosition(1).x, -5.5f, -4.5f);
             AssertNoExceptions();
         }
 

@@ -159,7 +159,7 @@ namespace Tests
             var go = Root("Enemy");
             var animator = go.AddComponent<Animator>();
             Add<AnimationOverride>(go, ("m_Animator", animator), ("m_DefaultAnimatorController", controller),
-                ("m_AnimClipOverrides", new List<AnimationClipOverride> { clipOverride }));
+                ("m_AnimClipOverrides", new List<AnimationClipOverride> { new AnimationClipOverride(), clipOverride }));
             go.SetActive(true);
 
             var overrides = (AnimatorOverrideController)animator.runtimeAnimatorController;

@@ -70,6 +70,9 @@ namespace Tests
             EngineHost.Run(0.1f, 0.01f);
             Assert.Equal(0.75f, input.LookVector.y, 3);
             Assert.Equal(0f, input.LookVector.x);
+            Set(input, "m_LookSensitivityVertical", 4f);
+            EngineHost.Run(0.1f, 0.01f);
+            Assert.Equal(3f, input.LookVector.y, 3);
         }
     }
 }

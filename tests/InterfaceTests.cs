@@ -164,6 +164,10 @@ namespace Tests
             ui.HideTutorial();
             EngineHost.Run(0.5f);
             Assert.Equal(0f, Alpha(ui.m_TutorialFader));
+
+            Add<UITextFader>(Root("Fader"), ("m_TextField", ui.m_TutorialText)).gameObject.SetActive(true);
+            EngineHost.Step();
+            Assert.Equal(0f, TextAlpha(ui.m_TutorialText));
             AssertNoExceptions();
         }
 

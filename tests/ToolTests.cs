@@ -35,6 +35,11 @@ namespace Tests
             timer.StopTimer();
             EngineHost.Run(1f);
             Assert.Equal((3, Timer.TimerState.Done), (done, timer.State));
+
+            Timer unheard = Timer.CreateTimer(0.5f);
+            unheard.StartTimer();
+            EngineHost.Run(1f);
+            Assert.Equal(Timer.TimerState.Done, unheard.State);
             AssertNoExceptions();
         }
 

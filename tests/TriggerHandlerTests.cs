@@ -41,6 +41,7 @@ namespace Tests
             var picture = new Texture();
             Add<TriggerHandler>(zone.gameObject, ("m_ActionList", new List<TriggerHandlerActionManager>
             {
+                Manager("Trigger", "None", "m_SetActiveAction", null),
                 Manager("Trigger", "SetActive", "m_SetActiveAction", SetActive(lamp)),
                 Manager("Trigger", "PlayAudio", "m_PlayAudioAction", Data(new TriggerHandlerPlayAudioAction(), ("m_AudioSource", source))),
                 Manager("Trigger", "Animation", "m_AnimationAction", Data(new AnimationAction(), ("m_Animator", animator), ("m_StateName", "Open"), ("m_Speed", 2f))),

@@ -52,7 +52,8 @@ namespace Tests
         public void ZoneRunsEnterActionsForFirstAgentInAndExitActionsWhenLastLeaves()
         {
             var root = Root();
-            var zone = Recorded(Zone(root.transform, Vector3.zero, ("m_OnEnterActions", Actions("Trigger")), ("m_OnExitActions", Actions("Reset"))));
+            var zone = Recorded(Zone(root.transform, Vector3.zero, ("m_OnEnterActions", Actions("Trigger")), ("m_OnExitActions", Actions("Reset")),
+                ("m_CatchAgent", true)));
             root.SetActive(true);
             GameObject player = Agent("Player"), enemy = Agent("Enemy"), crate = Agent("Untagged");
 
@@ -61,7 +62,9 @@ namespace Tests
             MoveTo(player, Vector3.zero);
             MoveTo(enemy, Vector3.zero);
             Assert.True(zone.IsTriggered);
+            Assert.Same(zone.transform, player.transform.parent);
             MoveTo(player, Outside);
+            Assert.Null(player.transform.parent);
             Assert.True(zone.IsAgentInside);
             Assert.True(zone.IsTriggered);
             MoveTo(enemy, Outside);

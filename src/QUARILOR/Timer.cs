@@ -70,7 +70,7 @@ namespace QUARILOR {
 			yield return new WaitForSeconds(time);
 			// The callback fires before State becomes Done, so a handler that reads State still
 			// sees Running.
-			TimerDoneCallbackEvent.Invoke();
+			TimerDoneCallbackEvent?.Invoke();
 			m_State = TimerState.Done;
 		}
 

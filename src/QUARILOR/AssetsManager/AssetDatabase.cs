@@ -31,9 +31,10 @@ namespace QUARILOR.AssetsManager
                     switch (collection.AssetTypeStr)
                     {
                         case AssetCollectionAssetType.TYPESTR_GAME_OBJECT:
-                            // GetComponent yields null when the prefab lacks T, so the method
-                            // returns false.
-                            asset = ((AssetCollectionGameObject)item).GameObject.GetComponent<T>();
+                            // TryGetComponent yields a true null when the prefab lacks T (in the
+                            // editor GetComponent gives a placeholder that passes the null check
+                            // below), so the method returns false.
+                            ((AssetCollectionGameObject)item).GameObject.TryGetComponent(out asset);
                             break;
                         case AssetCollectionAssetType.TYPESTR_AUDIO_CLIP:
                             // The cast through object compiles for any T. It throws
@@ -111,9 +112,7 @@ namespace QUARILOR.AssetsManager
         public bool GetAssetX(string collectionKey, string itemKey, out GameObject prefab)
         {
             prefab = null;
-            // This comparison is case-sensitive against the lower-cased key, so collectionKey
-            // matches only in lower case.
-            AssetCollection collection = m_CollectionList.Find(c => string.Compare(c.Key, collectionKey) == 0);
+            AssetCollection collection = m_CollectionList.Find(c => string.Compare(c.Key, collectionKey, true) == 0);
 
             if (collection != null)
             {

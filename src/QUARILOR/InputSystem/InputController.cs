@@ -33,6 +33,7 @@ namespace QUARILOR.InputSystem
 
         [SerializeField, ReadOnly] private Vector3 m_LookVectorRaw = Vector3.zero;
         [SerializeField, ReadOnly] private Vector3 m_LookVector = Vector3.zero;
+        private Vector3 m_JoystickLookEased = Vector3.zero;
 
         public Vector3 MoveVectorRaw { get { return m_MoveVectorRaw; } }
         public Vector3 MoveVector { get { return m_MoveVector; } }
@@ -123,8 +124,9 @@ namespace QUARILOR.InputSystem
                 case InputDeviceType.Joystick:
                     m_MoveVector = m_MoveVectorRaw;
                     // Eases look toward the target at 50 units per second, about 0.83 per frame at
-                    // 60 fps.
-                    m_LookVector = Vector3.MoveTowards(m_LookVector, m_LookVectorRaw * m_LookSensitivity, 50f * Time.deltaTime);
+                    // 60 fps; the eased vector is kept apart, so the scaling below is applied once.
+                    m_JoystickLookEased = Vector3.MoveTowards(m_JoystickLookEased, m_LookVectorRaw * m_LookSensitivity, 50f * Time.deltaTime);
+                    m_LookVector = m_JoystickLookEased;
                     m_LookVector.x *= m_LookSensitivityHorizontal;
                     // Joystick vertical look gets three quarters of the vertical sensitivity, so a
                     // setting of 1 becomes 0.75.

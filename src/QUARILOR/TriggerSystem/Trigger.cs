@@ -55,6 +55,7 @@ namespace QUARILOR.TriggerSystem {
 		[SerializeField] [ReadOnly] private bool m_IsAgentInside;
 		[SerializeField] [ReadOnly] [GUIColor(1,0,0)] private List<GameObject> m_AgentsInsideList = new List<GameObject>();
 		[SerializeField] [ReadOnly] [GUIColor(1,0,0)] private int m_AgentInsideCount { get { return m_AgentsInsideList.Count; } }
+		private Coroutine m_CheckAgentsCoroutine;
 
 		// NAVMAPOBSTACLE
 		[SerializeField] private NavMeshObstacle m_NavMeshObstacle;
@@ -141,12 +142,12 @@ namespace QUARILOR.TriggerSystem {
 
 		private void OnEnable() {
 			InputController.ButtonPressedEvent += InputController_ButtonPressedEvent;
-			StartCoroutine(CheckAgentsInsideList());
+			m_CheckAgentsCoroutine = StartCoroutine(CheckAgentsInsideList());
 		}
 
 		private void OnDisable() {
 			InputController.ButtonPressedEvent -= InputController_ButtonPressedEvent;
-			StopCoroutine(CheckAgentsInsideList());
+			StopCoroutine(m_CheckAgentsCoroutine);
 		}
 
 		/// <summary>
@@ -230,6 +231,11 @@ namespace QUARILOR.TriggerSystem {
 			}
 
 			m_AgentsInsideList.Remove(other.gameObject);
+			// A caught agent is let go as it leaves, even while others stay inside.
+			if (m_CatchAgent && other.transform.parent == transform) {
+				other.transform.parent = null;
+			}
+
 			// Exit actions run only once the last agent has left; with two inside, the first exit
 			// returns here.
 			if (m_AgentInsideCount > 0) {
@@ -237,10 +243,6 @@ namespace QUARILOR.TriggerSystem {
 			}
 
 			m_IsAgentInside = false;
-
-			if (m_CatchAgent) {
-				other.transform.parent = null;
-			}
 
 			if (m_OnExitActions.Count == 0) {
 				return;

@@ -49,6 +49,7 @@ namespace QUARILOR.TriggerSystem {
 		}
 
 		private void TriggerActionEvent(TriggerActionEventInfo eventInfo) {
+			TriggerActionType requestedType = eventInfo.TriggerActionType;
 
 			// Handle custom TriggerActions before checking against actionList
 			switch (eventInfo.TriggerActionType.name) {
@@ -88,6 +89,11 @@ namespace QUARILOR.TriggerSystem {
 				} else if (!m_OverrideLockedCheck && !eventInfo.IsLocked || m_OverrideLockedCheck && eventInfo.IsLocked == m_IsTriggerLocked) {
 					manager.Execute(eventInfo);
 				}
+			}
+
+			// A type made above for a toggle serves this event alone.
+			if (eventInfo.TriggerActionType != requestedType) {
+				Destroy(eventInfo.TriggerActionType);
 			}
 		}
 	}
@@ -193,11 +199,11 @@ namespace QUARILOR.TriggerSystem {
 		#region Public
 
 		public void Init() {
-			Action.Init();
+			Action?.Init();
 		}
 
 		public void Execute(TriggerActionEventInfo eventInfo) {
-			Action.Execute();
+			Action?.Execute();
 		}
 
 		#endregion Public

@@ -95,7 +95,14 @@ public class TiledTextureAnimator : MonoBehaviour
         m_FrameLast = m_Columns * m_Rows - 1;
         m_CurrentFrame = Mathf.Clamp(m_CurrentFrame, 0, m_FrameLast);
 
-        SetTextureOffset();
+        if (m_Reverse)
+        {
+            SetTextureOffset(m_CurrentFrame);
+        }
+        else
+        {
+            SetTextureOffset(m_CurrentFrame);
+        }
     }
 
     private void Awake()

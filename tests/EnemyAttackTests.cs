@@ -106,14 +106,17 @@ namespace Tests
         [Theory]
         [InlineData(true, 90)]
         [InlineData(false, 100)]
-        public void ShotsAimAtTheTrackedTargetOrWhereItStood(bool track, float health)
+        [InlineData(false, 90, true)]
+        public void ShotsAimAtTheTrackedTargetOrWhereItStood(bool track, float health, bool homing = false)
         {
             var data = Attack("Rifle", 10, ("m_TrackTarget", track));
+            // A homing projectile turns toward where the target went.
+            if (homing) Set(data, "m_ProjectileData", Set(Set(Projectile("Plasma", 20f), "m_Homing", true), "m_HomingStrength", 1f));
             var (enemy, target) = Fight(data);
             EngineHost.Run(0.2f);
 
             target.transform.position = new Vector3(3f, 1f, 10f);
-            EngineHost.Run(0.5f);
+            EngineHost.Run(homing ? 1f : 0.5f);
 
             Assert.Equal(health, target.Health);
             AssertNoExceptions();

@@ -56,7 +56,7 @@ namespace Tests
         public void MenuPausesTheCharacterAndCameraWithTheCursorShownAndResumesThem()
         {
             Level.Load();
-            EngineHost.Run(0.5f);
+            EngineHost.Run(1.1f);
             var game = GameController.Instance;
             var pauseUI = (GameObject)Level.Get(UIController.Instance, "m_PauseUI");
             var stopped = new List<Behaviour>
@@ -64,6 +64,8 @@ namespace Tests
                 FPSCharacterController.Instance, FPSCharacterController.Instance.CharacterPhysics,
                 FPSCharacterController.Instance.CharacterAnimations, FPSCameraController.Instance,
             };
+            // The camera controller pauses and resumes itself, without the player's handler.
+            FPSCharacterController.Instance.GetComponent<GameStateEventHandler>().m_Components.Remove(FPSCameraController.Instance);
             Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));
 
             PlayerTests.Tap("Menu");
@@ -71,6 +73,11 @@ namespace Tests
             Assert.True(pauseUI.activeSelf);
             Assert.Equal(GameState.Paused, game.GameState);
             Assert.All(stopped, b => Assert.False(b.enabled));
+            // The paused pistol takes no input.
+            EngineHost.SetButton("AltFire", true);
+            EngineHost.Step();
+            EngineHost.SetButton("AltFire", false);
+            Assert.Equal("Pistol", WeaponController.Instance.ActiveWeapon.Data.name);
 
             PlayerTests.Tap("Menu");
             Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));

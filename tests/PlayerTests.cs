@@ -120,10 +120,14 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        [Fact]
-        public void UnderTheLowCeilingJumpingAndStandingUpAreRefused()
+        [Theory]
+        [InlineData(0)]
+        [InlineData(3)]
+        public void UnderTheLowCeilingJumpingAndStandingUpAreRefused(int layer)
         {
             LoadLevel();
+            // The head-space check hits a ceiling on any layer but the player's own.
+            GameObject.Find("LowCeiling").layer = layer;
             Tap("Crouch");
             Place(Level.LowCeilingPosition, 0.5f);
             EngineHost.Run(0.5f);
@@ -152,6 +156,12 @@ namespace Tests
             Assert.Equal("metal_footsteps", Played(m_Character.m_AudioClipCollection));
 
             EngineHost.Run(0.5f);
+            Assert.Equal("default", m_Character.m_AudioClipCollection.Key);
+
+            // A surface info without its data counts as the default ground.
+            Set(GameObject.Find("MetalPlate").GetComponent<SurfaceInfo>(), "m_SurfaceTypeData", null);
+            Place(Level.MetalPlatePosition);
+            EngineHost.Step();
             Assert.Equal("default", m_Character.m_AudioClipCollection.Key);
             AssertNoExceptions();
         }

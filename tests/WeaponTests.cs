@@ -216,6 +216,14 @@ namespace Tests
             m_Weapons.WeaponSlotDict[Level.Launcher].Unlock();
             TapKey(KeyCode.Alpha2);
             Assert.Equal(45, m_Bullets.CurrentAmount);
+
+            // Fired empty after cocking, the pistol cocks again at the end of its reload.
+            TapKey(KeyCode.Alpha1);
+            EngineHost.SetButton("Fire", true);
+            EngineHost.Run(0.6f);
+            EngineHost.SetButton("Fire", false);
+            EngineHost.Run(2.05f);
+            Assert.Equal((3, WeaponState.Cocking), (pistol.BulletsInMagazine, pistol.m_WeaponState));
             AssertNoExceptions();
         }
 
@@ -299,6 +307,8 @@ namespace Tests
         {
             Load();
             var spread = ((WeaponSpreadPattern)Level.Get(Active, "m_SpreadPattern")).m_SpreadCurrent;
+            // A step given as a size widens the min edge as well.
+            Active.Data.SpreadAdd.Horizontal.Min = 0.1f;
             EngineHost.SetButton("Fire", true);
             EngineHost.Run(0.3f);
             Assert.Equal((-0.2f, 0.2f), (spread.Horizontal.Min, spread.Vertical.Max));

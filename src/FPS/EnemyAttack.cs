@@ -307,6 +307,7 @@ namespace FPS
 
             Projectile projectileInstance = Instantiate(m_Data.ProjectileData.ProjectilePrefab);
             projectileInstance.m_OwnerFL = m_Enemy.FightLogic;
+            projectileInstance.m_HomingTarget = m_TargetInfo.FightLogic.FLRoot;
 
             FightLogicHelper.ShootProjectile(
                 origin,

@@ -122,6 +122,10 @@ namespace FPS
 			}
 			
 			m_Rigidbody.isKinematic = true;
+
+			// Kept from Awake to OnDestroy, since pausing disables this controller and this handler
+			// must enable it again.
+			EventManager.GameEvents.SetGameStateEvent += GameEvents_SetGameStateEvent;
 		}
 
 		// Use this for initialization
@@ -132,7 +136,6 @@ namespace FPS
 
 		void OnEnable()
 		{
-			EventManager.GameEvents.SetGameStateEvent += GameEvents_SetGameStateEvent;
 			Singleton<FPSCharacterController>.Instance.SetCharacterStateEvent += M_CharacterController_SetCharacterStateEvent;
 			
 			InputController.ButtonPressedEvent += InputController_ButtonPressedEvent;
@@ -142,12 +145,16 @@ namespace FPS
 
 		void OnDisable()
 		{
-			EventManager.GameEvents.SetGameStateEvent -= GameEvents_SetGameStateEvent;
 			Singleton<FPSCharacterController>.Instance.SetCharacterStateEvent -= M_CharacterController_SetCharacterStateEvent;
 
 			InputController.ButtonPressedEvent -= InputController_ButtonPressedEvent;
 
 			EventManager.PickupEvents.PickupEvent -= PickupEvents_PickupEvent;
+		}
+
+		void OnDestroy()
+		{
+			EventManager.GameEvents.SetGameStateEvent -= GameEvents_SetGameStateEvent;
 		}
 
 		void GameEvents_SetGameStateEvent(GameState state)

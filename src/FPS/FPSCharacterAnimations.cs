@@ -319,6 +319,7 @@ namespace FPS
 
         float t_CamShakeDuration;
         bool m_CamShakeEnabled = false;
+        Coroutine m_ShakyCam;
 
         IEnumerator ShakyCam(float intensity = 0.2f, float interval = 0.03f)
         {
@@ -345,13 +346,14 @@ namespace FPS
             m_CamShakeEnabled = true;
 
             t_CamShakeDuration = duration;
-            StartCoroutine(ShakyCam(intensity, interval));
+            m_ShakyCam = StartCoroutine(ShakyCam(intensity, interval));
         }
 
         public void StopCameraShake()
         {
             m_CamShakeEnabled = false;
-            StopCoroutine(ShakyCam());
+            if (m_ShakyCam != null)
+                StopCoroutine(m_ShakyCam);
         }
 
         public void UpateShakyCam()

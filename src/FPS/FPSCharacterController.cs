@@ -475,8 +475,8 @@ namespace FPS
 
 		private bool CheckHeadSpace(float distance)
 		{
-			// The mask is the inverse of the layer index, not of a layer bit mask.
-			if (Physics.Raycast(transform.position, Vector3.up, distance, ~gameObject.layer, QueryTriggerInteraction.Ignore))
+			// Every layer but the character's own.
+			if (Physics.Raycast(transform.position, Vector3.up, distance, ~(1 << gameObject.layer), QueryTriggerInteraction.Ignore))
             {
 				GameLog.DebugLogError("No head space ["+distance+"]");
 				return false;

@@ -359,7 +359,7 @@ namespace FPS
             {
                 // Remember surface details while pointing towards it.
                 m_SurfaceInfo = groundHit.transform.GetComponent<SurfaceInfo>();
-                if (m_SurfaceInfo != null)
+                if (m_SurfaceInfo != null && m_SurfaceInfo.SurfaceTypeData != null)
                 {
                     SetSurfaceType(m_SurfaceInfo.SurfaceTypeData.SurfaceType);
                 }

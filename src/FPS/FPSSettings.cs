@@ -11,12 +11,12 @@ namespace FPS
         public bool VSync { get => this.m_VSync; set => this.m_VSync = value; }
 
         /// <summary>
-        /// Only the frame rate is applied here. The VSync value is stored but not set on the
-        /// quality settings.
+        /// Applies the frame rate and the VSync choice to the quality settings.
         /// </summary>
         public void Init()
         {
             Application.targetFrameRate = this.m_TargetFrameRate;
+            QualitySettings.vSyncCount = this.m_VSync ? 1 : 0;
         }
     }
 }

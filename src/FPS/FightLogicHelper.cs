@@ -194,8 +194,8 @@ namespace FPS
 				}
 
 				SurfaceInfo surfaceInfo = hit.collider.GetComponent<SurfaceInfo>();
-				// A collider without a SurfaceInfo is treated as a Default surface.
-				SurfaceType surfaceType = surfaceInfo == null ? SurfaceType.Default : surfaceInfo.SurfaceTypeData.SurfaceType;
+				// A collider without a SurfaceInfo, or one without its data, is treated as a Default surface.
+				SurfaceType surfaceType = surfaceInfo == null || surfaceInfo.SurfaceTypeData == null ? SurfaceType.Default : surfaceInfo.SurfaceTypeData.SurfaceType;
 
 				VFXController.ShowImpactFX(surfaceType, hit.point, Quaternion.LookRotation(hit.normal));
 				onHit?.Invoke(hit, damageInfo, surfaceType);

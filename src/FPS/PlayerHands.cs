@@ -32,6 +32,11 @@ namespace FPS
             EventManager.WeaponEvents.PlayerWeaponSelected += WeaponEvents_PlayerWeaponSelected;
         }
 
+        private void OnDisable()
+        {
+            EventManager.WeaponEvents.PlayerWeaponSelected -= WeaponEvents_PlayerWeaponSelected;
+        }
+
         private void OnAnimatorIK(int layerIndex)
         {
         }

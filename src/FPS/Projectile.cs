@@ -44,7 +44,7 @@ namespace FPS
         public FightLogic m_OwnerFL;
         public GameObject m_Owner;
 
-        private Transform m_HomingTarget = null;
+        public Transform m_HomingTarget = null;
 
         private Vector3 m_TargetDirection = Vector3.zero;
 
@@ -236,7 +236,8 @@ namespace FPS
             
             m_AudioSource.clip = m_Data.AudioClipImpact;
             m_AudioSource.loop = false;
-            m_AudioSource.Play();
+            // A one-shot object plays the impact, since Disable below deactivates this source.
+            AudioTools.PlayAudioClip(m_AudioSource.clip, transform.position);
 
             // Deactivated before Disable, so a contact that comes in during the same frame finds
             // the projectile already inactive.

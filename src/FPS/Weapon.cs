@@ -210,11 +210,9 @@ namespace FPS
                 // the pool is short, the magazine gets less.
                 SetWeaponData(0, true);
                 m_BulletsInMagazine = m_AmmoPool.GetAmmo(m_Data.MagazineSize);
-                // Handlers are added only on activation and removed on deactivation. Calling
-                // SetActive(true) twice would subscribe them twice.
-                InputController.InputEvent += InputController_InputEvent;
-                InputController.ButtonPressedEvent += InputController_ButtonPressedEvent;
-                InputController.ButtonReleasedEvent += InputController_ButtonReleasedEvent;
+                // Handlers are added only on activation (and while enabled) and removed on
+                // deactivation. Calling SetActive(true) twice would subscribe them twice.
+                OnEnable();
             }
             else
             {
@@ -224,16 +222,29 @@ namespace FPS
                 {
                     m_AmmoPool.AddAmmo(m_BulletsInMagazine);
                 }
-                InputController.InputEvent -= InputController_InputEvent;
-                InputController.ButtonPressedEvent -= InputController_ButtonPressedEvent;
-                InputController.ButtonReleasedEvent -= InputController_ButtonReleasedEvent;
+                OnDisable();
             }
 
             return true;
         }
 
+        // Input reaches an active weapon only while it is enabled: disabling (pausing) or
+        // destroying it drops the handlers, and enabling it adds them again.
+        void OnEnable()
+        {
+            if (m_IsActive && isActiveAndEnabled)
+            {
+                InputController.InputEvent += InputController_InputEvent;
+                InputController.ButtonPressedEvent += InputController_ButtonPressedEvent;
+                InputController.ButtonReleasedEvent += InputController_ButtonReleasedEvent;
+            }
+        }
+
         void OnDisable()
         {
+            InputController.InputEvent -= InputController_InputEvent;
+            InputController.ButtonPressedEvent -= InputController_ButtonPressedEvent;
+            InputController.ButtonReleasedEvent -= InputController_ButtonReleasedEvent;
         }
 
         void SetState(WeaponState state)
@@ -657,6 +668,8 @@ namespace FPS
                     if (removeWhenAvailable == true)
                     {
                         m_BulletsInMagazine -= m_Data.AmmoConsumptionPerShot;
+                        // Firing the last round empties the chamber, so the next reload cocks.
+                        m_IsBulletInChamber &= m_BulletsInMagazine >= m_Data.AmmoConsumptionPerShot;
                     }
                     return true;
                 }

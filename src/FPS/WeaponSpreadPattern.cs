@@ -41,12 +41,12 @@ namespace FPS
 
         public void Add()
         {
-            // Min edges are negative and grow downward, so the step is negated; e.g. -1 toward -3
-            // with add 0.5 gives -1.5.
-            m_SpreadCurrent.Horizontal.Min = Mathf.MoveTowards(m_SpreadCurrent.Horizontal.Min, m_SpreadMax.Horizontal.Min, m_SpreadAdd.Horizontal.Min * -1);
+            // Min edges are negative and grow downward; MoveTowards picks the direction, so the
+            // step is the add's size; e.g. -1 toward -3 with add 0.5 (or -0.5) gives -1.5.
+            m_SpreadCurrent.Horizontal.Min = Mathf.MoveTowards(m_SpreadCurrent.Horizontal.Min, m_SpreadMax.Horizontal.Min, Mathf.Abs(m_SpreadAdd.Horizontal.Min));
             m_SpreadCurrent.Horizontal.Max = Mathf.MoveTowards(m_SpreadCurrent.Horizontal.Max, m_SpreadMax.Horizontal.Max, m_SpreadAdd.Horizontal.Max);
 
-            m_SpreadCurrent.Vertical.Min = Mathf.MoveTowards(m_SpreadCurrent.Vertical.Min, m_SpreadMax.Vertical.Min, m_SpreadAdd.Vertical.Min * -1);
+            m_SpreadCurrent.Vertical.Min = Mathf.MoveTowards(m_SpreadCurrent.Vertical.Min, m_SpreadMax.Vertical.Min, Mathf.Abs(m_SpreadAdd.Vertical.Min));
             m_SpreadCurrent.Vertical.Max = Mathf.MoveTowards(m_SpreadCurrent.Vertical.Max, m_SpreadMax.Vertical.Max, m_SpreadAdd.Vertical.Max);
         }
 

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (Time, Application, Debug, Resources, LayerMask, scene loading and the
-// serialization attributes), written plainly for the scripts to run outside Unity; not Unity's code.
+// Stand-in for the Unity engine (Time, Application, QualitySettings, Debug, Resources, LayerMask, scene
+// loading and the serialization attributes), written plainly for the scripts to run outside Unity; not
+// Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,11 @@ namespace UnityEngine
         {
             EngineHost.QuitRequested = true;
         }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; } = 1;
     }
 
     public enum LogType

@@ -39,6 +39,7 @@ namespace Tests
             Add<AudioClipCollection>(Child(root, "Other"), ("m_Key", "other"), ("m_AudioSource", source));
             var data = Asset<AudioClipCollectionData>("Music", ("m_Key", "music"));
             data.m_ItemList.Add(Item("theme", theme));
+            data.m_ItemList.Add(Item("pain", clips: pains));
             var manager = Add<AudioClipCollectionManager>(root, ("m_AudioSource", managerSource), ("m_CollectionDataList", new List<AudioClipCollectionData> { data }));
             root.SetActive(true);
 
@@ -62,6 +63,8 @@ namespace Tests
             manager.PlayNew("music", "theme");
             Assert.Same(theme, managerSource.clip);
             Assert.True(managerSource.isPlaying);
+            manager.PlayNew("music", "pain");
+            Assert.Contains(managerSource.clip, pains);
             AssertNoExceptions();
         }
 

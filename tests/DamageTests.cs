@@ -144,6 +144,7 @@ namespace Tests
         [InlineData(true, 40, 1, 1, false, true, 100, 10, 30)]
         [InlineData(true, 40, 1, 1, true, true, 100, 40, 0)]
         [InlineData(false, 10, 1, 0.35f, false, false, 100, 2, 8)]
+        [InlineData(false, 10, 0.2f, 1, true, false, 100, 10, 0)]
         public void DamageInfoSplitsDamageByRatiosAbsorptionAndArmorAvailable(bool viaHitbox, float damage, float healthRatio, float armorRatio,
             bool damageOverride, bool hitboxOverride, int armor, float absorbed, float actual)
         {
@@ -265,10 +266,11 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(0, true, 0f, true)]
+        [InlineData(0, false, 0f, true)]
+        [InlineData(0, true, 0f, false)]
         [InlineData(9, false, 0f, false)]
         [InlineData(0, false, 3f, false)]
-        public void CheckCoverFindsDefaultCollidersTriggersIncludedBetweenTwoObjects(int wallLayer, bool wallIsTrigger, float distance, bool covered)
+        public void CheckCoverFindsDefaultCollidersNotTriggersBetweenTwoObjects(int wallLayer, bool wallIsTrigger, float distance, bool covered)
         {
             var root = Root();
             var from = Level.Make("From", root.transform, new Vector3(0f, 1f, 0f));

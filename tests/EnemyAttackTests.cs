@@ -85,6 +85,10 @@ namespace Tests
 
             Assert.Equal(starts ? EnemyState.PrepareAttack : EnemyState.Engaging, enemy.State);
             Assert.Equal(starts ? EnemyAttackState.Preparing : EnemyAttackState.Ready, enemy.GetComponentInChildren<EnemyAttack>().State);
+            // Once its target is dead (after any attack it started) it goes back to Idle.
+            FightLogicHelper.Attack(target, Damage(100));
+            EngineHost.Run(2f);
+            Assert.Equal(EnemyState.Idle, enemy.State);
             AssertNoExceptions();
         }
 

@@ -209,9 +209,12 @@ namespace Tests
         }
 
         [Fact]
-        public void EnemyShootsThePlayerInBurstsOfThree()
+        public void EnemyShootsThePlayerInBurstsOfThreeWithItsAttacksAnimation()
         {
             Level.Load();
+            AssetsManager.Instance.Get("enemies", Level.EnemyType.TypeStr, out GameObject prefab);
+            var shoot = AnimationClip.Create("RifleShoot", 0.75f);
+            Set(prefab.GetComponentInChildren<EnemyAttack>().Data, "m_AttackAnimationClip", shoot);
             FightLogic player = FPSControllers.PlayerController.FightLogic;
             // It spawns at 1 s, engages at 2 s and prepares its rifle for half a second.
             EngineHost.Run(2.5f);
@@ -219,6 +222,7 @@ namespace Tests
 
             EngineHost.Run(0.8f);
             Assert.Equal(85, player.Health);
+            Assert.Contains(shoot, Living.GetComponent<Animator>().runtimeAnimatorController.animationClips);
             EngineHost.Run(0.7f);
             Assert.Equal(85, player.Health);
             AssertNoExceptions();

@@ -94,18 +94,21 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(FightLogicHandlerDataSource.This, false, 0, 2)]
-        [InlineData(FightLogicHandlerDataSource.This, true, 80, 1)]
-        [InlineData(FightLogicHandlerDataSource.Hitbox, false, 0, 2)]
-        [InlineData(FightLogicHandlerDataSource.Hitbox, true, 35, 1)]
-        public void OnDamageHandlerRunsOnEveryHitOrAtOrBelowAHealthThreshold(FightLogicHandlerDataSource source, bool useThreshold, int threshold, int runs)
+        [InlineData(FightLogicHandlerDataSource.This, false, 0, 2, false)]
+        [InlineData(FightLogicHandlerDataSource.This, true, 80, 1, false)]
+        [InlineData(FightLogicHandlerDataSource.Hitbox, false, 0, 2, false)]
+        [InlineData(FightLogicHandlerDataSource.Hitbox, true, 35, 1, false)]
+        [InlineData(FightLogicHandlerDataSource.This, false, 0, 1, true)]
+        public void OnDamageHandlerRunsOnEveryHitOrAtOrBelowAHealthThresholdAndSpawnsOnceUntilReenabled(FightLogicHandlerDataSource source,
+            bool useThreshold, int threshold, int runs, bool spawnOnce)
         {
             var root = Root();
             // The body has 100 health and its hitbox half of it.
             var body = Body(root, "Body", Vector3.zero, FightData(100, 0, 0f), ("m_HealthRatio", 0.5f));
             var mark = Level.Prefab("Mark");
-            var handler = Handler(body.gameObject, FightLogicEventType.OnDamageTaken, source, body,
-                Instantiate(body.gameObject.transform, Vector3.zero, PrefabType(mark)));
+            var spawn = Instantiate(body.gameObject.transform, Vector3.zero, PrefabType(mark));
+            Set(Level.Get(spawn, "m_InstantiateAction"), "m_SpawnOnce", spawnOnce);
+            var handler = Handler(body.gameObject, FightLogicEventType.OnDamageTaken, source, body, spawn);
             Set(handler, "m_UseHealthTreshold", useThreshold);
             Set(handler, "m_HealthTreshold", threshold);
             root.SetActive(true);
@@ -116,6 +119,10 @@ namespace Tests
             FightLogicHelper.Attack(HitboxOf(body), Damage(10));
 
             Assert.Equal(runs, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Mark(Clone)"));
+            handler.enabled = false;
+            handler.enabled = true;
+            FightLogicHelper.Attack(HitboxOf(body), Damage(10));
+            Assert.Equal(runs + 1, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Mark(Clone)"));
             AssertNoExceptions();
         }
 

@@ -244,6 +244,9 @@ namespace Tests
             EngineHost.Run(2f);
             Assert.Equal(80f, Health);
             Assert.Empty(m_Player.FightLogic.GetComponents<DamageDealer>());
+            // A toucher without a FightLogic takes nothing from the acid.
+            SurfaceHelper.CheckEffects(GameObject.Find("Acid").GetComponent<SurfaceInfo>(), new GameObject("Crate"), null);
+            SurfaceHelper.SurfaceUntouched(null);
             AssertNoExceptions();
         }
 

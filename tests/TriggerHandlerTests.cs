@@ -138,8 +138,15 @@ namespace Tests
             Assert.Equal(0, fired);
         }
 
+        /// <summary>Counts the runs of the old handler.</summary>
+        class CountingHandler : FPS.TriggersNew.TriggerHandlerOLD
+        {
+            public int m_Runs;
+            protected override void OnTriggerEvent() => m_Runs++;
+        }
+
         [Fact]
-        public void OlderHandlerRunsAfterItsDelayAndMaterialHandlerSwapsTextures()
+        public void OlderHandlersRunAfterTheirDelayAndMaterialHandlerSwapsTextures()
         {
             LoadLevel();
             var root = Root();
@@ -153,17 +160,19 @@ namespace Tests
                     new TriggerMaterialHandlerAction { m_Renderers = new List<Renderer>(), m_SwapTexture = true, m_NewTexture = picture },
                 }));
             handler.m_TriggerHandlerOptions.m_Delay = 0.5f;
+            var old = Add<CountingHandler>(zone.gameObject, ("m_Trigger", zone));
+            Set(Get(old, "m_TriggerHandlerOptions"), "m_Delay", 0.5f);
             root.SetActive(true);
             int fired = 0;
             handler.TriggerEvent += () => fired++;
 
             MoveTo(zone.transform.position);
             EngineHost.Run(0.4f);
-            Assert.Equal(0, fired);
+            Assert.Equal((0, 0), (fired, old.m_Runs));
             Assert.Null(screen.sharedMaterial.GetTexture("_MainTex"));
             EngineHost.Run(0.2f);
 
-            Assert.Equal(1, fired);
+            Assert.Equal((1, 1), (fired, old.m_Runs));
             Assert.Same(picture, screen.sharedMaterial.GetTexture("_MainTex"));
             Assert.Null(stone.GetTexture("_MainTex"));
             AssertNoExceptions();

@@ -57,8 +57,11 @@ namespace Tests
             var pad = Zone(out var root);
             var target = Child(root, "Target", new Vector3(15f, 0f, 15f));
             target.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-            Add<Teleporter>(pad.gameObject, ("m_Trigger", pad), ("m_TriggerHandler", Add<TriggerHandlerEvenOlder>(pad.gameObject)),
+            var teleporter = Add<Teleporter>(pad.gameObject, ("m_Trigger", pad), ("m_TriggerHandler", Add<TriggerHandlerEvenOlder>(pad.gameObject)),
                 ("m_Target", target.transform), ("m_TargetPositionOffset", Vector3.up));
+            // Enabled, it is not locked: a handler that ignores a locked trigger still runs.
+            teleporter.m_TriggerHandler.m_TriggerHandlerOptions.m_IgnoreOnTriggerWhenLocked = true;
+            teleporter.SetEnabled(true);
             root.SetActive(true);
             var player = FPSCharacterController.Instance.transform;
             PlayerFightLogic.Health = 80f;
@@ -74,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TeleportHandlerHoldsThePlayerAtItsTargetWhileTriggered()
+        public void TeleportHandlerHoldsThePlayerAtItsTargetWhileTriggeredAfterItsWarmup()
         {
             var zone = Zone(out var root);
             var target = Child(root, "Target", new Vector3(-15f, 0.9f, 10f));
@@ -83,7 +86,9 @@ namespace Tests
             var player = FPSCharacterController.Instance.transform;
 
             MoveTo(Spot);
-            EngineHost.Step();
+            EngineHost.Run(0.9f);
+            Assert.True(player.position == Spot);
+            EngineHost.Run(0.2f);
             Assert.True(player.position == target.transform.position);
             MoveTo(PlayerStart);
             Assert.True(player.position == target.transform.position);

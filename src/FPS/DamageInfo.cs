@@ -100,8 +100,8 @@ namespace FPS {
 			// Determine if there is enough ARMOR to absorb this damage
 			AbsorbedDamage = Mathf.Min(AbsorbedDamage, (VictimHitbox == null) ? (Victim.Armor) : (VictimHitbox.Armor));
 
-			// The final damage applied
-			ActualDamage = BaseDamage - AbsorbedDamage;
+			// The final damage applied; armour that absorbs more than the health part leaves none
+			ActualDamage = Mathf.Max(0f, BaseDamage - AbsorbedDamage);
 			AbsorbedDamage = Mathf.Round(AbsorbedDamage);
 			ActualDamage = Mathf.Round(ActualDamage);
 		}

@@ -129,6 +129,7 @@ namespace FPS
             m_StartPosition = transform.position;
 
             m_AnimatorOverride = new AnimatorOverrideController(m_Animator.runtimeAnimatorController);
+            m_Animator.runtimeAnimatorController = m_AnimatorOverride;
         }
         private void Start()
         {
@@ -568,6 +569,12 @@ namespace FPS
                                 SetState(EnemyState.Searching);
                             }
                         }
+                    }
+                    else
+                    {
+                        // A lost target (dead or gone) is re-evaluated, which drops to Idle if
+                        // nothing is seen.
+                        SetState(EnemyState.Evaluating);
                     }
                     break;
                 case EnemyState.Pain:

@@ -139,6 +139,7 @@ namespace FPS
                     // An attack duration of 0 or less falls back to 1 second.
                     t_StateTimer = m_Data.AttackDuration > 0f ? m_Data.AttackDuration : 1f;
                     i_BurstCounter = 0;
+                    t_BurstTimer = 0f;
                     break;
 
                 case EnemyAttackState.Cooldown:

@@ -20,8 +20,8 @@ namespace FPS
             }
 
             RaycastHit hit;
-            // Only the Default layer is tested, and trigger colliders count as blockers.
-            if (Physics.Raycast(obj1.position, obj2.position - obj1.position, out hit, distance, 1 << LayerMask.NameToLayer("Default"), QueryTriggerInteraction.Collide))
+            // Only the Default layer is tested, and trigger colliders never block.
+            if (Physics.Raycast(obj1.position, obj2.position - obj1.position, out hit, distance, 1 << LayerMask.NameToLayer("Default"), QueryTriggerInteraction.Ignore))
             {
                 if (hit.transform != obj2)
                 {

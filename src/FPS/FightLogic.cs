@@ -106,9 +106,10 @@ namespace FPS {
 		}
 
 		private void OnEnable() {
-			// Enabling always resets health, armour and alive state, so a pooled object comes back
-			// fresh.
+			// Enabling always resets health, armour, alive state and the last position, so a pooled
+			// object comes back fresh.
 			Restore();
+			m_PositionLast = transform.position;
 			foreach (Hitbox hitbox in m_HitboxList) {
 				hitbox.DamageTakenEvent += HitBox_DamageTakenEvent;
 			}

@@ -180,11 +180,14 @@ namespace FPS
         }
 
         /// <summary>
-        /// Every item pickup event counts, whatever its data.
+        /// Every item taken counts, whatever its data; a refused one (nonzero error) does not.
         /// </summary>
         void PickupEvents_ItemPickupEvent(ItemPickupData data, int error = 0)
         {
-            m_ItemsCollected += 1;
+            if (error == 0)
+            {
+                m_ItemsCollected += 1;
+            }
         }
         #endregion
     }

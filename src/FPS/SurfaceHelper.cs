@@ -11,6 +11,8 @@ namespace FPS
         /// </summary>
         public static void SurfaceUntouched(FightLogic toucher)
         {
+            if (toucher == null)
+                return;
             foreach (DamageDealer item in new List<DamageDealer>(toucher.GetComponents<DamageDealer>()))
             {
                 if (item.m_Target == toucher)
@@ -21,14 +23,14 @@ namespace FPS
         /// <summary>
         /// A surface with no base damage does nothing. With a per-second rate it adds a lasting
         /// DamageDealer, which SurfaceUntouched removes. Otherwise it deals one hit with no
-        /// attacker.
+        /// attacker. A toucher without a FightLogic takes neither.
         /// </summary>
         public static void CheckEffects(SurfaceInfo surfaceInfo, GameObject victim, FightLogic fightLogic)
         {
             SurfaceTypeData surfaceTypeData = surfaceInfo.SurfaceTypeData;
             if (surfaceTypeData.DamageData.BaseDamage > 0)
             {
-                if (surfaceTypeData.DamagePerSec > 0)
+                if (surfaceTypeData.DamagePerSec > 0 && fightLogic != null)
                 {
                     // Each call adds another dealer, so touching the surface twice stacks the
                     // damage until it is untouched.

@@ -20,8 +20,8 @@ namespace FPS
 
         public void SetEnabled(bool enabled)
         {
-            // Forwards the flag unchanged to SetLocked, so passing true locks the trigger.
-            m_Trigger.SetLocked(enabled);
+            // An enabled teleporter has its trigger unlocked, a disabled one locked.
+            m_Trigger.SetLocked(!enabled);
         }
 
         private void Awake()

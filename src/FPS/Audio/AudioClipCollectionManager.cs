@@ -126,11 +126,15 @@ namespace FPS.Audio
                 if(collection.Key == collectionKey)
                 {
                     // Every data entry with a matching key is checked, so a later match replaces
-                    // the clip and restarts playback.
+                    // the clip and restarts playback. The item plays on this source with its own clip
+                    // choice (its single clip, else one from its list) and loop setting, then gets its
+                    // own source back.
                     if(collection.GetItem(itemKey, out item) == true)
                     {
-                        m_AudioSource.clip = item.AudioClip;
-                        m_AudioSource.Play();
+                        AudioSource itemSource = item.AudioSource;
+                        item.AudioSource = m_AudioSource;
+                        item.Play();
+                        item.AudioSource = itemSource;
                     }
                 }
             }

@@ -15,6 +15,8 @@ namespace FPS.Triggers
         protected override void OnTriggerEvent()
         {
             base.OnTriggerEvent();
+            // The warm-up starts each time the trigger fires.
+            t_WarmupTimer = m_WarmupTime;
         }
 
         protected override void Update()
@@ -23,16 +25,15 @@ namespace FPS.Triggers
 
             if (this.m_Trigger.IsTriggered)
             {
-                // The timer starts at zero and nothing here sets it, so the teleport happens on
-                // the first frame the trigger is active.
+                // The warm-up set when the trigger fired counts down first.
                 if (this.t_WarmupTimer > 0f)
                 {
                     t_WarmupTimer -= Time.deltaTime;
                 }
                 else
                 {
-                    // Runs every frame while the trigger stays active, so the player is held at
-                    // the target until the trigger clears.
+                    // After the warm-up this runs every frame while the trigger stays active, so
+                    // the player is held at the target until the trigger clears.
                     Teleport();
                 }
             }

@@ -43,7 +43,17 @@ namespace FPS.TriggersNew
             }
         }
 
-        void M_Trigger_TriggerEvent()
+        void OnEnable()
+        {
+            m_Trigger.TriggerActionEvent += M_Trigger_TriggerEvent;
+        }
+
+        void OnDisable()
+        {
+            m_Trigger.TriggerActionEvent -= M_Trigger_TriggerEvent;
+        }
+
+        void M_Trigger_TriggerEvent(TriggerActionEventInfo eventInfo)
         {
             // The float is compared exactly with zero, so only a delay of exactly zero runs at
             // once.

@@ -39,21 +39,26 @@ namespace FPS._FightLogic.Handler
         {
             transform = gameObject.transform;
             // Only fills m_FightLogic from the same GameObject when the event source is This. It
-            // warns even when GetComponent finds one. The "is null" check bypasses Unity's
-            // overloaded null test, so a destroyed or missing reference may not be caught.
-            if (m_EventSource == FightLogicHandlerDataSource.This && m_FightLogic is null)
+            // warns even when GetComponent finds one. The "== null" check uses Unity's overloaded
+            // null test, so a destroyed or missing reference is caught too.
+            if (m_EventSource == FightLogicHandlerDataSource.This && m_FightLogic == null)
             {
                 m_FightLogic = GetComponent<FightLogic>();
                 Debug.LogWarning(gameObject.name + ": FightLogicHandler has no fight logic linked");
                 return;
             }
-            if (m_EventSource == FightLogicHandlerDataSource.Hitbox && m_Hitbox is null)
+            if (m_EventSource == FightLogicHandlerDataSource.Hitbox && m_Hitbox == null)
             {
                 Debug.LogWarning(gameObject.name + ": FightLogicHandler has no hitbox linked");
             }
         }
         public virtual void OnEnable()
         {
+            // A re-enabled (pooled) handler spawns its spawn-once prefabs again.
+            foreach (var action in m_ActionList)
+            {
+                action.ResetSpawned();
+            }
             // Subscribing needs m_FightLogic or m_Hitbox to be set for the chosen source. A
             // missing one throws here.
             if (m_EventSource == FightLogicHandlerDataSource.This)

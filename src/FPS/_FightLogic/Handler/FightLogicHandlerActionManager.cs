@@ -50,6 +50,12 @@ namespace FPS._FightLogic.Handler
         AddRigidbodyActionData m_RigidbodyAction = new AddRigidbodyActionData();
         #endregion
         #region
+        /// <summary>Lets a spawn-once Instantiate spawn again.</summary>
+        public void ResetSpawned()
+        {
+            m_InstantiateAction.HasSpawned = false;
+        }
+
         public void Execute()
         {
             // With no action linked, the handler does nothing.

@@ -12,6 +12,8 @@ namespace FPS._FightLogic.Handler
         public Vector3 PositionOffset { get { return m_PositionOffset; } }
         public List<PrefabType> Prefabs { get { return m_Prefabs; } }
         public bool SpawnOnce { get { return m_SpawnOnce; } }
+        /// <summary>Set by the first spawn; the handler clears it when it is enabled again.</summary>
+        public bool HasSpawned { get; set; }
 
         #region
         [SerializeField, Required]
@@ -38,8 +40,14 @@ namespace FPS._FightLogic.Handler
         public override void Execute<T>(T actionData)
         {
             base.Execute(actionData);
-            // Transform is marked Required; a null value throws here.
             InstantiateActionData data = (InstantiateActionData)(object)actionData;
+            // With SpawnOnce, later executions spawn nothing.
+            if (data.SpawnOnce && data.HasSpawned)
+            {
+                return;
+            }
+            data.HasSpawned = true;
+            // Transform is marked Required; a null value throws here.
             Vector3 _position = data.Transform.position + data.PositionOffset;
             Quaternion _rotation = data.Transform.rotation;
             // When SetAsParent is set, spawned objects follow the source Transform. Otherwise they

@@ -353,7 +353,9 @@ namespace FPS
         {
             m_CamShakeEnabled = false;
             if (m_ShakyCam != null)
+            {
                 StopCoroutine(m_ShakyCam);
+            }
         }
 
         public void UpateShakyCam()

@@ -274,7 +274,7 @@ namespace FPS
                 origin,
                 direction,
                 m_Data.HitscanRange > 0f ? m_Data.HitscanRange : 1000f,
-                (LayerMask)FightLogicHelper.LAYER_MASK_ENEMY_HITSCAN,
+                FightLogicHelper.LAYER_MASK_ENEMY_HITSCAN,
                 m_Enemy.FightLogic,
                 damageData,
                 null,

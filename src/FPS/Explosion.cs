@@ -128,7 +128,7 @@ namespace FPS
                     // 4, distance 2 and a linear falling curve, damage is floor of 100 times 0.5,
                     // which is 50.
                     float multi = Mathf.Clamp(dist / data.Radius, 0f, 1f);
-                    var damage = Mathf.FloorToInt((float)data.DamageData.BaseDamage * data.DamageFalloffCurve.Evaluate(multi));
+                    var damage = Mathf.FloorToInt(data.DamageData.BaseDamage * data.DamageFalloffCurve.Evaluate(multi));
 
                     FightLogicHelper.Attack(null, h, new DamageData(damage, 1f, 1f, 0f, 0f));
                 }

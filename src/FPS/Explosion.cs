@@ -104,21 +104,21 @@ namespace FPS
 
             foreach (var c in collidersToDamage)
             {
-                Hitbox h = c.gameObject.GetComponent<Hitbox>();
-                if (h != null)
+                Hitbox hitbox = c.gameObject.GetComponent<Hitbox>();
+                if (hitbox != null)
                 {
                     Vector3 thisPos = transform.position;
-                    Vector3 dest = h.transform.position;
+                    Vector3 dest = hitbox.transform.position;
                     // Clamped so a hitbox whose collider reaches into the sphere gets at most full
                     // falloff input.
                     float dist = Mathf.Clamp(Vector3.Distance(thisPos, dest), 0f, data.Radius);
 
-                    RaycastHit ray;
+                    RaycastHit hit;
                     // Only non-trigger colliders on the default mask block damage. A hit on the
                     // target's own collider still counts as a clear line.
-                    if (Physics.Raycast(thisPos, dest - thisPos, out ray, dist, FightLogicHelper.LAYER_MASK_DEFAULT, QueryTriggerInteraction.Ignore))
+                    if (Physics.Raycast(thisPos, dest - thisPos, out hit, dist, FightLogicHelper.LAYER_MASK_DEFAULT, QueryTriggerInteraction.Ignore))
                     {
-                        if (ray.transform.gameObject != c.gameObject)
+                        if (hit.transform.gameObject != c.gameObject)
                         {
                             continue; // There is something in the way, don't apply damage
                         }
@@ -127,10 +127,10 @@ namespace FPS
                     // The curve input is 0 at the centre and 1 at the edge. With base 100, radius
                     // 4, distance 2 and a linear falling curve, damage is floor of 100 times 0.5,
                     // which is 50.
-                    float multi = Mathf.Clamp(dist / data.Radius, 0f, 1f);
-                    var damage = Mathf.FloorToInt(data.DamageData.BaseDamage * data.DamageFalloffCurve.Evaluate(multi));
+                    float distanceRatio = Mathf.Clamp(dist / data.Radius, 0f, 1f);
+                    var damage = Mathf.FloorToInt(data.DamageData.BaseDamage * data.DamageFalloffCurve.Evaluate(distanceRatio));
 
-                    FightLogicHelper.Attack(null, h, new DamageData(damage, 1f, 1f, 0f, 0f));
+                    FightLogicHelper.Attack(null, hitbox, new DamageData(damage, 1f, 1f, 0f, 0f));
                 }
             }
 

@@ -31,7 +31,7 @@ namespace FPS
         [SerializeField] private VFXController m_FXControllerPrefab;
         [SerializeField] private EnemyController m_EnemyControllerPrefab;
         /// <summary>
-        /// Root transform field that the shown code never assigns.
+        /// Root transform field that nothing assigns.
         /// </summary>
         private Transform m_RootTransform;
 

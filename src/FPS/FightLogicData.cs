@@ -34,7 +34,7 @@ namespace FPS {
 		[SerializeField]
 		private bool m_ImmuneToStun;
 		/// <summary>
-		/// Gib settings are stored here but not used by the classes shown.
+		/// Gib settings are stored here but not used.
 		/// </summary>
 		[SerializeField]
 		private int m_GibHealthThreshold = -100;

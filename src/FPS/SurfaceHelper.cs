@@ -34,9 +34,9 @@ namespace FPS
                 {
                     // Each call adds another dealer, so touching the surface twice stacks the
                     // damage until it is untouched.
-                    DamageDealer aa = fightLogic.gameObject.AddComponent<DamageDealer>();
-                    aa.Init(surfaceTypeData.DamageData, surfaceTypeData.DamagePerSec);
-                    aa.m_Target = fightLogic;
+                    DamageDealer damageDealer = fightLogic.gameObject.AddComponent<DamageDealer>();
+                    damageDealer.Init(surfaceTypeData.DamageData, surfaceTypeData.DamagePerSec);
+                    damageDealer.m_Target = fightLogic;
                 }
                 else
                 {

@@ -62,10 +62,9 @@ namespace FPS.Triggers
                     {
                         Material sharedMat = sharedMaterials[i];
                         Debug.Log(" mat name " + sharedMat.name);
-                        Texture t = m_NewTexture;
                         // The indexes match because sharedMaterials and materials hold the same
                         // slots in the same order.
-                        materials[i].SetTexture(m_MaterialPropertyName, t);
+                        materials[i].SetTexture(m_MaterialPropertyName, m_NewTexture);
                     }
                 }
             }

@@ -48,14 +48,14 @@ namespace FPS._FightLogic.Handler
             }
             data.HasSpawned = true;
             // Transform is marked Required; a null value throws here.
-            Vector3 _position = data.Transform.position + data.PositionOffset;
-            Quaternion _rotation = data.Transform.rotation;
+            Vector3 position = data.Transform.position + data.PositionOffset;
+            Quaternion rotation = data.Transform.rotation;
             // When SetAsParent is set, spawned objects follow the source Transform. Otherwise they
             // are spawned at the root.
-            Transform _parent = data.SetAsParent ? data.Transform : null;
+            Transform parent = data.SetAsParent ? data.Transform : null;
             foreach (var item in data.Prefabs)
             {
-                item.Instantiate(_position, _rotation, _parent);
+                item.Instantiate(position, rotation, parent);
             }
         }
     }

@@ -79,9 +79,9 @@ namespace FPS.TriggersNew
         protected virtual void OnTriggerEvent()
         {
             // Each action's type is read here, but nothing is done with it yet.
-            foreach (var triggerObject in this.m_TriggerActions)
+            foreach (var triggerAction in this.m_TriggerActions)
             {
-                TriggerHandlerActionType actionType = triggerObject.Action;
+                TriggerHandlerActionType actionType = triggerAction.Action;
             }
         }
 

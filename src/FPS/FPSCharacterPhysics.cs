@@ -306,16 +306,16 @@ namespace FPS
             Ray ray = new Ray(transform.position, Vector3.down);
 
             // Sphere cast distance.
-            float sphereCastRadius = m_CharacterController.height / 2.0f + m_CharacterController.skinWidth * 2.0f - m_CharacterController.radius;
+            float sphereCastDistance = m_CharacterController.height / 2.0f + m_CharacterController.skinWidth * 2.0f - m_CharacterController.radius;
             // The cast length is from the centre toward the feet, with twice the skin width as
             // margin, less the sphere radius.
-            Debug.DrawRay(ray.origin, ray.direction * sphereCastRadius, Color.red);
+            Debug.DrawRay(ray.origin, ray.direction * sphereCastDistance, Color.red);
 
             // Set hit layer.
             int hitLayer = 1 << LayerMask.NameToLayer("Default");
 
             // Did the raycast hit?
-            if (Physics.SphereCast(ray, m_CharacterController.radius, out groundHit, sphereCastRadius, hitLayer, QueryTriggerInteraction.Ignore))
+            if (Physics.SphereCast(ray, m_CharacterController.radius, out groundHit, sphereCastDistance, hitLayer, QueryTriggerInteraction.Ignore))
             {
                 // Execute ground hit event if necessary.
                 if (!m_IsGrounded)

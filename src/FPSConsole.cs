@@ -91,8 +91,7 @@ public class FPSConsole : Singleton<FPSConsole>
 	// Update is called once per frame
 	void Update ()
     {
-        bool slash = Input.GetKeyDown(KeyCode.Slash);
-        if(slash)
+        if(Input.GetKeyDown(KeyCode.Slash))
         {
             SetVisible(!m_IsVisible);
         }
@@ -148,13 +147,13 @@ public class FPSConsole : Singleton<FPSConsole>
         // indexes 11 down to 2.
         for(int i=lines.Length-1; i >= Mathf.Max(0, lines.Length - CONSOLE_TEXT_MAX_LINES); i--)
         {
-            string text1 = lines[i];
+            string line = lines[i];
             if(trimmed.Length > 0)
             {
-                text1 += "\n";
+                line += "\n";
             }
             // Each line is inserted at the front, so the original order is kept.
-            trimmed = trimmed.Insert(0, text1);
+            trimmed = trimmed.Insert(0, line);
         }
 
         m_ConsoleText.text = trimmed;

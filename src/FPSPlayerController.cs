@@ -187,8 +187,7 @@ public class FPSPlayerController : Singleton<FPSPlayerController>
         GameLog.DebugLog("take damage", "#fff");
 
         // Play sound.
-        FPSCharacterState state = m_CharacterController.CharacterState;
-        if(state == FPSCharacterState.Diving)
+        if(m_CharacterController.CharacterState == FPSCharacterState.Diving)
         {
             // Diving uses the drown sound instead of the pain sound.
             m_AudioClipCollection.Play("drown");

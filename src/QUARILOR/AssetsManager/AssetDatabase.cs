@@ -129,8 +129,7 @@ namespace QUARILOR.AssetsManager
                             break;
                     }
 
-                    AssetCollectionGameObject assetCollectionGameObject = (AssetCollectionGameObject)item;
-                    prefab = assetCollectionGameObject.GameObject;
+                    prefab = ((AssetCollectionGameObject)item).GameObject;
                 }
             }
 

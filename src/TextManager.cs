@@ -37,8 +37,8 @@ public class TextManager : MonoBehaviour
     static void InitLanguages()
     {
         string configData = FileReader.GetConfigData();
-        bool warnings = false, shortValues = false;
-        JSONObject configDataJSON = new JSONObject(configData, -2, warnings, shortValues);
+        bool storeExcessLevels = false, strict = false;
+        JSONObject configDataJSON = new JSONObject(configData, -2, storeExcessLevels, strict);
         if (configDataJSON.HasField("language"))
         {
             m_Languages.Clear();
@@ -48,8 +48,8 @@ public class TextManager : MonoBehaviour
                 try
                 {
                     // Names that don't match a LanguageType member are skipped without notice.
-                    LanguageType t = (LanguageType)System.Enum.Parse(typeof(LanguageType), languagesJSON[i].str);
-                    m_Languages.Add(t);
+                    LanguageType language = (LanguageType)System.Enum.Parse(typeof(LanguageType), languagesJSON[i].str);
+                    m_Languages.Add(language);
                 }
                 catch
                 {
@@ -71,25 +71,25 @@ public class TextManager : MonoBehaviour
     static void InitTextData()
     {
         string textData = FileReader.GetTextData();
-        bool warnings = false, shortValues = false;
-        JSONObject textDataJSON = new JSONObject(textData, -2, warnings, shortValues);
+        bool storeExcessLevels = false, strict = false;
+        JSONObject textDataJSON = new JSONObject(textData, -2, storeExcessLevels, strict);
         for (int i = 0; i < textDataJSON.Count; i++)
         {
-            foreach (LanguageType t in m_Languages)
+            foreach (LanguageType language in m_Languages)
             {
                 string key = textDataJSON.keys[i];
                 // A key with no entry for this language stores "missing text" instead.
                 string txt = "missing text";
-                if (textDataJSON[i].HasField(t.ToString()))
+                if (textDataJSON[i].HasField(language.ToString()))
                 {
-                    txt = textDataJSON[i].GetField(t.ToString()).str;
+                    txt = textDataJSON[i].GetField(language.ToString()).str;
                 }
-                if (!m_TextData.ContainsKey(t))
+                if (!m_TextData.ContainsKey(language))
                 {
-                    m_TextData.Add(t, new Dictionary<string, string>());
+                    m_TextData.Add(language, new Dictionary<string, string>());
                 }
                 // Keys are lowercased, so two keys differing only in case make Add throw.
-                m_TextData[t].Add(key.ToLower(), txt);
+                m_TextData[language].Add(key.ToLower(), txt);
             }
         }
         Debug.Log("Text data initialized");
@@ -120,18 +120,18 @@ public class TextManager : MonoBehaviour
     static public List<string> GetAll(string p_Key)
     {
         Init();
-        List<string> txt = new List<string>();
-        foreach (LanguageType t in m_Languages)
+        List<string> texts = new List<string>();
+        foreach (LanguageType language in m_Languages)
         {
-            if (m_TextData.ContainsKey(t))
+            if (m_TextData.ContainsKey(language))
             {
-                string p_Text = "missing text";
-                if (m_TextData[t].TryGetValue(p_Key.ToLower(), out p_Text))
+                string text = "missing text";
+                if (m_TextData[language].TryGetValue(p_Key.ToLower(), out text))
                 {
-                    txt.Add(p_Text);
+                    texts.Add(text);
                 }
             }
         }
-        return txt;
+        return texts;
     }
 }

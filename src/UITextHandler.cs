@@ -13,13 +13,13 @@ public class UITextHandler : MonoBehaviour
     {
         // Shows every language's text, one per line; the field keeps its previous text if none is
         // found.
-        List<string> txt = TextManager.GetAll(m_Key);
-        if (txt.Count > 0) m_TextField.text = txt[0];
-        if (txt.Count > 1)
+        List<string> texts = TextManager.GetAll(m_Key);
+        if (texts.Count > 0) m_TextField.text = texts[0];
+        if (texts.Count > 1)
         {
-            for (int i = 1; i < txt.Count; i++)
+            for (int i = 1; i < texts.Count; i++)
             {
-                m_TextField.text += "\n" + txt[i];
+                m_TextField.text += "\n" + texts[i];
             }
         }
     }

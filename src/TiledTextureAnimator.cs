@@ -117,8 +117,7 @@ public class TiledTextureAnimator : MonoBehaviour
         {
             // Copy the shared material so offset changes affect only this renderer and not every
             // object using the asset.
-            Material newMaterial = new Material(m_Renderer.sharedMaterial);
-            m_Renderer.sharedMaterial = newMaterial;
+            m_Renderer.sharedMaterial = new Material(m_Renderer.sharedMaterial);
             // Marks that this component owns the copy, so OnDestroy frees only that copy.
             m_HasMaterialInstance = true;
         }

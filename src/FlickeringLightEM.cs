@@ -65,9 +65,7 @@ public class FlickeringLightEM : MonoBehaviour
 
     void SetEmissive(float intensity)
     {
-        Color newColor = m_Color * intensity;
-
-        DynamicGI.SetEmissive(m_Renderer, newColor);
+        DynamicGI.SetEmissive(m_Renderer, m_Color * intensity);
     }
 
     void Update()

@@ -50,8 +50,8 @@ public class UISettings : MonoBehaviour
     private void OnEnable()
     {
         // Range is set on each enable before syncing, so the current FOV is clamped to 60–120.
-        m_SliderFOV.minValue = 60;
-        m_SliderFOV.maxValue = 120;
+        m_SliderFOV.minValue = FPSCameraController.FOV_MIN;
+        m_SliderFOV.maxValue = FPSCameraController.FOV_MAX;
 
         m_SliderFOV.value = FPSCameraController.Instance.FieldOfView;
     }

@@ -166,7 +166,7 @@ namespace FPS
     }
 
     /// <summary>
-    /// The numeric order follows the weapon cycle from firing to reloading, but nothing shown here
+    /// The numeric order follows the weapon cycle from firing to reloading, but no code
     /// depends on that order.
     /// </summary>
     public enum WeaponState

@@ -41,7 +41,16 @@ namespace FPS.Audio
 
         public void Play()
         {
-            if (m_AudioSource == null)
+            Play(m_AudioSource);
+        }
+
+        /// <summary>
+        /// Plays on the given source instead of the item's own, with the item's clip choice and
+        /// loop setting.
+        /// </summary>
+        public void Play(AudioSource audioSource)
+        {
+            if (audioSource == null)
             {
                 GameLog.DebugLogError("AudioClipCollectionItem [" + m_Key + "] has no audio source");
                 return;
@@ -56,18 +65,18 @@ namespace FPS.Audio
             //just use the given clip
             if (m_AudioClip != null)
             {
-                m_AudioSource.clip = m_AudioClip;
+                audioSource.clip = m_AudioClip;
             }
             //select one random clip from the list
             else
             {
                 // Random.Range with int bounds excludes the upper bound, so any index from 0 to
                 // Count - 1 can be picked.
-                m_AudioSource.clip = m_ClipList[Random.Range(0, m_ClipList.Count)];
+                audioSource.clip = m_ClipList[Random.Range(0, m_ClipList.Count)];
             }
 
-            m_AudioSource.loop = m_Loop;
-            m_AudioSource.Play();
+            audioSource.loop = m_Loop;
+            audioSource.Play();
         }
 
         public void Stop()

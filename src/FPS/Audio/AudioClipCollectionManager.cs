@@ -127,14 +127,10 @@ namespace FPS.Audio
                 {
                     // Every data entry with a matching key is checked, so a later match replaces
                     // the clip and restarts playback. The item plays on this source with its own clip
-                    // choice (its single clip, else one from its list) and loop setting, then gets its
-                    // own source back.
+                    // choice (its single clip, else one from its list) and loop setting.
                     if(collection.GetItem(itemKey, out item) == true)
                     {
-                        AudioSource itemSource = item.AudioSource;
-                        item.AudioSource = m_AudioSource;
-                        item.Play();
-                        item.AudioSource = itemSource;
+                        item.Play(m_AudioSource);
                     }
                 }
             }
